@@ -1,0 +1,69 @@
+using DatabaseInterface.SQLDatabase;
+using NNViewModel;
+using System.Linq;
+using DatabaseInterface.Views;
+using System.Windows;
+
+namespace DatabaseInterface.Default.UI
+{
+    public class SelectDatabaseViewModel1 : LoginViewModel1
+    {
+
+        /// <summary>
+        /// Subscribed in the constructor, so it is released only when CloseExecute runs.
+        /// </summary>
+        public SelectDatabaseViewModel1()
+        {
+            PropertyCollection.SelectionChanged += OnSelectionChanged;
+
+        }
+
+        protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnWindowLoaded(sender, e);
+            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>(new NNSystemFolderCollection1());
+        }
+
+        /// <summary>
+        /// Any change of LoginItem, including the first entry picked on selection, refreshes the
+        /// view.
+        /// </summary>
+        protected override void NotifyPropertyChanged(string info)
+        {
+            base.NotifyPropertyChanged(info);
+            if (info == nameof(LoginItem))
+                UpdateView(LoginItem);
+        }
+
+        private void OnSelectionChanged(object sender, PropertyEventArgs e)
+        {
+            SelectedEventArg<FileRootMode1> args = e as SelectedEventArg<FileRootMode1>;
+            Filename = args.Item.Name + "-" + args.Item.File;
+            var login = args.Item.GetDefaultDB();
+            if (login != null)
+                LoginList = new System.Collections.ObjectModel.ObservableCollection<DefaultLogin>(login.GetItems());
+            else LoginList = new System.Collections.ObjectModel.ObservableCollection<DefaultLogin>();
+            // Picks the first entry, or null when the list is empty.
+            LoginItem = LoginList.FirstOrDefault();
+        }
+
+        public override void CloseExecute(object parameter)
+        {
+            base.CloseExecute(parameter);
+            PropertyCollection.SelectionChanged -= OnSelectionChanged;
+        }
+
+        protected override bool CloseCanExecute(object parameter)
+        {
+            // Closing needs a non-empty retyped password that matches Password.
+            return !string.IsNullOrEmpty(RetypePassword) && RetypePassword == Password;
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<FolderRootMode1> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>>(); set => SetValue(value); }
+        public System.Collections.ObjectModel.ObservableCollection<DefaultLogin> LoginList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<DefaultLogin>>(); set => SetValue(value); }
+
+        public DefaultLogin LoginItem { get => GetValue<DefaultLogin>(); set => SetValue(value); }
+
+        public string Filename { get => GetValue<string>(); set => SetValue(value); }
+    }
+}

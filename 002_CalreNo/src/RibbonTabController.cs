@@ -1,0 +1,119 @@
+using System;
+using System.Windows;
+using DatabaseInterface;
+using SelnoNor.RibbonMenu.RibbonTabs;
+using DrasaRo.AllocateClass;
+using DrasaRo.Calendar;
+using DrasaRo.ClassFee;
+using DrasaRo.Examination;
+using DrasaRo.Profile;
+using DrasaRo.Room;
+using DrasaRo.Syllabus;
+using NNSMSControls.Views;
+using NNSkinEditor;
+
+namespace CalreNo
+{
+    /// <summary>
+    /// Singleton that maps a ribbon button value to the dialog it opens, then hands that dialog to
+    /// UpdateView.
+    /// </summary>
+    public class RibbonTabController
+    {
+        static RibbonTabController _this = new RibbonTabController();
+
+        /// <summary>
+        /// This is the only instance, because the constructor is private.
+        /// </summary>
+        public static RibbonTabController Context { get { return _this; } }
+        public Action<object> UpdateView;
+
+        RibbonTabController() { }
+
+        /// <summary>
+        /// value is one of the ribbon button enums and is dispatched by its runtime type. An
+        /// unknown type or enum member opens nothing.
+        /// </summary>
+        public void RibbonTabAction(object value)
+        {
+            try
+            {
+                Window win = null;
+                if (value is SettingButton)
+                    win = RibbnTabAction((SettingButton)value);
+                else if (value is ViewProfile)
+                    win = RibbnTabAction((ViewProfile)value);
+                else if (value is ViewButton)
+                    win = RibbnTabAction((ViewButton)value);
+                else if (value is ExaminationButton)
+                    win = RibbnTabAction((ExaminationButton)value);
+                else if (value is ClassSyllabusButton)
+                    win = RibbnTabAction((ClassSyllabusButton)value);
+                // An unmapped button stops here, so UpdateView never gets null from this method.
+                if (win == null)
+                    return;
+               
+                // If no UpdateView handler is attached, the dialog is built but never shown.
+                UpdateView?.Invoke(win);
+            }
+            catch (Exception) { }
+        }
+
+        Window RibbnTabAction(SettingButton e)
+        {
+            switch (e)
+            {
+                // The class fee settings dialog opened from the ribbon allows editing.
+                case SettingButton.ClassFee: return new ClassFeeSettingView { DataModel = { IsEditable = true } };
+                case SettingButton.AcademicYear: return new AcademicYearView();
+                case SettingButton.MobileMessage: return new MobileListView();
+                case SettingButton.RoomLocation: return new RoomLocationView();
+                case SettingButton.EditSkin: return new SkinEditorView();
+            }
+            return null;
+        }
+
+        Window RibbnTabAction(ViewProfile e)
+        {
+            switch (e)
+            {
+                case ViewProfile.ViewStudentProfiles: return new StudentProfilesView();
+                case ViewProfile.ViewTeacherProfiles: return new TeacherProfilesView();
+                case ViewProfile.ViewExaminerProfiles: return new ExaminersProfilesDlg();
+                case ViewProfile.ViewQuestionPaperProfiles: return new DrasaRo.SMSText.SMSTextView();
+            }
+            return null;
+        }
+
+        Window RibbnTabAction(ViewButton e)
+        {
+            // Only ViewStudents opens the reports dialog. It gets the active database context and
+            // the button value.
+            if (e == ViewButton.ViewStudents)
+                return new DrasaRo.Reports.ReportsDlg(DatabaseFactory.ActiveContext, e);
+            else
+                return null;
+        }
+
+        Window RibbnTabAction(ExaminationButton e)
+        {
+            switch (e)
+            {
+                case ExaminationButton.TakeTest: return new ExamTestView();
+                case ExaminationButton.Setup: return new ExamSetupView();
+            }
+            return null;
+        }
+
+        Window RibbnTabAction(ClassSyllabusButton e)
+        {
+            switch (e)
+            {
+                case ClassSyllabusButton.Allocate: return new ClassAllocationView();
+                case ClassSyllabusButton.Syllabus: return new SyllabusView();
+            }
+            return null;
+        }
+
+    }
+}

@@ -1,0 +1,129 @@
+using DatabaseInterface;
+using SelnoNor;
+using SelnoNor.Calendar;
+using NNPrinter;
+using NNViewModel;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+
+namespace DrasaRo.Examination
+{
+    public class ExamResultsViewModel : WindowViewModel
+    {
+        public ExamResultsViewModel()
+        {
+            PreviewCommand = new Command(PreviewCommandExecute);
+           
+        }
+
+        protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
+        {
+            base.OnWindowLoaded(sender, e);
+            // Placeholder text shown until a node is selected.
+            SylabusName = "Exam times not defined";
+            AcademicYearRef = MadresahDatabaseFactory.AcademicYearRef;
+            AcademicYearList = new ObservableCollection<string>(AcademicYears.AcademicYearList(DateTime.Now.Year));
+        }
+
+        protected override void OnIdle(object sender, EventArgs e)
+        {
+            base.OnIdle(sender, e);
+            // Apply stays disabled until a node is selected.
+            if (ExamsNode == null) return;
+            ApplyData = ClassExaminations.HasChanged;
+            ApplyCommand.RaiseCanExecute();
+        }
+
+        protected override void NotifyPropertyChanged(string info)
+        {
+            base.NotifyPropertyChanged(info);
+            switch (info)
+            {
+                case "AcademicYearRef":
+                    // Initialize returns the cached tree, so switching back to a year shows its
+                    // unsaved edits.
+                    ExamsNodes = new ObservableCollection<IExamTreeNode>(ClassExaminations.Initialize(AcademicYearRef));
+                    // A year with no classes leaves ExamsNode, and with it the title and view, at
+                    // its previous value.
+                    if(ExamsNodes.Count > 0)
+                    {
+                        ExamsNode = ExamsNodes.FirstOrDefault();
+                        return;
+                    }
+                    break;
+                case "ExamsNode":
+                    SylabusName = ExamsNode?.Name;
+                    // Reading View re-renders the shared layout control for this node.
+                    SelectedPrinter = ExamsNode?.View;
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        protected override bool ApplyCanExecute(object parameter)
+        {
+            return ApplyData;
+        }
+
+        protected override void ApplyExecute(object parameter)
+        {
+            // Saves edits for every year loaded in this session.
+            ClassExaminations.Apply();
+            base.ApplyExecute(parameter);
+        }
+
+        public Command PreviewCommand { get; set; }
+
+        public void PreviewCommandExecute(object parameter)
+        {
+            // ExamsNode must be set. Exceptions from showing the preview are swallowed.
+            var preview = new PrintPreview(new DocumentElement[] { new DocumentElement(ExamsNode.View as UIElement) }, PageLayout.A4s, 90);
+            try
+            {
+                preview.Owner = parameter as Window;
+                preview.ShowDialog();
+            }
+            catch { }
+            finally { preview = null; }
+        }
+
+        public ObservableCollection<string> AcademicYearList
+        {
+            get { return GetValue<ObservableCollection<string>>("AcademicYearList"); }
+            set { SetValue<ObservableCollection<string>>("AcademicYearList", value); }
+        }
+        public string AcademicYearRef
+        {
+            get { return Getstring("AcademicYearRef"); }
+            set { SetValue<string>("AcademicYearRef", value); }
+        }
+        public string SylabusName
+        {
+            get { return Getstring("SylabusName"); }
+            set { SetValue<string>("SylabusName", value); }
+        }
+        public ObservableCollection<IExamTreeNode> ExamsNodes
+        {
+            get { return GetValue<ObservableCollection<IExamTreeNode>>("ExamsNodes"); }
+            set { SetValue<ObservableCollection<IExamTreeNode>>("ExamsNodes", value); }
+        }
+        public IExamTreeNode ExamsNode
+        {
+            get { return GetValue<IExamTreeNode>("ExamsNode"); }
+            set { SetValue<IExamTreeNode>("ExamsNode", value); }
+        }
+        public ObservableCollection<object> SelectedView
+        {
+            get { return GetValue<ObservableCollection<object>>("SelectedView"); }
+            set { SetValue<ObservableCollection<object>>("SelectedView", value); }
+        }
+        public object SelectedPrinter
+        {
+            get { return GetValue<object>("SelectedPrinter"); }
+            set { SetValue<object>("SelectedPrinter", value); }
+        }
+    }
+}
