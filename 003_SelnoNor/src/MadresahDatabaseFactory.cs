@@ -3,6 +3,7 @@ using System.Linq;
 using DatabaseInterface;
 using DatabaseInterface.Default;
 using DatabaseInterface.Model;
+using SQLDatabase = DatabaseInterface.SQLDatabase;
 using SelnoNor.Calendar;
 using SelnoNor.ClassAllocation;
 using SelnoNor.ClassFee;

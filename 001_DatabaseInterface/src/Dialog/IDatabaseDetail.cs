@@ -1,10 +1,6 @@
-using DatabaseInterface.Database.Sqlite3;
-using DatabaseInterface.SQLDatabase.Cache;
-using NewNewNew.Controls;
 using System.Collections.Generic;
 using System.Windows;
 using System.Collections.Concurrent;
-using DatabaseInterface.Database.SqlCE;
 using DatabaseInterface.SQLDatabase;
 using System.Windows.Controls;
 using DatabaseInterface.Database.Mysql;

@@ -1,7 +1,3 @@
-using DatabaseInterface.Database.SqlCE;
-using DatabaseInterface.Database.Sqlite3;
-using DatabaseInterface.Database.XmlTree;
-using DatabaseInterface.SQLDatabase.Cache;
 using System.Collections.ObjectModel;
 using System.Windows;
 

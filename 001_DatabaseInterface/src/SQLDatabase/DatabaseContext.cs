@@ -97,7 +97,7 @@ namespace DatabaseInterface.SQLDatabase
 
                 case "Double":
                   if (dr[pr.Name].GetType().Name == "DBNull")
-                    pr.SetValue(m, 0, null);
+                    pr.SetValue(m, 0.0, null);
                   else
                     pr.SetValue(m, Convert.ToDouble(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
                   break;
@@ -139,6 +139,8 @@ namespace DatabaseInterface.SQLDatabase
                 default:
                   // Enum names are parsed case-insensitively; a numeric string such as "2" also
                   // parses.
+                  if (dr[pr.Name] is DBNull)
+                    break;
                   if (pr.PropertyType.IsEnum)
                     pr.SetValue(m, Enum.Parse(pr.PropertyType, dr[pr.Name].ToString(), true), null);
                   else
@@ -332,8 +334,8 @@ namespace DatabaseInterface.SQLDatabase
     }
 
     /// <summary>
-    /// The primary key becomes an int IDENTITY(1,1); every other column is NOT NULL, so inserts
-    /// must supply a value for each.
+    /// The primary key becomes an int IDENTITY(1,1); the other columns take NULL for a missing
+    /// value.
     /// </summary>
     protected virtual string CreateTableScript(string table, PropertyInfo[] infos, string primaryKey)
     {
@@ -350,7 +352,7 @@ namespace DatabaseInterface.SQLDatabase
         }
         else
         {
-          str = "  [" + info.Name + "] " + GetSQLTypeAsString(info.PropertyType) + " NOT NULL";
+          str = "  [" + info.Name + "] " + GetSQLTypeAsString(info.PropertyType);
         }
 
         if (info != infos.Last())

@@ -15,6 +15,7 @@ namespace DatabaseInterface.SQLDatabase
   internal sealed class SqlCompact : DatabaseContext
   {
     private string _errorMessage = string.Empty;
+    private string _file;
 
     public SqlCompact(string dataSource, string Password) : base(dataSource)
     {
@@ -28,13 +29,14 @@ namespace DatabaseInterface.SQLDatabase
     }
 
     /// <summary>
-    /// A path without an extension gets ".sdf". Only the connection string sees it; DataSource
-    /// keeps the caller's value.
+    /// A path without an extension gets ".sdf". The connection string and the file checks see it;
+    /// DataSource keeps the caller's value.
     /// </summary>
     private void Login(string dataSource, string Password)
     {
       if (string.IsNullOrEmpty(Path.GetExtension(dataSource)))
         dataSource += ".sdf";
+      _file = dataSource;
 
       ConnectionString = string.Concat("DataSource = " + dataSource,
                                        string.IsNullOrEmpty(Password) ? "" : ("; Password = " + Password));
@@ -45,7 +47,7 @@ namespace DatabaseInterface.SQLDatabase
     /// </summary>
     public override void CreateDatabase()
     {
-      if (File.Exists(DataSource))
+      if (File.Exists(_file))
         return;
       SqlCeEngine engine = new SqlCeEngine(ConnectionString);
       engine.CreateDatabase();
@@ -137,8 +139,8 @@ namespace DatabaseInterface.SQLDatabase
     }
 
     /// <summary>
-    /// Maps CLR types to column types; unlisted types fall back to nvarchar(MAX), and plain strings
-    /// are capped at 1000 characters.
+    /// Maps CLR types to column types; unlisted types fall back to ntext, and plain strings are
+    /// capped at 1000 characters.
     /// </summary>
     protected override string GetSQLTypeAsString(Type dataType)
     {
@@ -151,19 +153,19 @@ namespace DatabaseInterface.SQLDatabase
         case "Int16": return "[smallint]";
         case "Int32": return "[int]";
         case "Int64": return "[bigint]";
-        case "Byte": return "[tinyint] UNSIGNED";
-        case "UInt16": return "[smallint] UNSIGNED";
-        case "UInt32": return "[int] UNSIGNED";
+        case "Byte": return "[tinyint]";
+        case "UInt16": return "[int]";
+        case "UInt32": return "[bigint]";
         case "UInt64": return "[bigint]";
         case "Single": return "[float]";
         case "Double": return "[float]";
         case "Decimal": return "[decimal]";
         case "DateTime": return "[datetime]";
         case "Guid": return "[uniqueidentifier]";
-        case "Object": return "[variant]";
+        case "Object": return "[ntext]";
         case "String": return "[nvarchar](1000)";
         case "Byte[]": case "Image": return "[image]";
-        default: return "[nvarchar](MAX)";
+        default: return "[ntext]";
       }
     }
 
@@ -174,11 +176,23 @@ namespace DatabaseInterface.SQLDatabase
       {
         if (SQL.ToUpper().Contains("@" + info.Name.ToUpper()))
         {
-          list.Add(new SqlCeParameter("@" + info.Name, info.GetValue(value, null)));
+          list.Add(new SqlCeParameter("@" + info.Name, ParameterValue(info.GetValue(value, null))));
         }
       }
 
       return list.ToArray();
+    }
+
+    /// <summary>
+    /// Null, and a date before SQL CE's range, are stored as NULL; a list as its items joined by '|'.
+    /// </summary>
+    private static object ParameterValue(object value)
+    {
+      if (value == null || (value is DateTime date && date == DateTime.MinValue))
+        return DBNull.Value;
+      if (value is IEnumerable<string> list)
+        return string.Join("|", list);
+      return value;
     }
 
     private SqlCeParameter[] CreateSqlCeParameter(string SQL, DataRow row)

@@ -45,7 +45,7 @@ namespace DatabaseInterface.UIControls
         {
             if (AppKeyValid())
             {
-                AddUserLoginView view = new AddUserLoginView()
+                var view = new Dialog.AddLoginUsersDlg(new SQLContext(DatabaseLogin), AppCodes?.ToArray() ?? new string[0])
                 {
                     Owner = Application.Current.MainWindow,
                 };
@@ -65,6 +65,9 @@ namespace DatabaseInterface.UIControls
 
 
         public Action<object> Close { get; set; }
+
+        /// <summary>The roles a new login can be given.</summary>
+        public ObservableCollection<string> AppCodes { get; set; }
 
         public override string AppKey
         {
@@ -210,6 +213,7 @@ namespace DatabaseInterface.UIControls
 
                 case "UserName":
                 case "Password":
+                    _LoginValid = false;
                     if (!String.IsNullOrEmpty(UserName) && !String.IsNullOrEmpty(Password))
                     {
                         if (UserLogins == null)

@@ -7,6 +7,7 @@ using System.Data;
 using System.IO;
 using System.Linq.Expressions;
 using System.Windows;
+using PropertyCollection = NNViewModel.PropertyCollection;
 
 namespace DatabaseInterface.Views
 {

@@ -37,10 +37,8 @@ namespace SelnoNor.RibbonMenu
 
             _setupUsers = new RibbonApplicationMenuModel(Resources.User_32x.GetHbitmap(), "Setup users", value =>
             {
-                var singleModel = new AddUserLoginView() { Owner = Application.Current.MainWindow };
-
                 // The access level choices are the names of the UserTypes enum.
-                singleModel.DataModel.AccessLevelTypes.AddRange(Enum.GetNames(typeof(UserTypes)));
+                var singleModel = new DatabaseInterface.Dialog.AddLoginUsersDlg(DatabaseFactory.ActiveContext, Enum.GetNames(typeof(UserTypes))) { Owner = Application.Current.MainWindow };
                 singleModel.ShowDialog();
             });
 

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Navigation;
 
-using TallaRio;
+using NNViewModel;
 
 namespace SyreRex.Browser
 {

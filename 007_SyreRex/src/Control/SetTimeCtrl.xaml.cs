@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using TallaRio;
+using NNViewModel;
 
 namespace SyreRex.Control
 {

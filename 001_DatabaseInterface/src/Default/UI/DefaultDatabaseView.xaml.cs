@@ -84,7 +84,7 @@ namespace DatabaseInterface.Default.UI
                 if (_appKeys == null)
                     _appKeys = new AppKeys(SelectedRow.NewDefaultLogin);
 
-                var item = _appKeys.GetItem(SelectedRow.DataSource, AppCode, AppName);
+                var item = _appKeys.GetItem(SelectedRow.DataSource.Trim(), AppCode, AppName);
                 if (item == null) item = new AppKeyItem()
                 {
                     DataSource = SelectedRow.DataSource.Trim(),
@@ -113,7 +113,7 @@ namespace DatabaseInterface.Default.UI
         {
             if (_appKeys == null)
                 _appKeys = new AppKeys(SelectedRow.NewDefaultLogin);
-            var item = _appKeys.GetItem(SelectedRow.DataSource, AppCode, AppName);
+            var item = _appKeys.GetItem(SelectedRow.DataSource.Trim(), AppCode, AppName);
             if (item != null)
             {
                 AppCode = item.AppCode;

@@ -1,4 +1,3 @@
-using DatabaseInterface.UI;
 using NNViewModel;
 using System;
 using System.Windows;
@@ -65,6 +64,7 @@ namespace DatabaseInterface.Default.UI
             FileName = args.Item.Name + "-" + args.Item.File;
             FullName = args.Item.FullPath;
             ApplyData = true;
+            DialogResult = true;
         }
 
         /// <summary>
