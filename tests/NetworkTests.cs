@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using NNSMSControls.Views;
+using NNTCPInterface;
+using NNTCPInterface.Packets;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The school network on loopback, with the SMS gateway stand-in as the phone.</summary>
+    public class NetworkTests
+    {
+        static int Listen()
+        {
+            NetworkList.HostNetwork.DisconnectListener();
+            NetworkList.HostNetwork.Address = IPAddress.Loopback;
+            NetworkList.HostNetwork.Port = 0;
+            NetworkList.HostNetwork.ConnectListener();
+            return NetworkList.HostNetwork.Port;
+        }
+
+        static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++) Thread.Sleep(25);
+            Assert.True(done());
+        }
+
+        static NetworkItem Phone(SmsGateway.Gateway gateway) =>
+            NetworkList.List.First(x => x.ClientConnected && x.Name == Environment.MachineName && !ReferenceEquals(x, gateway.Link));
+
+        [Fact]
+        public void ListenerSeesAMachineJoinAndDrop()
+        {
+            int port = Listen();
+            var changes = new List<NetworkArg>();
+            EventHandler<NetworkArg> handler = (s, e) => { lock (changes) changes.Add(e); };
+            NetworkList.List.ChangeStatus += handler;
+            var gateway = new SmsGateway.Gateway("127.0.0.1", port);
+            Until(() => NetworkList.List.Any(x => x.ClientConnected && !ReferenceEquals(x, gateway.Link)));
+            var phone = Phone(gateway);
+
+            gateway.Link.Disconnect();
+            Until(() => !phone.ListenerConnected && !NetworkList.List.Contains(phone));
+            NetworkList.List.ChangeStatus -= handler;
+            lock (changes) Assert.Contains(changes, x => x.Item == phone && x.HasChanged);
+        }
+
+        [Fact]
+        public void SmsReachesTheGatewayAndItsReplyComesBack()
+        {
+            var gateway = new SmsGateway.Gateway("127.0.0.1", Listen());
+            Until(() => NetworkList.List.Any(x => x.ClientConnected && !ReferenceEquals(x, gateway.Link)));
+            var phone = Phone(gateway);
+            string reply = null;
+            IDataKey key = null;
+            phone.ClientSMSAction = (text, data) => { key = data; reply = text; };
+
+            var packet = new SMSPacket("StREF00001", "+447700900123", "School closes early");
+            phone.SendSMSMessage(packet);
+            Until(() => !phone.Wait);
+
+            Assert.Equal("Sent to +447700900123", reply);
+            Assert.Same(packet, key);
+            var sent = gateway.Received.Single();
+            Assert.Equal(("+447700900123", "School closes early"), (sent.PhoneNumber, sent.Message));
+            gateway.Link.Disconnect();
+        }
+
+        [Fact]
+        public void ABatchGoesOneByOneToCheckedContacts()
+        {
+            var gateway = new SmsGateway.Gateway("127.0.0.1", Listen());
+            Until(() => NetworkList.List.Any(x => x.ClientConnected && !ReferenceEquals(x, gateway.Link)));
+            var phone = Phone(gateway);
+            string last = null;
+            phone.ClientSMSAction = (text, data) => last = text;
+            var batch = new SendCollectionViewModel
+            {
+                Client = phone,
+                Packets = { new SMSPacket("A", "+441", "Hi"), new SMSPacket("B", "+442", "Hi") },
+                Send = (packet, report) => { phone.SendSMSMessage(packet); while (phone.Wait) Thread.Sleep(5); report(last); },
+            };
+            batch.SendAll();
+
+            Assert.Equal(new[] { "+441", "+442" }, gateway.Received.Select(x => x.PhoneNumber));
+            Assert.Equal(new[] { "+441: Sent to +441", "+442: Sent to +442" }, batch.Replies);
+            Assert.Equal(2, batch.Sent);
+            gateway.Link.Disconnect();
+        }
+
+        class Tables : IDatabaseSerializer
+        {
+            public DataTable Table(string name)
+            {
+                var dt = new DataTable(name);
+                dt.Columns.Add("ClassRef");
+                dt.Columns.Add("Name");
+                dt.Rows.Add("ClREF00001", "Class A");
+                return name == "AllocateClasses" ? dt : null;
+            }
+            public IEnumerable<DataRow> GetRows(string table, string column, string value) => Table(table).Rows.Cast<DataRow>();
+        }
+
+        [Fact]
+        public void TablesAskedFromAnotherMachineArriveWithTheirRows()
+        {
+            int port = Listen();
+            NetworkList.HostNetwork.Database = new Tables();
+            var client = new NetworkList().Connect("127.0.0.1", port);
+            var table = client.GetTable("AllocateClasses");
+            Assert.Equal("Class A", table.Rows[0]["Name"]);
+            Assert.Null(client.GetTable("Missing"));
+            client.Disconnect();
+            NetworkList.HostNetwork.Database = null;
+        }
+    }
+}
