@@ -1,5 +1,5 @@
 using DatabaseInterface;
-using DatabaseInterface.Dialog.Controls;
+using DatabaseInterface.UIControls;
 using SelnoNor;
 using DrasaRo.Calendar;
 using NNTCPInterface;
@@ -80,9 +80,9 @@ namespace DrasaRo
             {
                 IsToolBarVisible = Visibility.Hidden;
                 {
-                    sender.DataContext = new UserLoginCtrlViewModel(ActiveContext)
+                    sender.DataContext = new UserLoginCtrlModel()
                     {
-                        SelectControl = SelectControl,
+                        Close = x => SelectControl(x as ViewModel),
                         AppCodes = new ObservableCollection<string>(Enum.GetNames(typeof(UserTypes)))
                     };
                 }
@@ -96,7 +96,7 @@ namespace DrasaRo
         void SelectControl(ViewModel sender)
         {
             //Show menus once the user has logged in
-            if (sender.GetType().Name == typeof(UserLoginCtrlViewModel).Name)
+            if (sender.GetType().Name == typeof(UserLoginCtrlModel).Name)
             {
                 IsToolBarVisible = Visibility.Visible;
                 //update detail

@@ -10,6 +10,10 @@ namespace SelnoNor.Calendar
         TermTime, 
         ParentsEvening, 
         StaffInsert, 
-        Others
+        Others,
+        Enrollment,
+        Festival,
+        Year,
+        School
     }
 }

@@ -1,8 +1,6 @@
 using NNViewModel;
 using SelnoNor.ClassAllocation;
-using SelnoNor.SubjectAllocation;
 using SelnoNor.Calendar;
-using SelnoNor.Report;
 using SelnoNor.Syllabus;
 using SelnoNor.Rooms;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using SelnoNor.Calendar;
 using SelnoNor.ClassAllocation;
-using SelnoNor.Grades;
 using SelnoNor.Rooms;
 using System;
 using System.Collections.Generic;
@@ -12,8 +11,6 @@ using SelnoNor.Syllabus;
 using NNViewModel;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using SelnoNor.Users;
-using SelnoNor.Notes;
 using DrasaRo.AllocateClass.Controls;
 
 

@@ -8,9 +8,6 @@ using NNViewModel;
 using SelnoNor.Rooms;
 using SelnoNor.Syllabus;
 using SelnoNor.Calendar;
-using SelnoNor.Grades;
-using SelnoNor.Courses;
-using SelnoNor.Users;
 using Microsoft.Win32;
 using SelnoNor.ClassAllocation;
 

@@ -3,15 +3,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using DrasaRo;
-using SelnoNor.Attendance;
-using SelnoNor.Users;
-using SelnoNor.Grades;
 using SelnoNor.Syllabus;
 using SelnoNor.Calendar;
-using SelnoNor.Courses;
 using SelnoNor.Rooms;
-using SelnoNor.Publication;
-using SelnoNor.Allocation;
 
 
 namespace DrasaRo.AllocateClass

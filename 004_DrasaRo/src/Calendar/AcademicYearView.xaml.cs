@@ -100,7 +100,7 @@ namespace DrasaRo.Calendar
 			};
 			var date = SyreRex.IslamicCalender.Calender.RamadanDate;
 			rows.Add(new AcademicItem(new SelnoNor.Calendar.AcademicDates() { AcademicYearRef = AcademicYearItem, AcademicDay = SelnoNor.Calendar.AcademicDayType.School, Description = "Ramadhan", StartDate = date, EndDate = date.AddDays(30) }, PreviousYear));
-			var time = SyreRex.IslamicCalender.Calender.GetDate(DateTime.Now, SyreRex.IslamicCalender.IslamicMonths.DhuAlHijjah, 8);
+			var time = SyreRex.IslamicCalender.Calender.GetDate(DateTime.Now, SyreRex.IslamicCalender.IslamicMonths.Dhu_al_Hijjah, 8);
 			rows.Add(new AcademicItem(new SelnoNor.Calendar.AcademicDates() { AcademicYearRef = AcademicYearItem, AcademicDay = SelnoNor.Calendar.AcademicDayType.School, Description = "Hajj", StartDate = time, EndDate = time.AddDays(7) }, PreviousYear));
 			return rows;
 		}

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SelnoNor.Profile;
 using SelnoNor.Profile.Common;
-using SelnoNor.Serializer;
 using NNViewModel;
 using DrasaRo.Search;
 
@@ -58,7 +57,7 @@ namespace DrasaRo.Profile
         }
 
         public System.Windows.Input.ICommand AddExternalCommand { get; set; }
-        private bool AddExternalCanExecute(object parameter) { return false; }
+        private bool AddExternalCanExecute(object parameter) { return true; }
         private void AddExternalExecute(object parameter)
         {
             var examiner = _examinerList.GetNewExaminer();
@@ -69,7 +68,7 @@ namespace DrasaRo.Profile
         }
 
         public System.Windows.Input.ICommand AddInternalCommand { get; set; }
-        private bool AddInternalCanExecute(object parameter) { return false; }
+        private bool AddInternalCanExecute(object parameter) { return true; }
         private void AddInternalExecute(object parameter)
         {
             var dlg = new SearchDlg(SearchType.Teacher) { Owner = Application.Current.MainWindow };
@@ -87,7 +86,7 @@ namespace DrasaRo.Profile
         }
 
         public System.Windows.Input.ICommand RemoveCommand { get; set; }
-        private bool RemoveCanExecute(object parameter) { return false; }
+        private bool RemoveCanExecute(object parameter) { return _selectedNode != null; }
         private void RemoveExecute(object parameter)
         {
             // Examiners already assigned cannot be removed. This is checked before asking for
@@ -114,7 +113,7 @@ namespace DrasaRo.Profile
             SelectItem?.Invoke(sel);
         }
 
-        protected override bool ApplyCanExecute(object parameter) { return false; }
+        protected override bool ApplyCanExecute(object parameter) { return IsChanged; }
         protected override void ApplyExecute(object parameter)
         {
             // Only edited nodes are saved. The ID returned by SetItem is stored on the person, and
@@ -126,7 +125,7 @@ namespace DrasaRo.Profile
             }
         }
 
-        protected override bool CloseCanExecute(object parameter) { return false; }
+        protected override bool CloseCanExecute(object parameter) { return true; }
 
         /// <summary>
         /// An edited node whose name is blank or whitespace does not count as a pending change.

@@ -187,17 +187,6 @@ namespace DrasaRo.Syllabus
         public ObservableCollection<CourseSyllabusTreeNode> Rows { get; set; }
     }
 
-    public interface ICourseSyllabusNode
-    {
-        ContentControl GetView(string view);
-        CourseSyllabusViewModel DataContext { get; }
-        string Name { get; }
-        string Title { get; }
-        string SylabusRef { get; }
-        ContentControl View { get; }
-        CourseSyllabus Course { get; }
-    }
-
     /// <summary>
     /// Child node that defers to its root. SubName chooses which page it shows.
     /// </summary>

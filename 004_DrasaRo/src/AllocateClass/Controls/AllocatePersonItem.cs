@@ -393,14 +393,14 @@ namespace DrasaRo.AllocateClass.Controls
         {
             // Each AttendedDetails record is subtracted below as one day.
             var attendItems = DatabaseInterface.DatabaseFactory.Model<AttendedDetails>().GetItems(person.AcademicYear, person.StudentRef);
-            var daysInYear = DatabaseInterface.DatabaseFactory.Model<AcademicYears>().Data.FirstOrDefault(x => x.AcademicDay == AcademicDayType.Exam && x.AcademicYearRef == person.AcademicYear);
+            var daysInYear = DatabaseInterface.DatabaseFactory.Model<AcademicYears>().Data.FirstOrDefault(x => x.AcademicDay == AcademicDayType.Exams && x.AcademicYearRef == person.AcademicYear);
 
             // The Exam-type entry for the year gives the base span in days.
             var numberOfDays = (daysInYear.EndDate - daysInYear.StartDate).Days;
 
             // The spans of all other periods, except festivals, are subtracted from the base.
             foreach (var items in DatabaseInterface.DatabaseFactory.Model<AcademicYears>()
-                .Data.Where(x => x.AcademicDay != AcademicDayType.Exam && x.AcademicDay != AcademicDayType.Festival && x.AcademicYearRef == person.AcademicYear))
+                .Data.Where(x => x.AcademicDay != AcademicDayType.Exams && x.AcademicDay != AcademicDayType.Festival && x.AcademicYearRef == person.AcademicYear))
             {
                 numberOfDays -= (items.EndDate - items.StartDate).Days;
             }

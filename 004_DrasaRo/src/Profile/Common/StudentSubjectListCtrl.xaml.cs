@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using SelnoNor;
 using NNViewModel;
-using SelnoNor.Profile.Students;
 using SelnoNor.Profile.Common;
 using DatabaseInterface;
 using SelnoNor.Profile;

@@ -9,8 +9,6 @@ using SelnoNor.Calendar;
 using SelnoNor.ClassFee;
 using SelnoNor.Profile;
 using SelnoNor.Profile.Common;
-using SelnoNor.Profile.Staffs;
-using SelnoNor.Profile.Students;
 using NNViewModel;
 
 

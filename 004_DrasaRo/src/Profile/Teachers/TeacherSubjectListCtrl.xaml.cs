@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using SelnoNor.Profile.Common;
-using SelnoNor.Profile.Students;
 using NNViewModel;
 using SelnoNor.Profile;
 using DatabaseInterface;

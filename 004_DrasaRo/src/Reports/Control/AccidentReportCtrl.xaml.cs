@@ -66,7 +66,8 @@ namespace DrasaRo.Reports.Control
 
         public AccidentReportCtrlViewModel(IDatabaseContext db):this()
         {
-            
+            _db = db;
+            _context = DatabaseFactory.Model<AccidentReports>();
         }
 
         protected override void OnIdle(object sender, EventArgs e)

@@ -53,6 +53,8 @@ namespace DrasaRo.Reports.Control
 
         public BehaviourReportCtrlViewModel(IDatabaseContext db) : this()
         {
+            _db = db;
+            _context = DatabaseFactory.Model<BehaviourReports>();
         }
 
         protected override void OnIdle(object sender, EventArgs e)
