@@ -112,8 +112,17 @@ namespace Tests
             NetworkList.HostNetwork.Database = new Tables();
             var client = new NetworkList().Connect("127.0.0.1", port);
             var table = client.GetTable("AllocateClasses");
+            Assert.Equal("ClREF00001", table.Rows[0]["ClassRef"]);
             Assert.Equal("Class A", table.Rows[0]["Name"]);
             Assert.Null(client.GetTable("Missing"));
+            client.Disconnect();
+
+            // The open school database serves its tables the same way.
+            var login = School.Open(School.Local);
+            DatabaseInterface.DatabaseFactory.Model<SelnoNor.ClassAllocation.AllocateClasses>().SetItem(new SelnoNor.ClassAllocation.AllocatedClass { ClassRef = "ClREF00009", Name = "Class B" });
+            NetworkList.HostNetwork.Database = new DatabaseInterface.DataTableModel(login);
+            client = new NetworkList().Connect("127.0.0.1", port);
+            Assert.Equal("Class B", client.GetTable("AllocateClasses").Rows[0]["Name"]);
             client.Disconnect();
             NetworkList.HostNetwork.Database = null;
         }

@@ -8,9 +8,10 @@ using NNViewModel;
 namespace DatabaseInterface
 {
   /// <summary>
-  /// A whole database seen without types: its tables, for the database editor.
+  /// A whole database seen without types: its tables, for the database editor, and for the
+  /// machines on the network that ask for them.
   /// </summary>
-  public class DataTableModel
+  public class DataTableModel : NNTCPInterface.IDatabaseSerializer
   {
     public DataTableModel(ILoginDetail login)
     {
@@ -30,6 +31,16 @@ namespace DatabaseInterface
         try { return DB.TableList; }
         catch (Exception) { return null; }
       }
+    }
+
+    public DataTable Table(string tableName)
+    {
+      return TableList?.Contains(tableName) == true ? DB.ExecuteSQL("SELECT * FROM " + tableName) : null;
+    }
+
+    public IEnumerable<DataRow> GetRows(string table, string column, string value)
+    {
+      return Table(table)?.Rows.Cast<DataRow>().Where(x => x[column].ToString() == value) ?? Enumerable.Empty<DataRow>();
     }
 
     /// <summary>The table names as a table; throws when the database cannot be read.</summary>
