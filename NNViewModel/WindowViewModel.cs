@@ -84,8 +84,10 @@ namespace NNViewModel
             CloseWindow();
         }
 
+        /// <summary>Closes the window with DialogResult false.</summary>
         protected virtual void CancelExecute(object parameter)
         {
+            DialogResult = false;
             CloseWindow();
         }
 

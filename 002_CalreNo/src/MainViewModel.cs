@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using DatabaseInterface;
 using DatabaseInterface.UIControls;
 using DrasaRo.ClassStatus;
-using DrasaRo.Course;
 using DrasaRo.Calendar;
 using DrasaRo.Profile;
 using SelnoNor;
@@ -37,6 +36,13 @@ namespace CalreNo
             RibbonImageCommand = new Command(RibbonImageCommandExecute);
             CalenderContext = new CalenderCtrlModel();
             TabEnabled = false;
+            // The ribbon's buttons open their screens through the controller, which hands each
+            // one back to UpdateView; logging in also ends in UpdateView.
+            RibbonTabController.Context.UpdateView = UpdateView;
+            RibbonMenu = new RibbonApplicationMenu(UpdateView, Enum.GetNames(typeof(UserTypes)));
+            RibbonTabItems = new RibbonTab(RibbonTabController.Context.RibbonTabAction);
+            LoginDataModel = new UserLoginCtrlModel { Close = UpdateView, AppCodes = new ObservableCollection<string>(Enum.GetNames(typeof(UserTypes))) };
+            ShowCalender = Visibility.Collapsed;
         }
 
         protected override void NotifyPropertyChanged(string info)
@@ -90,6 +96,11 @@ namespace CalreNo
                          DatabaseFactory.SelectedUser = _userLoginModel.SelectedUser;
                          MadresahDatabaseFactory.Login(_userLoginModel.DatabaseLogin);
                          ClassDataContext = new ClassStatusCtrlViewModel();
+                         UpdateRibbonLayout();
+                         TabEnabled = true;
+                         // Other machines on the network read this database's tables.
+                         NNTCPInterface.NetworkList.HostNetwork.Database = new DataTableModel(_userLoginModel.DatabaseLogin);
+                         NNTCPInterface.NetworkList.HostNetwork.ConnectListener();
                      }
                      Refresh();
                      ShowCalender = Visibility.Visible;
@@ -102,7 +113,7 @@ namespace CalreNo
             // A user without an app code gets the Admin ribbon layout.
             string appCode = DatabaseFactory.SelectedUser.AppCode;
             if (string.IsNullOrEmpty(appCode))
-                appCode = UserTypes.Admin.ToString();
+                appCode = UserTypes.Administrator.ToString();
 
             (RibbonMenu as RibbonApplicationMenu).Show(appCode);
             // The collections must be the RibbonApplicationMenu and RibbonTab types, or the null

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using DatabaseInterface;
+using SelnoNor;
 using SelnoNor.RibbonMenu.RibbonTabs;
 using DrasaRo.AllocateClass;
 using DrasaRo.Calendar;
@@ -64,11 +65,11 @@ namespace CalreNo
             switch (e)
             {
                 // The class fee settings dialog opened from the ribbon allows editing.
-                case SettingButton.ClassFee: return new ClassFeeSettingView { DataModel = { IsEditable = true } };
+                case SettingButton.ClassFees: return new ClassFeeSettingView { DataModel = { IsEditable = true } };
                 case SettingButton.AcademicYear: return new AcademicYearView();
-                case SettingButton.MobileMessage: return new MobileListView();
+                case SettingButton.ComputerList: return new MobileListView();
                 case SettingButton.RoomLocation: return new RoomLocationView();
-                case SettingButton.EditSkin: return new SkinEditorView();
+                case SettingButton.SkinEditor: return new SkinEditorView();
             }
             return null;
         }
@@ -77,20 +78,22 @@ namespace CalreNo
         {
             switch (e)
             {
-                case ViewProfile.ViewStudentProfiles: return new StudentProfilesView();
-                case ViewProfile.ViewTeacherProfiles: return new TeacherProfilesView();
-                case ViewProfile.ViewExaminerProfiles: return new ExaminersProfilesDlg();
-                case ViewProfile.ViewQuestionPaperProfiles: return new DrasaRo.SMSText.SMSTextView();
+                case ViewProfile.Students: return new StudentProfilesView();
+                case ViewProfile.Teachers: return new TeacherProfilesView();
+                case ViewProfile.Examiners: return new ExaminersProfilesDlg();
+                case ViewProfile.SMSText: return new DrasaRo.SMSText.SMSTextView();
             }
             return null;
         }
 
         Window RibbnTabAction(ViewButton e)
         {
-            // Only ViewStudents opens the reports dialog. It gets the active database context and
-            // the button value.
-            if (e == ViewButton.ViewStudents)
+            // Reports opens the reports dialog with the active database context and the button
+            // value; SMS opens the SMS screen over the tables of the open database.
+            if (e == ViewButton.Reports)
                 return new DrasaRo.Reports.ReportsDlg(DatabaseFactory.ActiveContext, e);
+            else if (e == ViewButton.SMSView)
+                return new NNServerClientViews.SMS.SMSView(new DataTableModel(MadresahDatabaseFactory.UserLogin));
             else
                 return null;
         }
@@ -99,8 +102,8 @@ namespace CalreNo
         {
             switch (e)
             {
-                case ExaminationButton.TakeTest: return new ExamTestView();
-                case ExaminationButton.Setup: return new ExamSetupView();
+                case ExaminationButton.ExamResults: return new ExamResultsView();
+                case ExaminationButton.SetupExams: return new ExamSetupView();
             }
             return null;
         }
@@ -109,7 +112,7 @@ namespace CalreNo
         {
             switch (e)
             {
-                case ClassSyllabusButton.Allocate: return new ClassAllocationView();
+                case ClassSyllabusButton.ClassAllocation: return new ClassAllocationView();
                 case ClassSyllabusButton.Syllabus: return new SyllabusView();
             }
             return null;

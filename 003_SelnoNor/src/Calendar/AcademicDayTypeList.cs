@@ -53,6 +53,10 @@ namespace SelnoNor.Calendar
                     {"Parent evenings", AcademicDayType.ParentsEvening },
                     {"Insert Day", AcademicDayType.StaffInsert },
                     {"Others", AcademicDayType.Others },
+                    {"Enrollment", AcademicDayType.Enrollment },
+                    {"Festival", AcademicDayType.Festival },
+                    {"Year", AcademicDayType.Year },
+                    {"School", AcademicDayType.School },
                 };
             }
         }

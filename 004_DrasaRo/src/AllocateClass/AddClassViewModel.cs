@@ -86,7 +86,7 @@ namespace DrasaRo.AllocateClass
                     if (string.IsNullOrEmpty(TransferYearRef) || TransferFromItem == null)
                         StudentProfileRows = new ObservableCollection<AllocatePersonItem>();
                     else
-                        StudentProfileRows = new ObservableCollection<AllocatePersonItem>(new AllocatePersonList(TransferYearRef, TransferFromItem).Students);
+                        StudentProfileRows = new ObservableCollection<AllocatePersonItem>(new AllocatePersonList(TransferYearRef, TransferFromItem, null).Students);
                     break;
                 case nameof(TransferFromList):
                     List<AllocatedClass> List = new List<AllocatedClass>();
@@ -125,6 +125,13 @@ namespace DrasaRo.AllocateClass
         protected override bool ApplyCanExecute(object parameter)
         {
             return ApplyData;
+        }
+
+        /// <summary>OK: the caller reads the class from this dialog when it returns true.</summary>
+        protected override void ApplyExecute(object parameter)
+        {
+            DialogResult = true;
+            base.ApplyExecute(parameter);
         }
 
         private bool IsValid()

@@ -37,7 +37,7 @@ namespace DrasaRo.Calendar
 		public AcademicYearViewModel()
 		{
 			AddCommand = new NNViewModel.Command(AddCommandExecute);
-			RemoveCommand = new NNViewModel.Command(RemoveCommandExecute);
+			RemoveCommand = new NNViewModel.Command(RemoveCommandExecute, RemoveCommandCanExecute);
 		}
 
 		protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
@@ -204,7 +204,7 @@ namespace DrasaRo.Calendar
 		{
 			// Item is cleared while the fields are copied, so NotifyPropertyChanged skips the
 			// colour lookup and the change check. It is set last, so the baseline equals the
-			// copied data.
+			// copied data; only a row not stored yet starts as changed.
 			Item = null;
 			var item = data as SelnoNor.Calendar.AcademicDates;
 			ID = item.ID;
@@ -216,6 +216,8 @@ namespace DrasaRo.Calendar
 			EndDate = item.EndDate;
 			Information = item.Information;
 			Item = data as SelnoNor.Calendar.AcademicDates;
+			// A row not stored yet, such as a default row, is a change to apply.
+			HasChanged = ID < 0;
 		}
 
 		protected override void NotifyPropertyChanged(string info)

@@ -105,7 +105,10 @@ namespace DrasaRo.Calendar
 				StartTime = StartTime,
 				EndTime = EndTime
 			};
-			_eventCalendars.SetItem(calendar);
+			// The stored ID is kept, so a second Apply updates the same appointment.
+			ID = _eventCalendars.SetItem(calendar);
+			DialogResult = true;
+			base.ApplyExecute(parameter);
 		}
 
 		protected override bool CloseCanExecute(object parameter)

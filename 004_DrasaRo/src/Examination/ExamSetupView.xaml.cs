@@ -37,7 +37,7 @@ namespace DrasaRo.Examination
         /// Shared by every instance of this view. It is used to assign and save a course objective
         /// reference when a subject that has none is dragged.
         /// </summary>
-        private static CourseObjectiveDetails _courseObjectiveDetails = DatabaseFactory.Model<CourseObjectiveDetails>();
+        private static CourseObjectiveDetails _courseObjectiveDetails => DatabaseFactory.Model<CourseObjectiveDetails>();
 
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
@@ -89,7 +89,7 @@ namespace DrasaRo.Examination
     {
         public ExamSetupViewModel()
         {
-            PreviewCommand = new Command(PreviewCommandExecute);
+            PreviewCommand = new Command(PreviewCommandExecute, x => ExamDateTabs?.Count > 0);
         }
 
         public Command PreviewCommand { get; set; }
@@ -161,7 +161,7 @@ namespace DrasaRo.Examination
         private CourseObjectiveDetails _courseObjectiveDetails;
         private void GetSubject(AllocatedClass allocatedClassItem)
         {
-            var list = _courseObjectiveDetails.Data.Where(x => x.SubjectRef == allocatedClassItem.SyllabusRef).ToArray();
+            var list = _courseObjectiveDetails.Data.Where(x => x.SubjectRef == allocatedClassItem?.SyllabusRef).ToArray();
             SubjectList = new ObservableCollection<CourseObjectiveDetail>(list);
         }
 

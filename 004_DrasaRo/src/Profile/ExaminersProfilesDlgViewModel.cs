@@ -45,12 +45,16 @@ namespace DrasaRo.Profile
             // This is null while UpdateView is loading a profile. Loading a profile therefore
             // never writes back to the node or marks it as edited.
             if (_selectedNode == null) return;
+            // Each edited field is pushed to the node's examiner, which Apply saves.
+            var field = typeof(ExaminerProfile).GetProperty(info);
+            if (field != null && field.CanWrite && GetType().GetProperty(info) is System.Reflection.PropertyInfo own && own.PropertyType == field.PropertyType)
+            {
+                field.SetValue(_selectedNode.Person, own.GetValue(this));
+                _selectedNode.IsChanged = true;
+            }
             if (info == "Firstname" || info == "Surname")
             {
-                // Only the name fields are pushed to the node here, so the tree label keeps up
-                // with typing. The other fields stay on this view model.
-                _selectedNode.Person.Firstname = Firstname;
-                _selectedNode.Person.Surname = Surname;
+                // The tree label keeps up with typing.
                 _selectedNode.Name = _selectedNode.Person.ToString();
             }
             HasPropertyChanged = true;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -21,11 +22,16 @@ namespace DrasaRo.Profile
         /// </summary>
         public StudentProfilesView(IPersonName person) : this()
         {
+            // The person the view is opened for is selected once the list has loaded.
+            Loaded += (sender, e) => ViewModel.SelectedProfile = ViewModel.ProfileList?.FirstOrDefault(x => x.Person?.ID == person?.ID);
         }
 
         public StudentProfilesView(string studentRef) : this()
         {
+            Loaded += (sender, e) => ViewModel.SelectedProfile = ViewModel.ProfileList?.FirstOrDefault(x => x.StudentRef == studentRef);
         }
+
+        private StudentProfilesViewModel ViewModel => DataContext as StudentProfilesViewModel;
 
     }
 }

@@ -770,7 +770,7 @@ namespace DrasaRo.Profile
         case "Admittance details":
           return new Students.AdmittanceDetailsCtrl();
         case "Fee Payments":
-          return new ClassFee.Controls.ClassFeeDetailCtrl { DataContext = ClassFeeDetail };
+          return new ClassFee.Controls.ClassFeeYearCtrl { DataContext = ClassFeeDetail };
         case "Class details":
           return new Profile.Common.StudentSubjectListCtrl(person);
         case "Contact":

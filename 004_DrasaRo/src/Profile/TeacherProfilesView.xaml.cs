@@ -1,6 +1,7 @@
 namespace DrasaRo.Profile
 {
   using SelnoNor.Profile.Common;
+  using System.Linq;
   using System.Windows;
   using System.Windows.Controls;
 
@@ -13,6 +14,9 @@ namespace DrasaRo.Profile
     public TeacherProfilesView( IPersonName person )
       : this()
     {
+      Person = person;
+      // The person the view is opened for is selected once the list has loaded.
+      Loaded += (sender, e) => ViewModel.SelectedProfile = ViewModel.ProfileList?.FirstOrDefault(x => x.Person?.ID == person?.ID);
     }
     public IPersonName Person { get; }
 

@@ -692,7 +692,7 @@ namespace DrasaRo.Profile
         {
             get => AccesLevelEnumList.Value(AccessLevel);
             // Setting the string sets the enum through AccessLevel as well, so both stay in step.
-            set => SetValue(AccessLevel = value.Value());
+            set => SetValue(AccessLevel = AccesLevelEnumList.Value(value));
         }
 
 

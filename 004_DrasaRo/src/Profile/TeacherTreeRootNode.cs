@@ -60,7 +60,7 @@ namespace DrasaRo.Profile
             switch (view)
             {
                 case "DBS Details":
-                    return new DBSDetailsView();
+                    return new DrasaRo.Profile.Examiners.DBSDetailsCtrl();
                 case "Employment Status":
                     return new DrasaRo.Profile.Teachers.TeacherEmploymentCtrl();
                 case "Education":

@@ -124,7 +124,8 @@ namespace DrasaRo.Room
         protected void AddRoomExecute(object parameter)
         {
             // Create new room entry
-            var room = new RoomLocation() { RoomName = "new", RoomRef = _roomLocations.NewRoomRef() };
+            // Rooms added but not yet applied count too, so each new room gets its own ref.
+            var room = new RoomLocation() { RoomName = "new", RoomRef = RoomLocations.RoomRef(Math.Max(_roomLocations.MaxRoomRefID(), 1) + RoomList.Count(x => x.ID < 0)) };
             // New rooms go to the top of the list and are selected so they can be edited at once;
             // they are saved only through Apply.
             RoomList.Insert(0, room);
@@ -187,8 +188,8 @@ namespace DrasaRo.Room
         /// <param name="parameter">Method parameter</param>
         protected override bool CloseCanExecute(object parameter)
         {
-            // Close is enabled only while there are unsaved rows.
-            return _rowsChanged.Count > 0;
+            // Close is always possible; pending rows are saved on the way out.
+            return true;
         }
 
         #endregion //Commands
@@ -208,7 +209,9 @@ namespace DrasaRo.Room
 
             // Comparing every field against the stored row means editing a value back to its
             // original clears the pending entry.
-            if (room.ID == ID &&
+            // A room not stored yet is always a change, so it is saved without being edited.
+            if (room.ID >= 0 &&
+                room.ID == ID &&
                 room.RoomRef == RoomRef &&
                 room.RoomName == RoomName &&
                 room.Building == Building &&

@@ -78,15 +78,15 @@ namespace DrasaRo.SMSText
         }
 
         /// <summary>
-        /// Runs once per packet. It polls every 10 ms, with no time limit, until the client clears
-        /// Wait, blocking the calling thread, then passes the reply text to action.
+        /// Runs once per packet. It polls every 10 ms, for up to ten seconds, until the client
+        /// clears Wait, blocking the calling thread, then passes the reply text to action.
         /// </summary>
         private void SendSMS(SMSPacket packet, Action<string> action)
         {
-            packet.ProfileRef = packet.ContactName;
             packet.Message = SMSContext.SendMessage;
             SMSContext.SMSClient.SendSMSMessage(packet);
-            while (SMSContext.SMSClient.Wait)
+            var waited = System.Diagnostics.Stopwatch.StartNew();
+            while (SMSContext.SMSClient.Wait && waited.ElapsedMilliseconds < 10 * 1000)
                 Thread.Sleep(10);
             action?.Invoke(SMSContext.SMDMessageRecived);
         }

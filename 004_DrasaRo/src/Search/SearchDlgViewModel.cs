@@ -112,8 +112,10 @@ namespace DrasaRo.Search
         {
             return CloseCanExecute(parameter);
         }
+        /// <summary>OK: the chosen person is what the caller reads.</summary>
         protected override void ApplyExecute(object parameter)
         {
+            DialogResult = true;
         }
         protected override bool CloseCanExecute(object parameter)
         {
@@ -714,7 +716,7 @@ namespace DrasaRo.Search
         private void ShowTeacher(IPersonName person)
         {
             Add(new SearchTreeRootNode("Contact", new TeacherContactDetailsCtrl()));
-            Add(new SearchTreeRootNode("DBS Details", new DBSDetailsView()));
+            Add(new SearchTreeRootNode("DBS Details", new DBSDetailsCtrl()));
             Add(new SearchTreeRootNode("Employment Status", new TeacherEmploymentCtrl()));
             Add(new SearchTreeRootNode("Education", new TeacherEducationCtrl()));
             Add(new SearchTreeRootNode("Class details", new TeacherSubjectListCtrl(person)));

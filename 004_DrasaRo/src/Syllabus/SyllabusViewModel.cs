@@ -19,10 +19,16 @@ namespace DrasaRo.Syllabus
         public SyllabusViewModel()
         {
             AddSyllabusCommand = new Command(AddSyllabusCommandExecute);
-            DeleteSyllabusCommand = new Command(DeleteSyllabusCommandExecute);
-            AddSubjectCommand = new Command(AddSubjectCommandExecute);
+            DeleteSyllabusCommand = new Command(DeleteSyllabusCommandExecute, SyllabusSelected);
+            AddSubjectCommand = new Command(AddSubjectCommandExecute, SyllabusSelected);
             DeleteSubjectCommand = new Command(DeleteSubjectCommandExecute, DeleteSubjectCommandCanExecute);
-            PreviewCommand = new Command(PreviewCommandExecute);
+            PreviewCommand = new Command(PreviewCommandExecute, SyllabusSelected);
+        }
+
+        /// <summary>Deleting, adding a subject and previewing need a selected syllabus.</summary>
+        private bool SyllabusSelected(object parameter)
+        {
+            return SelectedSyllabus != null;
         }
 
         /// <summary>
@@ -57,6 +63,9 @@ namespace DrasaRo.Syllabus
             ApplyData = _subjectList?.HasChanged ?? false;
             ApplyCommand.RaiseCanExecute();
             DeleteSubjectCommand.RaiseCanExecute();
+            DeleteSyllabusCommand.RaiseCanExecute();
+            AddSubjectCommand.RaiseCanExecute();
+            PreviewCommand.RaiseCanExecute();
         }
         protected override void NotifyPropertyChanged(string info)
         {

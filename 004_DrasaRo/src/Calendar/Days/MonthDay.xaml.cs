@@ -23,6 +23,9 @@ namespace DrasaRo.Calendar.Days
             if(e.ClickCount>1)
             {
                 var newEvent = new BookAppointmentDlg();
+                // The new appointment is on the day that was clicked.
+                var appointment = newEvent.DataContext as BookAppointmentDlgViewModel;
+                appointment.StartDate = appointment.EndDate = DataModel.CurrentDate;
                 newEvent.ShowDialog();
                 DataModel.UpdateCanvasItems();
             }

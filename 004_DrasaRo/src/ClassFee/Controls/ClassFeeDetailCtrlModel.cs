@@ -66,13 +66,13 @@ namespace DrasaRo.ClassFee.Controls
             // sets which due dates are shown.
             string academicYearRef = DatabaseFactory.Model<AcademicYears>().GetCurrentAcademicYear();
 
-            // FirstOrDefault gives null when no class fee row exists for this year. In that case
-            // SetView keeps the blank item's values rather than failing.
+            // FirstOrDefault gives null when no class fee row exists for this year. A blank item for
+            // the year is shown then, so the student's payments are still filed under the year.
             ClassFeeItem classFeeItem = DatabaseFactory.Model<SelnoNor.ClassFee.ClassFees>().Data.FirstOrDefault(x => x.AcademicYearRef == academicYearRef);
 
             // The StudentRef is passed separately so the payment lookup still runs when no class
             // fee item was found.
-            UpdateView( classFeeItem, person.StudentRef);
+            UpdateView( classFeeItem ?? new ClassFeeItem { AcademicYearRef = academicYearRef }, person.StudentRef);
         }
         #endregion
         #region Overrides
@@ -188,10 +188,9 @@ namespace DrasaRo.ClassFee.Controls
             {
                 // Reading this property records or drops pending edits in the change dictionaries
                 // as a side effect. Apply therefore only saves what was captured by the last read,
-                // so read it after the final edit and before calling Apply. Both checks always run
-                // because the class fee check comes first and its result is combined with ||, and
-                // the non-short-circuit order only holds when the first returns false.
-                return HasClassFeeChanged( _classFeeItem) || HasFeePaymentChanged( _studentFeePayment);
+                // so read it after the final edit and before calling Apply. Both checks always run:
+                // they are combined with the non-short-circuit |.
+                return HasClassFeeChanged( _classFeeItem) | HasFeePaymentChanged( _studentFeePayment);
             }
         }
 
@@ -872,7 +871,14 @@ namespace DrasaRo.ClassFee.Controls
 
                 foreach( var item in _changedClassFeeDic.Values)
                 {
-                    model.SetItem(item);
+                    // The stored ID becomes the form's and the baseline's, so the next Apply
+                    // updates this row instead of inserting it again.
+                    int id = model.SetItem(item);
+                    if (item.AcademicYearRef == AcademicYearRef)
+                    {
+                        PaymentID = id;
+                        _classFeeItem = NewClassFeeItem;
+                    }
                 }
                 _changedClassFeeDic.Clear();
             }

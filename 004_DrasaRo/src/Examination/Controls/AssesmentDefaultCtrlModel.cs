@@ -447,7 +447,7 @@ namespace DrasaRo.Examination.Controls
 
         public string Comment { get; set; } = string.Empty;
 
-        private static AssesmentSheets AssesmentDB { get; } = DatabaseFactory.Model<AssesmentSheets>();
+        private static AssesmentSheets AssesmentDB => DatabaseFactory.Model<AssesmentSheets>();
 
         public ClassAssesmentItem(int linenumber)
         {

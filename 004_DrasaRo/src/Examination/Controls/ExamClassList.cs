@@ -38,7 +38,7 @@ namespace DrasaRo.Examination.Controls
             this.AddRange(dic.Values);
         }
 
-        private static AssesmentContents Assesments { get; } = DatabaseInterface.DatabaseFactory.Model<AssesmentContents>();
+        private static AssesmentContents Assesments => DatabaseInterface.DatabaseFactory.Model<AssesmentContents>();
 
         public static ExamClassList Initialize(AcademicDates examDateItem)
         {

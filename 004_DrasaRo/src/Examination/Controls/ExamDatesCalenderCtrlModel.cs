@@ -20,7 +20,7 @@ namespace DrasaRo.Examination.Controls
     {
         private Dictionary<DateTime, AssesmentContent[]> _assesmentDic;
 
-        private static AssesmentContents _assesmentContents { get; } = DatabaseFactory.Model<AssesmentContents>();
+        private static AssesmentContents _assesmentContents => DatabaseFactory.Model<AssesmentContents>();
 
         public ExamDatesCalenderCtrlModel()
         {

@@ -14,7 +14,7 @@ namespace DrasaRo.Examination.Controls
         /// <summary>
         /// One store shared by every slot.
         /// </summary>
-        private static AssesmentContents _assesmentContents { get; } = DatabaseFactory.Model<AssesmentContents>();
+        private static AssesmentContents _assesmentContents => DatabaseFactory.Model<AssesmentContents>();
 
         private DateTime _defaultDateTime;
         /// <summary>

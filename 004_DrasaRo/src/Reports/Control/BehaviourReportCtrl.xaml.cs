@@ -124,7 +124,7 @@ namespace DrasaRo.Reports.Control
 
                     ClassNameList = new ObservableCollection<string>(coursetitle);
                     // The class defaults to the first course title in the list.
-                    ClassName = coursetitle.First();
+                    ClassName = coursetitle.FirstOrDefault();
                     break;
 
                 case nameof(ComplainantName):

@@ -19,7 +19,7 @@ namespace DrasaRo.Syllabus.Controls
 
         public CourseSyllabusViewModel() : base()
         {
-            DeleteRowCommand = new Command(DeleteRowExecute);
+            DeleteRowCommand = new Command(DeleteRowExecute, DeleteRowCanExecute);
         }
 
         /// <summary>
@@ -36,11 +36,12 @@ namespace DrasaRo.Syllabus.Controls
 
         private bool DeleteRowCanExecute(object parameter)
         {
-            return true;
+            return CourseObjectiveRow != null;
         }
 
         private void DeleteRowExecute(object parameter)
         {
+            DeleteSelectedSubject();
         }
 
         protected override void OnIdle(object sender, System.EventArgs e)

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace DrasaRo.Profile.Teachers
+{
+    /// <summary>
+    /// A section of a profile, bound to the profile screen's fields.
+    /// </summary>
+    public partial class TeacherContactDetailsCtrl : UserControl
+    {
+        public TeacherContactDetailsCtrl()
+        {
+            InitializeComponent();
+        }
+    }
+}
