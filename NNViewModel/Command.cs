@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 
 namespace NNViewModel
@@ -14,7 +15,23 @@ namespace NNViewModel
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        EventHandler _canExecuteChanged;
+
+        /// <summary>
+        /// Raised by RaiseCanExecute, and by WPF whenever it asks its commands again.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { _canExecuteChanged += value; Requery(value, true); }
+            remove { _canExecuteChanged -= value; Requery(value, false); }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Requery(EventHandler handler, bool add)
+        {
+            if (add) CommandManager.RequerySuggested += handler;
+            else CommandManager.RequerySuggested -= handler;
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -28,7 +45,7 @@ namespace NNViewModel
 
         public void RaiseCanExecute()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            _canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -100,7 +100,7 @@ namespace DatabaseInterface.Dialog
         public ICommand DeleteCommand { get; set; }
         protected bool DeleteCanExecute(object parameter)
         {
-            return true;
+            return SelectedUser != null;
         }
         protected void DeleteExecute(object parameter)
         {
@@ -146,7 +146,7 @@ namespace DatabaseInterface.Dialog
                 UserName = string.Empty;
                 Password = string.Empty;
                 AccessLevel = AccesLevelEnum.User;
-                AppCode = AppCodes.First();
+                AppCode = AppCodes?.FirstOrDefault();
             }
             else
             {

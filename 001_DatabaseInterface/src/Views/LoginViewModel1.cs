@@ -106,10 +106,19 @@ namespace DatabaseInterface.Views
             return base.ApplyCanExecute(parameter);
         }
 
+        /// <summary>
+        /// Every changed login is written to the settings table it was loaded from.
+        /// </summary>
         protected override void ApplyExecute(object parameter)
         {
+            foreach (var login in _changedDic.Values)
+                DefaultModel?.SetItem(login);
+            _changedDic.Clear();
             base.ApplyExecute(parameter);
         }
+
+        /// <summary>The settings table the logins come from.</summary>
+        protected DefaultLoginModel DefaultModel { get; set; }
 
         protected override bool CloseCanExecute(object parameter)
         {

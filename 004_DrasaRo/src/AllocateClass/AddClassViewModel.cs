@@ -154,10 +154,10 @@ namespace DrasaRo.AllocateClass
                     AcademicYear = AcademicYearRef,
                     CourseTitle = CourseTitle,
                     Name = Name,
-                    SyllabusId = CourseSyllabusItem.ID,
-                    SyllabusRef = CourseSyllabusItem.SyllabusRef,
-                    RoomId = RoomLocationItem.ID,
-                    RoomRef = RoomLocationItem.RoomRef
+                    SyllabusId = CourseSyllabusItem?.ID ?? 0,
+                    SyllabusRef = CourseSyllabusItem?.SyllabusRef ?? string.Empty,
+                    RoomId = RoomLocationItem?.ID ?? 0,
+                    RoomRef = RoomLocationItem?.RoomRef ?? string.Empty
                 };
             }
         }

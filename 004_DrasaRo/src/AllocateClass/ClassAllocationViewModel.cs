@@ -74,11 +74,17 @@ namespace DrasaRo.AllocateClass
                     break;
                 case "RoomLocationItem":
                     if (RoomLocationItem != null)
+                    {
                         RoomRef = RoomLocationItem.RoomRef;
+                        RoomId = RoomLocationItem.ID;
+                    }
                     break;
                 case "CourseSyllabusItem":
                     if (CourseSyllabusItem != null)
+                    {
                         SyllabusRef = CourseSyllabusItem.SyllabusRef;
+                        SyllabusId = CourseSyllabusItem.ID;
+                    }
                     break;
                 case "SelectedClass":
                     // Selecting a node reloads the edit fields from that class, or from its
@@ -121,13 +127,17 @@ namespace DrasaRo.AllocateClass
                     twin.DataModel.AcademicYearRef = win.DataModel.AcademicYearRef;
                     twin.DataModel.TransferYearRef = win.DataModel.TransferYearRef;
                     twin.DataModel.TransferFromItem = win.DataModel.TransferFromItem;
-                    twin.DataModel.TransferToItem = win.DataModel.TransferToItem;
+                    // The class is made under the name, course, room and syllabus the user gave;
+                    // its teachers come from the chosen template class.
+                    var named = win.DataModel.NewAllocatedClass;
+                    named.ClassRef = win.DataModel.TransferToItem?.ClassRef;
+                    twin.DataModel.TransferToItem = named;
                     result = twin.ShowDialog();
                     if (result == true)
                     {
                         MessageBoxView.ShowMessage("Wait transfering");
                         var newclass=twin.DataModel.TransferListRow.Save();
-                        id = newclass.ID;
+                        id = newclass?.ID ?? -1;
                     }
 
                 }

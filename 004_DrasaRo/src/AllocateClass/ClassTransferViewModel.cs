@@ -116,14 +116,14 @@ namespace DrasaRo.AllocateClass
 		{
 			_transfetToYear = toYear;
 
-			// FirstOrDefault gives null when the target year has no Year entry, and reading
-			// StartDate from it would then throw.
+			// FirstOrDefault gives null when the target year has no Year entry; the students then
+			// keep their own dates.
 			var friday = DatabaseFactory.Model<AcademicYears>().GetItems(toYear, AcademicDayType.Year).FirstOrDefault();
 			_db = DatabaseFactory.Model<AllocatePersonClasses>();
 			// Students (no TeacherRef) of the source class in the source year; each takes the
 			// target year's start and end dates.
 			foreach (var item in _db.Data.Where(x => x.ClassRef == transferFrom.ClassRef && string.IsNullOrEmpty(x.TeacherRef) && x.AcademicYear == year).OrderBy(x => x.Name)) //Get from year not toYear
-				Add(new TransferItem(Count + 1, item, _transfetToYear) { TransferFromItem = transferFrom, TransferToItem = transferTo, StartDate = friday.StartDate, EndDate = friday.EndDate });
+				Add(new TransferItem(Count + 1, item, _transfetToYear) { TransferFromItem = transferFrom, TransferToItem = transferTo, StartDate = friday?.StartDate ?? item.StartDate, EndDate = friday?.EndDate ?? item.EndDate });
 
 			// Teachers (no StudentRef) of the target class in the source year move with it into
 			// the target year, keeping their own dates.

@@ -200,8 +200,8 @@ namespace DrasaRo.Examination
         {
             Rows = new ObservableCollection<IExamTreeNode>();
 
-            // When the class has no SyllabusRef, the syllabus is derived from the class ID.
-            var syllabusRef = string.IsNullOrEmpty(_allocatedClass.SyllabusRef) ? CourseSyllabuses.SyllabusRef(_allocatedClass.ID) : _allocatedClass.SyllabusRef;
+            // When the class has no SyllabusRef, the syllabus is derived from its syllabus ID.
+            var syllabusRef = string.IsNullOrEmpty(_allocatedClass.SyllabusRef) ? CourseSyllabuses.SyllabusRef(_allocatedClass.SyllabusId) : _allocatedClass.SyllabusRef;
             // An unknown syllabus leaves Rows empty, so the date shows no subjects.
             if (_courseSyllabuses.GetSyllabusRef(syllabusRef) == null) return;
             // Subject rows with an empty Subject are skipped.
@@ -258,7 +258,8 @@ namespace DrasaRo.Examination
             // name order.
             foreach (var item in allocatedStudents.Data.Where(x => x.ClassRef == allocatedClass.ClassRef && x.AcademicYear == allocatedClass.AcademicYear && string.IsNullOrEmpty(x.TeacherRef)).OrderBy(x => x.Name))
             {
-                var tmp = assesmentSheets.GetItem(allocatedClass.ClassRef, examDate, item.StudentRef);
+                // The student's sheet of this period for this class and subject.
+                var tmp = assesmentSheets.GetItem(examDate, item.StudentRef).FirstOrDefault(x => x.ClassRef == allocatedClass.ClassRef && (x.Subject == course.Subject || x.Topics == course.Subject));
                 // A stored sheet is reused only when its Subject or Topics matches the course
                 // subject. A null sheet falls through to a new one.
                 if (tmp?.Subject == course.Subject || tmp?.Topics == course.Subject)
@@ -285,13 +286,14 @@ namespace DrasaRo.Examination
         }
 
         /// <summary>
-        /// Save and HasChanged both go through the shared layout model, so every sheet node reports
-        /// the same change state.
+        /// HasChanged goes through the shared layout model, so every sheet node reports the same
+        /// change state; each node saves its own sheets through it.
         /// </summary>
         public void Apply()
         {
-            if (HasChanged)
-                (Model.ViewModel as SkinViewModel)?.Save();
+            if (!HasChanged) return;
+            Model.ViewModel.UpdateView(_assesmentSheets);
+            (Model.ViewModel as SkinViewModel)?.Save();
         }
 
         public override void UpdateView<T>(T item)

@@ -317,8 +317,8 @@ namespace DrasaRo.Profile
             // Order matters here. The selection is cleared first so that the field copy below
             // raises no write-back, and it is restored only after the copy.
             _selectedNode = null;
-            ItemView = new ObservableCollection<ContentControl>(new[] { node.View });
-            if (node.Person != null)
+            ItemView = new ObservableCollection<ContentControl>(new[] { node?.View });
+            if (node?.Person != null)
             {
                 UpdateView(node.Person);
                 // Must come after the copy, because it reads the TeacherRef just loaded. An empty

@@ -88,14 +88,14 @@ namespace DrasaRo.Profile
     public void UpdateView(IStudentTreeNode node)
     {
       _selectedProfile = null;
-      var student = node.Person as StudentProfile;
+      var student = node?.Person as StudentProfile;
       if (student == null)
       {
         return;
       }
 
       ItemView = new ObservableCollection<ContentControl>(new[] { node.View });
-      SelectedPerson = node != null ? string.Format("Contact: {0}", student) : string.Format("{0}: {1}", node.Name, student);
+      SelectedPerson = node is StudentTreeRootNode ? string.Format("Contact: {0}", student) : string.Format("{0}: {1}", node.Name, student);
       // Pending edits for this student are restored in place of the stored values.
       // _selectedProfile is set only afterwards, so a restored edit still compares as changed.
       UpdateView(_changedDic.ContainsKey(student.StudentRef) ? _changedDic[student.StudentRef] : student);

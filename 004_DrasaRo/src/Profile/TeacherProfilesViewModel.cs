@@ -46,7 +46,7 @@ namespace DrasaRo.Profile
             if (_selectedProfile == null) return;
             // Both checks must run every idle pass, because each one also files or drops the
             // current edit in its own dictionary.
-            ApplyData = HasProfileChanged(_selectedProfile) || HasLoginChanged(_login);
+            ApplyData = HasProfileChanged(_selectedProfile) | HasLoginChanged(_login);
 
             ApplyCommand.RaiseCanExecute();
             SearchCommand.RaiseCanExecute();
@@ -228,7 +228,7 @@ namespace DrasaRo.Profile
         public void UpdateView(ITeacherTreeNode node)
         {
             _selectedProfile = null;
-            var teacher = node.Person as TeacherProfile;
+            var teacher = node?.Person as TeacherProfile;
             if (teacher == null) return;
 
             ItemView = new ObservableCollection<ContentControl> { node.View };

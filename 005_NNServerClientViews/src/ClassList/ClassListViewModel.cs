@@ -40,9 +40,10 @@ namespace NNServerClientViews.ClassList
             {
                 NNDatabase.Set(server);
 
-                // Busy-waits until NNDatabase reports a valid database or this view model is
-                // deactivated.
-                do { } while (!NNDatabase.HasValidDB && _isActive); // wait for data to load
+                // Busy-waits until NNDatabase reports a valid database, this view model is
+                // deactivated, or ten seconds have passed.
+                var waited = System.Diagnostics.Stopwatch.StartNew();
+                do { } while (!NNDatabase.HasValidDB && _isActive && waited.ElapsedMilliseconds < 10 * 1000); // wait for data to load
             });
 
             // The tables are read only after the wait, so AllocatedClassList sees the loaded data.

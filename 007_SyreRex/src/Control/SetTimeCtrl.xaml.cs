@@ -38,9 +38,8 @@ namespace SyreRex.Control
         public static readonly DependencyProperty MinProperty = DependencyProperty.Register("Min", typeof(int), typeof(SetTimeCtrl), new FrameworkPropertyMetadata((sender, e) =>
         {
             var x1 = sender as SetTimeCtrl;
-            // Min and Sec assign the new value back to themselves, which sets the same value again
-            // rather than updating the model text.
-            x1.Min = (int)e.NewValue;
+            // Like Hour, Min and Sec are pushed into the model's text.
+            x1.DataModel.TextMin = e.NewValue.ToString();
         }));
 
         public int Min
@@ -52,7 +51,7 @@ namespace SyreRex.Control
         public static readonly DependencyProperty SecProperty = DependencyProperty.Register("Sec", typeof(int), typeof(SetTimeCtrl), new FrameworkPropertyMetadata((sender, e) =>
         {
             var x1 = sender as SetTimeCtrl;
-            x1.Sec = (int)e.NewValue;
+            x1.DataModel.TextSec = e.NewValue.ToString();
         }));
 
         public int Sec
@@ -95,9 +94,9 @@ namespace SyreRex.Control
             if (_SetTimeCtrl == null)
                 return;
 
-            // Pads with zeros and keeps the first two characters, so "7" becomes "70", "123"
-            // becomes "12" and an empty entry becomes "00".
-            var t = (this.Getstring(info) + "000").Substring(0, 2);
+            // Pads with leading zeros and keeps the first two characters, so "7" becomes "07",
+            // "123" becomes "12" and an empty entry becomes "00".
+            var t = (this.Getstring(info) ?? "").PadLeft(2, '0').Substring(0, 2);
             switch (info)
             {
                 case "TextHour":

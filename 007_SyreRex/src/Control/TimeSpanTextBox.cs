@@ -33,9 +33,9 @@ namespace SyreRex.Control
         {
             string[] SpiitTime(string time)
             {
-                // Every "0" in a part is removed, not just leading ones, so "10" becomes "1" and
-                // "00" becomes empty, which then parses as nothing and counts as 0.
-                var times = time.Split(':').Select(ad => ad.Replace("0", "")).ToArray();
+                // Leading zeros are removed, so "07" becomes "7" and "00" becomes empty, which
+                // then parses as nothing and counts as 0.
+                var times = time.Split(':').Select(ad => ad.TrimStart('0')).ToArray();
                 List<string> list = new List<string>();
                 foreach (var t in times)
                     list.Add((t.Length > 1) ? t.Substring(0, 2) : t);

@@ -40,6 +40,7 @@ namespace DatabaseInterface.Default.UI
             SelectedEventArg<FileRootMode1> args = e as SelectedEventArg<FileRootMode1>;
             Filename = args.Item.Name + "-" + args.Item.File;
             var login = args.Item.GetDefaultDB();
+            DefaultModel = login;
             if (login != null)
                 LoginList = new System.Collections.ObjectModel.ObservableCollection<DefaultLogin>(login.GetItems());
             else LoginList = new System.Collections.ObjectModel.ObservableCollection<DefaultLogin>();

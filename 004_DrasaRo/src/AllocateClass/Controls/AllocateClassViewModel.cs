@@ -31,8 +31,8 @@ namespace DrasaRo.AllocateClass.Controls
 			this.Course = DatabaseFactory.Model<CourseSyllabuses>().GetSyllabusRef(this.SyllabusRef);
 
 			AcademicYears academicYears = DatabaseFactory.Model<AcademicYears>();
-			// Uses the year's enrolment day; if none exists this stays null and the add commands
-			// fail when they read its year and dates.
+			// Uses the year's enrolment day for the dates of a new allocation; without one they
+			// start today.
 			_acadamicDate = academicYears.GetItems(_allocatedClass.AcademicYear)
 				.FirstOrDefault(x => x.AcademicDay == AcademicDayType.Enrollment);
 			UpdateCourseSyllabus();
@@ -90,7 +90,7 @@ namespace DrasaRo.AllocateClass.Controls
 			SearchView dlg = new SearchView();
 			dlg.DataModel.IsSearchEnabled = false;
 			dlg.DataModel.IsSearchStudent = true;
-			dlg.DataModel.AcademicYearRef = _acadamicDate.AcademicYearRef;
+			dlg.DataModel.AcademicYearRef = _allocatedClass.AcademicYear;
 			dlg.Owner = Application.Current.MainWindow;
 			if (dlg.ShowDialog() == false)
 				return;
@@ -106,18 +106,22 @@ namespace DrasaRo.AllocateClass.Controls
 					ClassRef = _allocatedClass.ClassRef,
 					TeacherRef = string.Empty,
 					StudentRef = dlg.DataModel.ProfileRef,
-					AcademicYear = _acadamicDate.AcademicYearRef,
+					AcademicYear = _allocatedClass.AcademicYear,
 					Name = dlg.DataModel.ToString(),
 					Comment = "Student",
-					StartDate = _acadamicDate.StartDate,
-					EndDate = _acadamicDate.EndDate,
+					StartDate = _acadamicDate?.StartDate ?? DateTime.Today,
+					EndDate = _acadamicDate?.EndDate ?? DateTime.Today,
 					CourseTitle = _allocatedClass.CourseTitle,
 					HasLeftCourse = false
 				});
 			}
 			// Only the student list's selection is left alone (index -1); the new row is then
 			// selected by its database id, since its position depends on the name ordering.
-			RefreshStudent(-1, Refresh());
+			// The teacher rows on screen are kept, so their pending edits are still applied.
+			var list = Refresh();
+			list.RemoveAll(x => x.IsTeacher);
+			list.AddRange(TeacherProfileRows);
+			RefreshStudent(-1, list);
 			StudentProfileItem = StudentProfileRows.FirstOrDefault(x => x.ID == id);
 		}
 		public Command AddTeacherCommand { get; set; }
@@ -126,7 +130,7 @@ namespace DrasaRo.AllocateClass.Controls
 			SearchView dlg = new SearchView();
 			dlg.DataModel.IsSearchEnabled = false;
 			dlg.DataModel.IsSearchTeacher = true;
-			dlg.DataModel.AcademicYearRef = _acadamicDate.AcademicYearRef;
+			dlg.DataModel.AcademicYearRef = _allocatedClass.AcademicYear;
 			dlg.Owner = Application.Current.MainWindow;
 			if (dlg.ShowDialog() == false)
 				return;
@@ -140,18 +144,22 @@ namespace DrasaRo.AllocateClass.Controls
 					ClassRef = _allocatedClass.ClassRef,
 					TeacherRef = dlg.DataModel.ProfileRef,
 					StudentRef = string.Empty,
-					AcademicYear = _acadamicDate.AcademicYearRef,
+					AcademicYear = _allocatedClass.AcademicYear,
 					Name = dlg.DataModel.ToString(),
 					Comment = "Teacher",
-					StartDate = _acadamicDate.StartDate,
-					EndDate = _acadamicDate.EndDate,
+					StartDate = _acadamicDate?.StartDate ?? DateTime.Today,
+					EndDate = _acadamicDate?.EndDate ?? DateTime.Today,
 					CourseTitle = _allocatedClass.CourseTitle,
 					HasLeftCourse = false
 				});
 			}
 			// Only the teacher list's selection is left alone (index -1); the new row is then
 			// selected by its database id, since its position depends on the name ordering.
-			RefreshTeacher(-1, Refresh());
+			// The student rows on screen are kept, so their pending edits are still applied.
+			var list = Refresh();
+			list.RemoveAll(x => x.IsStudent);
+			list.AddRange(StudentProfileRows);
+			RefreshTeacher(-1, list);
 			TeacherProfileItem = TeacherProfileRows.FirstOrDefault(x => x.ID == id);
 		}
 
@@ -340,14 +348,13 @@ namespace DrasaRo.AllocateClass.Controls
 		}
 		public void RemoveAll()
 		{
-			// The allocations are read once and each row deleted by id; the final Refresh builds a
-			// list that is not stored, so the displayed rows and _allocatePersonList still hold
-			// the deleted items.
+			// The allocations are read once and each row deleted by id; the lists are then shown
+			// again without them.
 			var list = Refresh();
 			var db = DatabaseFactory.Model<AllocatePersonClasses>();
 			foreach (var item in list)
 				db.DeleteItem(item.ID);
-			Refresh();
+			Refresh(0, 0);
 		}
 		private AllocatePersonList Refresh()
 		{

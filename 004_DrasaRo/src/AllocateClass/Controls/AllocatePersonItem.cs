@@ -391,9 +391,14 @@ namespace DrasaRo.AllocateClass.Controls
 
         private string SetAbsentStatus(AllocatePerson person)
         {
-            // Each AttendedDetails record is subtracted below as one day.
-            var attendItems = DatabaseInterface.DatabaseFactory.Model<AttendedDetails>().GetItems(person.AcademicYear, person.StudentRef);
+            // Each record of a day missed is subtracted below as one day; punctual, late and early
+            // pick-up days were attended.
+            var attendItems = DatabaseInterface.DatabaseFactory.Model<AttendedDetails>().GetItems(person.AcademicYear, person.StudentRef)
+                .Where(x => x.TypeOfAbsent != AttendedType.Punctual && x.TypeOfAbsent != AttendedType.Late && x.TypeOfAbsent != AttendedType.EarlyPickUp);
             var daysInYear = DatabaseInterface.DatabaseFactory.Model<AcademicYears>().Data.FirstOrDefault(x => x.AcademicDay == AcademicDayType.Exams && x.AcademicYearRef == person.AcademicYear);
+            // Without an exam period for the year there is no span to count against.
+            if (daysInYear == null)
+                return string.Empty;
 
             // The Exam-type entry for the year gives the base span in days.
             var numberOfDays = (daysInYear.EndDate - daysInYear.StartDate).Days;
@@ -404,6 +409,8 @@ namespace DrasaRo.AllocateClass.Controls
             {
                 numberOfDays -= (items.EndDate - items.StartDate).Days;
             }
+            if (numberOfDays <= 0)
+                return string.Empty;
             // E.g. 240 days left with 12 records gives (240 - 12) / 240 * 100 = 95.
             var percentage = (numberOfDays - attendItems.Count()) / (double)numberOfDays * 100;
             // Truncated, not rounded. The format " 00" adds a leading space and pads to two

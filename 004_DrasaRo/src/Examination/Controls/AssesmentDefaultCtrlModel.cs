@@ -164,7 +164,8 @@ namespace DrasaRo.Examination.Controls
                         assesmentRef = sheet.AssesmentRef;
                 }
                 sheet.AssesmentRef = assesmentRef;
-                sheetsDB.SetItem(sheet);
+                // The stored ID is kept, so the next save updates this sheet.
+                item.ID = sheetsDB.SetItem(sheet);
             }
         }
 

@@ -85,9 +85,10 @@ namespace DrasaRo.Examination.Controls
             // must exist before the rows are created.
             Root._dataGrid.RowHeaderWidth = 50;
             Root._dataGrid.Columns.Clear();
-            DateTime date = this.StartDate;
-            // Keys are the seven consecutive dates starting at StartDate, including its time of
-            // day. The column binding paths are Day1 to Day7 in the same order.
+            DateTime date = this.StartDate.Date;
+            // Keys are the seven consecutive dates starting at StartDate, at midnight, as the
+            // exams are matched to them by date. The column binding paths are Day1 to Day7 in the
+            // same order.
             for (int day = 0; day < 7; day++)
             {
                 this._assesmentDic[date] = _assesmentContents.GetItems(this.AcademicYearRef, date);

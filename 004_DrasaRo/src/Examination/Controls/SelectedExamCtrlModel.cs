@@ -50,6 +50,7 @@ namespace DrasaRo.Examination.Controls
             // belongs to this slot, moved onto this slot's day.
             ShowPanel(model.AssesmentContent);
             model.HidePanel();
+            Store();
         }
 
         public void UpdateDrop(AssesmentContent assesmentContent)
@@ -60,6 +61,18 @@ namespace DrasaRo.Examination.Controls
                 assesmentContent.ClassRef,
                 assesmentContent.CourseObjectiveRef) ?? assesmentContent;
             ShowPanel(ass);
+            Store();
+        }
+
+        /// <summary>
+        /// A placed or moved exam is stored with its new date at once, so the week grid shows it
+        /// again when it reloads.
+        /// </summary>
+        private void Store()
+        {
+            if (string.IsNullOrEmpty(AssesmentContent.AssesmentRef))
+                AssesmentContent.AssesmentRef = _assesmentContents.NewAssesmentRef();
+            _assesmentContents.SetItem(AssesmentContent);
         }
 
         public void StartDrop<T>(T sender) where T:System.Windows.DependencyObject

@@ -134,16 +134,18 @@ namespace NNServerClientViews.SMS.Controls
 				{
 					foreach (var profileRow in db.GetRows("StudentProfiles", "StudentRef", row["StudentRef"].ToString()))
 					{
-						Items.Add(new ProfileClassTreeRootNode(profileRow["Mobile"].ToString(),
-							profileRow["StudentRef"].ToString()));
+						// The bound list is filled on the UI thread.
+						var node = new ProfileClassTreeRootNode(profileRow["Mobile"].ToString(), profileRow["StudentRef"].ToString());
+						DispatchService.Invoke(() => Items.Add(node));
 					}
 				}
 				else
 				{
 					foreach (var profileRow in db.GetRows("TeacherProfiles", "TeacherRef", row["TeacherRef"].ToString()))
 					{
-						Items.Add(new ProfileClassTreeRootNode(profileRow["Mobile"].ToString(),
-							profileRow["TeacherRef"].ToString()));
+						// The bound list is filled on the UI thread.
+						var node = new ProfileClassTreeRootNode(profileRow["Mobile"].ToString(), profileRow["TeacherRef"].ToString());
+						DispatchService.Invoke(() => Items.Add(node));
 					}
 				}
 				// A person with several numbers sends to the last one loaded.
