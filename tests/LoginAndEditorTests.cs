@@ -29,6 +29,13 @@ namespace Tests
             var user = users.GetItems().FirstOrDefault(x => x.Username.Trim() == "admin" && x.Password.Trim() == "secret");
             Assert.Null(users.GetItems().FirstOrDefault(x => x.Username == "admin" && x.Password == "wrong"));
 
+            user.Password = "changed";
+            users.SetItem(user);
+            var other = new UserLoginDetail { Username = "teacher", Password = "pw", AppCode = "Teacher" };
+            users.SetItem(other);
+            users.DeleteItem(other.ID);
+            Assert.Equal("changed", new UserLoginModel(settings).GetItems().Single().Password);
+
             DatabaseFactory.SelectedUser = user;
             MadresahDatabaseFactory.Login(settings);
             Assert.Equal("Administrator", DatabaseFactory.SelectedUser.AppCode);

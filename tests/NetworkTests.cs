@@ -30,7 +30,7 @@ namespace Tests
         }
 
         static NetworkItem Phone(SmsGateway.Gateway gateway) =>
-            NetworkList.List.First(x => x.ClientConnected && x.Name == Environment.MachineName && !ReferenceEquals(x, gateway.Link));
+            NetworkList.List.Last(x => x.ClientConnected && x.Name == Environment.MachineName && !ReferenceEquals(x, gateway.Link));
 
         [Fact]
         public void ListenerSeesAMachineJoinAndDrop()

@@ -93,7 +93,7 @@ namespace Tests
 
             var found = new ProfileItems<StudentProfile>(new StudentProfile(), "2024 - 2025");
             Assert.Equal("Class A", found.Single(x => x.ProfileRef == "StREF00001").Class);
-            Assert.Equal(2, found.Count);
+            Assert.True(string.IsNullOrEmpty(found.Single(x => x.ProfileRef == "StREF00002").Class));
         }
 
         [Fact]
