@@ -36,5 +36,34 @@ namespace Tests
             control.ViewModel.UpdateView(allocated);
             Assert.Same(allocated, control.ViewModel.GetType().GetProperty("Class").GetValue(control.ViewModel));
         }
+        [Fact]
+        public void EachSubjectsMarksAreSavedOnceAgainstTheirOwnSheets()
+        {
+            School.Open(School.Local);
+            var year = "2024 - 2025";
+            var exam = new SelnoNor.Calendar.AcademicDates { AcademicYearRef = year, StartDate = new System.DateTime(2025, 1, 6), EndDate = new System.DateTime(2025, 1, 10) };
+            var allocated = new SelnoNor.ClassAllocation.AllocatedClass { ClassRef = "ClREF00001", Name = "Class A", AcademicYear = year };
+            var people = DatabaseFactory.Model<SelnoNor.Profile.AllocatePersonClasses>();
+            people.SetItem(new SelnoNor.Profile.AllocatedStudent("ClREF00001", "StREF00001", year) { Name = "Amina" });
+            people.SetItem(new SelnoNor.Profile.AllocatedStudent("ClREF00001", "StREF00002", year) { Name = "Bilal" });
+            var sheets = DatabaseFactory.Model<SelnoNor.Exams.AssesmentSheets>();
+            sheets.SetItem(new SelnoNor.Exams.AssesmentSheet { ClassRef = "ClREF00001", NameRef = "StREF00001", AcademicYear = year, AssesmentDate = new System.DateTime(2025, 1, 7), Topics = "Tajweed", Column1Value = 5 });
+            var hifz = new SelnoNor.Exams.AssesmentSheet { ClassRef = "ClREF00001", NameRef = "StREF00001", AcademicYear = year, AssesmentDate = new System.DateTime(2025, 1, 8), Topics = "Hifz", Column1Value = 9 };
+            sheets.SetItem(hifz);
+
+            var layout = DatabaseFactory.Model<SkinLayouts>().Data.Single(x => x.Name == "AssesmentView");
+            DrasaRo.Examination.AssesmentSheetTreeNode.Model = new MVVMControl(layout);
+            DrasaRo.Examination.AssesmentSheetTreeNode.Model.Model.GetControl(null);
+            var node = new DrasaRo.Examination.AssesmentSheetTreeNode(exam, allocated, new SelnoNor.Syllabus.CourseObjectiveDetail { Subject = "Hifz" });
+            DrasaRo.Examination.AssesmentSheetTreeNode.Model.ViewModel.UpdateView(new[] { new SelnoNor.Exams.AssesmentSheet() });
+            node.Apply();
+            node.Apply();
+
+            var stored = sheets.GetItems().ToList();
+            Assert.Equal(3, stored.Count);
+            Assert.Equal(9, stored.Single(x => x.ID == hifz.ID).Column1Value);
+            Assert.Equal(5, stored.Single(x => x.Topics == "Tajweed").Column1Value);
+            Assert.Single(stored, x => x.NameRef == "StREF00002" && x.Topics == "Hifz");
+        }
     }
 }
