@@ -104,12 +104,15 @@ namespace NNViewModel
             Win = null;
             try
             {
+                // A dialog closes when its result is set.
                 if (DialogResult != null)
+                {
                     win.DialogResult = DialogResult;
+                    return;
+                }
             }
             catch (InvalidOperationException) { }
-            if (win.IsLoaded)
-                win.Close();
+            win.Close();
         }
 
         protected T ParseEnum<T>(string value)

@@ -57,7 +57,7 @@ namespace DatabaseInterface.UIControls
             {
                 if (DatabaseLinks.Content.GetDefaultModel() != null)
                 {
-                    Process.Start(Application.ResourceAssembly.Location);
+                    Process.Start(Environment.ProcessPath);
                     Application.Current.Shutdown();
                 }
             }

@@ -30,7 +30,7 @@ namespace SelnoNor.RibbonMenu
                 if (DatabaseLinks.Content.GetDefaultModel() != null)
                 {
                     // Close application to allow the databse to reset.
-                    System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
+                    System.Diagnostics.Process.Start(Environment.ProcessPath);
                     Application.Current.Shutdown();
                 }
             });
