@@ -139,9 +139,10 @@ namespace NNTCPInterface
                     Send(new Packet { Type = "SMSReply", Id = packet.Id, Message = SMSRequest?.Invoke(request) ?? "No SMS service" });
                     break;
                 case "SMSReply":
+                    // The reply is handed on before Wait clears, so a caller polling Wait finds it.
                     _sms.TryRemove(packet.Id, out SMSPacket sent);
-                    Wait = false;
                     ClientSMSAction?.Invoke(packet.Message, sent);
+                    Wait = false;
                     break;
                 case "TableRequest":
                     var sw = new StringWriter();

@@ -29,8 +29,15 @@ namespace Tests
             Assert.True(done());
         }
 
-        static NetworkItem Phone(SmsGateway.Gateway gateway) =>
-            NetworkList.List.Last(x => x.ClientConnected && x.Name == Environment.MachineName && !ReferenceEquals(x, gateway.Link));
+        /// <summary>Starts the gateway stand-in and returns it with the machine the listener sees for it.</summary>
+        static (SmsGateway.Gateway gateway, NetworkItem phone) Phone(int port)
+        {
+            var before = NetworkList.List.ToList();
+            var gateway = new SmsGateway.Gateway("127.0.0.1", port);
+            NetworkItem phone = null;
+            Until(() => (phone = NetworkList.List.FirstOrDefault(x => x.ClientConnected && !before.Contains(x))) != null);
+            return (gateway, phone);
+        }
 
         [Fact]
         public void ListenerSeesAMachineJoinAndDrop()
@@ -39,9 +46,7 @@ namespace Tests
             var changes = new List<NetworkArg>();
             EventHandler<NetworkArg> handler = (s, e) => { lock (changes) changes.Add(e); };
             NetworkList.List.ChangeStatus += handler;
-            var gateway = new SmsGateway.Gateway("127.0.0.1", port);
-            Until(() => NetworkList.List.Any(x => x.ClientConnected && !ReferenceEquals(x, gateway.Link)));
-            var phone = Phone(gateway);
+            var (gateway, phone) = Phone(port);
 
             gateway.Link.Disconnect();
             Until(() => !phone.ListenerConnected && !NetworkList.List.Contains(phone));
@@ -52,16 +57,14 @@ namespace Tests
         [Fact]
         public void SmsReachesTheGatewayAndItsReplyComesBack()
         {
-            var gateway = new SmsGateway.Gateway("127.0.0.1", Listen());
-            Until(() => NetworkList.List.Any(x => x.ClientConnected && !ReferenceEquals(x, gateway.Link)));
-            var phone = Phone(gateway);
+            var (gateway, phone) = Phone(Listen());
             string reply = null;
             IDataKey key = null;
             phone.ClientSMSAction = (text, data) => { key = data; reply = text; };
 
             var packet = new SMSPacket("StREF00001", "+447700900123", "School closes early");
             phone.SendSMSMessage(packet);
-            Until(() => !phone.Wait);
+            Until(() => reply != null);
 
             Assert.Equal("Sent to +447700900123", reply);
             Assert.Same(packet, key);
@@ -73,9 +76,7 @@ namespace Tests
         [Fact]
         public void ABatchGoesOneByOneToCheckedContacts()
         {
-            var gateway = new SmsGateway.Gateway("127.0.0.1", Listen());
-            Until(() => NetworkList.List.Any(x => x.ClientConnected && !ReferenceEquals(x, gateway.Link)));
-            var phone = Phone(gateway);
+            var (gateway, phone) = Phone(Listen());
             string last = null;
             phone.ClientSMSAction = (text, data) => last = text;
             var batch = new SendCollectionViewModel
