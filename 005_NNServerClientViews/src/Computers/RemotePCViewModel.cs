@@ -14,6 +14,8 @@ namespace NNServerClientViews.Computers
                 return;
 
             NetworkList.List.ChangeStatus += OnComputerListChange;
+            // The machines already connected are listed at once.
+            OnComputerListChange(null, new NetworkArg(null, true));
         }
 
         ~RemotePCViewModel()
