@@ -155,17 +155,17 @@ namespace DrasaRo.Search
             {
                 _studentProfiles.GetItems();
                 // Setting IsSearchStudent to true is what loads the students into
-                // ComboProfileList, so it must come before the lookup. First throws if the
-                // reference is not in the list.
+                // ComboProfileList, so it must come before the lookup. A reference not in the list
+                // selects nobody.
                 IsSearchStudent = true;
-                ProfileName = ComboProfileList.Cast<StudentProfile>().First(x => x.StudentRef == profileRef);
+                ProfileName = ComboProfileList.Cast<StudentProfile>().FirstOrDefault(x => x.StudentRef == profileRef);
             }
             else
             {
                 _teacherProfiles.GetItems();
                 // As above, this setter loads the teachers before the lookup.
                 IsSearchTeacher = true;
-                ProfileName = ComboProfileList.Cast<TeacherProfile>().First(x => x.TeacherRef == profileRef);
+                ProfileName = ComboProfileList.Cast<TeacherProfile>().FirstOrDefault(x => x.TeacherRef == profileRef);
             }
         }
         /// <summary>
