@@ -421,6 +421,19 @@ namespace DatabaseInterface.SQLDatabase
 
     public abstract bool TableExits(string TableName);
 
+    /// <summary>
+    /// The value a property is stored as: null, and a date before the engines' range, as NULL; a
+    /// list as its items joined by '|', the form ConvertToList reads back.
+    /// </summary>
+    protected static object ParameterValue(object value)
+    {
+      if (value == null || (value is DateTime date && date == DateTime.MinValue))
+        return DBNull.Value;
+      if (value is IEnumerable<string> list)
+        return string.Join("|", list);
+      return value;
+    }
+
     protected abstract string GetSQLTypeAsString(Type dataType);
   }
 }

@@ -59,15 +59,7 @@ namespace DatabaseInterface.Database.Mysql
 
     public override DataTable ExecuteSQL(string sql)
     {
-      var dt = new DataTable();
-      using (var cn = new MySqlConnection(ConnectionString))
-      using (var cmd = new MySqlCommand(Dialect(sql), cn))
-      using (var adapter = new MySqlDataAdapter(cmd))
-      {
-        cn.Open();
-        adapter.Fill(dt);
-      }
-      return dt;
+      return Query(Dialect(sql));
     }
 
     /// <summary>
@@ -88,7 +80,7 @@ namespace DatabaseInterface.Database.Mysql
       {
         foreach (PropertyInfo info in value.GetType().GetProperties())
           if (names.Contains(info.Name.ToUpper()))
-            parameters.Add(new MySqlParameter("@" + info.Name, Parameter(info.GetValue(value, null))));
+            parameters.Add(new MySqlParameter("@" + info.Name, ParameterValue(info.GetValue(value, null))));
       }
       if (parameters.Count < 1)
         return;
@@ -100,15 +92,6 @@ namespace DatabaseInterface.Database.Mysql
         cn.Open();
         cmd.ExecuteNonQuery();
       }
-    }
-
-    private static object Parameter(object value)
-    {
-      if (value == null || (value is DateTime date && date == DateTime.MinValue))
-        return DBNull.Value;
-      if (value is IEnumerable<string> list)
-        return string.Join("|", list);
-      return value;
     }
 
     public override IEnumerable<DataRow> GetColumnNames(string tableName)
@@ -123,14 +106,16 @@ namespace DatabaseInterface.Database.Mysql
         return dt.Rows.Count > 0;
     }
 
-    private DataTable Query(string sql, string table)
+    /// <summary>Runs a query; a table name given is the value of @t.</summary>
+    private DataTable Query(string sql, string table = null)
     {
       var dt = new DataTable();
       using (var cn = new MySqlConnection(ConnectionString))
       using (var cmd = new MySqlCommand(sql, cn))
       using (var adapter = new MySqlDataAdapter(cmd))
       {
-        cmd.Parameters.AddWithValue("@t", table);
+        if (table != null)
+          cmd.Parameters.AddWithValue("@t", table);
         cn.Open();
         adapter.Fill(dt);
       }

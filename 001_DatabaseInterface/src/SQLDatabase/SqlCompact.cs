@@ -183,18 +183,6 @@ namespace DatabaseInterface.SQLDatabase
       return list.ToArray();
     }
 
-    /// <summary>
-    /// Null, and a date before SQL CE's range, are stored as NULL; a list as its items joined by '|'.
-    /// </summary>
-    private static object ParameterValue(object value)
-    {
-      if (value == null || (value is DateTime date && date == DateTime.MinValue))
-        return DBNull.Value;
-      if (value is IEnumerable<string> list)
-        return string.Join("|", list);
-      return value;
-    }
-
     private SqlCeParameter[] CreateSqlCeParameter(string SQL, DataRow row)
     {
       List<SqlCeParameter> list = new List<SqlCeParameter>();
