@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 
 namespace NNTCPInterface
 {
@@ -11,7 +12,10 @@ namespace NNTCPInterface
     public interface IDatabaseSerializer
     {
         DataTable Table(string tableName);
-        IEnumerable<DataRow> GetRows(string table, string column, string value);
+
+        /// <summary>The rows of a table whose column holds the value; none when there is no such table.</summary>
+        IEnumerable<DataRow> GetRows(string table, string column, string value) =>
+            Table(table)?.Rows.Cast<DataRow>().Where(x => x[column].ToString() == value) ?? Enumerable.Empty<DataRow>();
     }
 
     public class NetworkArg : EventArgs

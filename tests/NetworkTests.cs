@@ -103,7 +103,6 @@ namespace Tests
                 dt.Rows.Add("ClREF00001", "Class A");
                 return name == "AllocateClasses" ? dt : null;
             }
-            public IEnumerable<DataRow> GetRows(string table, string column, string value) => Table(table).Rows.Cast<DataRow>();
         }
 
         [Fact]

@@ -38,11 +38,6 @@ namespace DatabaseInterface
       return TableList?.Contains(tableName) == true ? DB.ExecuteSQL("SELECT * FROM " + tableName) : null;
     }
 
-    public IEnumerable<DataRow> GetRows(string table, string column, string value)
-    {
-      return Table(table)?.Rows.Cast<DataRow>().Where(x => x[column].ToString() == value) ?? Enumerable.Empty<DataRow>();
-    }
-
     /// <summary>The table names as a table; throws when the database cannot be read.</summary>
     public DataTable GetTable()
     {

@@ -39,10 +39,5 @@ namespace NNServerClientViews
                 _tables[tableName] = table;
             return table;
         }
-
-        public IEnumerable<DataRow> GetRows(string table, string column, string value)
-        {
-            return Table(table)?.Rows.Cast<DataRow>().Where(x => x[column].ToString() == value) ?? Enumerable.Empty<DataRow>();
-        }
     }
 }
