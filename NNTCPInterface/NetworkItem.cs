@@ -58,7 +58,6 @@ namespace NNTCPInterface
         public IDatabaseSerializer Database { get; set; }
 
         internal event Action<NetworkItem, bool> Changed;
-        internal Action<string> MessageAction { get; set; }
 
         public void SendSMSMessage(string profileRef, string phoneNumber, string message)
         {
@@ -132,7 +131,7 @@ namespace NNTCPInterface
                     Changed?.Invoke(this, true);
                     break;
                 case "Text":
-                    MessageAction?.Invoke(packet.Message);
+                    NetworkList.HostNetwork.MessageAction?.Invoke(packet.Message);
                     break;
                 case "SMS":
                     var request = new SMSPacket(packet.ProfileRef, packet.PhoneNumber, packet.Message);

@@ -55,7 +55,6 @@ namespace NNTCPInterface
             var tcp = new TcpClient();
             tcp.Connect(host, port);
             var item = new NetworkItem(tcp, role) { Database = HostNetwork.Database };
-            item.MessageAction = x => HostNetwork.MessageAction?.Invoke(x);
             Add(item);
             return item;
         }
@@ -103,7 +102,6 @@ namespace NNTCPInterface
                     {
                         var tcp = await listener.AcceptTcpClientAsync();
                         var item = new NetworkItem(tcp, "Host") { Database = Database };
-                        item.MessageAction = x => MessageAction?.Invoke(x);
                         NetworkList.List.Add(item);
                     }
                 }

@@ -93,24 +93,18 @@ namespace NNViewModel
         /// <summary>Runs OnIdle of every live view model; called on each UI idle pass.</summary>
         internal static void RunIdle(object sender, EventArgs e)
         {
-            List<ViewModel> list = new List<ViewModel>();
-            lock (_live)
-            {
-                _live.RemoveAll(x => !x.TryGetTarget(out _));
-                foreach (var w in _live)
-                    if (w.TryGetTarget(out ViewModel vm))
-                        list.Add(vm);
-            }
-            foreach (var vm in list)
+            foreach (var vm in Live)
                 vm.OnIdle(sender, e);
         }
 
+        /// <summary>The view models still alive; the references to collected ones are dropped.</summary>
         internal static IEnumerable<ViewModel> Live
         {
             get
             {
                 lock (_live)
                 {
+                    _live.RemoveAll(x => !x.TryGetTarget(out _));
                     var list = new List<ViewModel>();
                     foreach (var w in _live)
                         if (w.TryGetTarget(out ViewModel vm))
