@@ -1,4 +1,6 @@
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace NNPrinter
 {
@@ -44,14 +46,23 @@ namespace NNPrinter
 
         public double Left { get; set; }
 
-        /// <summary>The element taken from the page it was on, so another page can hold it.</summary>
-        internal UIElement Detach()
+        /// <summary>
+        /// A white sheet of the given size holding the element at Left, Top plus the margins. The
+        /// element is first taken from the page it was on, as an element has one parent.
+        /// </summary>
+        internal Canvas OnSheet(Size page, double marginLeft, double marginTop)
         {
+            var sheet = new Canvas { Width = page.Width, Height = page.Height, Background = Brushes.White, Margin = new Thickness(10) };
+            if (Element == null)
+                return sheet;
             var parent = (Element as FrameworkElement)?.Parent;
-            if (parent is System.Windows.Controls.Panel panel) panel.Children.Remove(Element);
-            else if (parent is System.Windows.Controls.ContentControl content) content.Content = null;
-            else if (parent is System.Windows.Controls.Decorator decorator) decorator.Child = null;
-            return Element;
+            if (parent is Panel panel) panel.Children.Remove(Element);
+            else if (parent is ContentControl content) content.Content = null;
+            else if (parent is Decorator decorator) decorator.Child = null;
+            Canvas.SetLeft(Element, Left + marginLeft);
+            Canvas.SetTop(Element, Top + marginTop);
+            sheet.Children.Add(Element);
+            return sheet;
         }
     }
 }

@@ -1,7 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media;
 using NNViewModel;
 
 namespace NNPrinter
@@ -24,17 +22,7 @@ namespace NNPrinter
             Scale = zoom / 100;
             Pages.Clear();
             foreach (var doc in docs ?? new DocumentElement[0])
-            {
-                var sheet = new Canvas { Width = layout.Size.Width, Height = layout.Size.Height, Background = Brushes.White, Margin = new Thickness(10) };
-                var element = doc.Detach();
-                if (element != null)
-                {
-                    Canvas.SetLeft(element, doc.Left + (layout.Size.Width - layout.MinSize.Width) / 2);
-                    Canvas.SetTop(element, doc.Top + (layout.Size.Height - layout.MinSize.Height) / 2);
-                    sheet.Children.Add(element);
-                }
-                Pages.Add(sheet);
-            }
+                Pages.Add(doc.OnSheet(layout.Size, (layout.Size.Width - layout.MinSize.Width) / 2, (layout.Size.Height - layout.MinSize.Height) / 2));
         }
 
         public PageLayout Layout { get; private set; }

@@ -35,15 +35,7 @@ namespace NNPrinter
 
         public void AddControl(DocumentElement doc)
         {
-            var sheet = new Canvas { Width = PageLayout.A4.Size.Width, Height = PageLayout.A4.Size.Height, Background = Brushes.White, Margin = new Thickness(10) };
-            var element = doc.Detach();
-            if (element != null)
-            {
-                Canvas.SetLeft(element, doc.Left);
-                Canvas.SetTop(element, doc.Top);
-                sheet.Children.Add(element);
-            }
-            _pages.Children.Add(sheet);
+            _pages.Children.Add(doc.OnSheet(PageLayout.A4.Size, 0, 0));
         }
 
         /// <summary>The first hosted control.</summary>
