@@ -14,6 +14,9 @@ namespace NNCalendar.Controls
         public bool InMonth { get; }
         public int Day => Date.Day;
         public string DayName => Date.ToString("ddd d MMM");
+
+        /// <summary>The Monday that starts the week of a date.</summary>
+        public static DateTime Monday(DateTime date) => date.Date.AddDays(-(((int)date.DayOfWeek + 6) % 7));
     }
 
     /// <summary>The part of an event that falls in one week row: its columns and its lane.</summary>
@@ -42,8 +45,7 @@ namespace NNCalendar.Controls
 
         public void UpdateView(DateTime date, List<MonthEvent> events)
         {
-            var first = new DateTime(date.Year, date.Month, 1);
-            var start = first.AddDays(-(((int)first.DayOfWeek + 6) % 7));
+            var start = CalendarDay.Monday(new DateTime(date.Year, date.Month, 1));
             var weeks = new List<MonthWeek>();
             for (int w = 0; w < 6; w++)
             {
@@ -81,7 +83,7 @@ namespace NNCalendar.Controls
     {
         public void UpdateView(DateTime date)
         {
-            var start = date.Date.AddDays(-(((int)date.DayOfWeek + 6) % 7));
+            var start = CalendarDay.Monday(date);
             Days = new ObservableCollection<CalendarDay>(Enumerable.Range(0, 7).Select(d => new CalendarDay(start.AddDays(d), true)));
         }
 
