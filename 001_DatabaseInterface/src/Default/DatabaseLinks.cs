@@ -43,6 +43,6 @@ namespace DatabaseInterface.Default
       }
     }
 
-    public IEnumerable<DefaultLogin> DefaultLoginList => GetDefaultModel()?.GetItems() ?? Enumerable.Empty<DefaultLogin>();
+    public IEnumerable<DefaultLogin> DefaultLoginList => GetDefaultModel()?.Data ?? Enumerable.Empty<DefaultLogin>();
   }
 }

@@ -40,7 +40,10 @@ namespace DrasaRo.ClassFee
         protected override void NotifyPropertyChanged(string info)
         {
             base.NotifyPropertyChanged(info);
-            if (info == nameof(SelectedYear) || info == nameof(PersonItem))
+            // A row of another year moves to that year, which shows the row's student in turn.
+            if (info == nameof(PersonItem) && SelectedYear != PersonItem.AcademicYear)
+                SelectedYear = PersonItem.AcademicYear;
+            else if (info == nameof(SelectedYear) || info == nameof(PersonItem))
             {
                 // A year without a fee schedule starts from a blank one for that year.
                 var fees = DatabaseFactory.Model<ClassFees>().GetItem(SelectedYear) ?? new ClassFeeItem { AcademicYearRef = SelectedYear };
@@ -63,12 +66,7 @@ namespace DrasaRo.ClassFee
         public AllocatePersonItem PersonItem
         {
             get => GetValue<AllocatePersonItem>();
-            set
-            {
-                SetValue(value, nameof(PersonItem), false);
-                SelectedYear = value.AcademicYear;
-                NotifyPropertyChanged(nameof(PersonItem));
-            }
+            set => SetValue(value);
         }
     }
 }
