@@ -94,6 +94,13 @@ namespace Tests
             var found = new ProfileItems<StudentProfile>(new StudentProfile(), "2024 - 2025");
             Assert.Equal("Class A", found.Single(x => x.ProfileRef == "StREF00001").Class);
             Assert.True(string.IsNullOrEmpty(found.Single(x => x.ProfileRef == "StREF00002").Class));
+
+            // The exam setup stores the examiner's ref the search gives; removing them is then refused.
+            var examiner = new ExaminerProfile { TeacherRef = "TeREF00001", Firstname = "Yusuf" };
+            DatabaseFactory.Model<ExaminerProfiles>().SetItem(examiner);
+            var assessor = new ProfileItems<ExaminerProfile>(new ExaminerProfile(), "2024 - 2025").Single().ProfileRef;
+            DatabaseFactory.Model<SelnoNor.Exams.AssesmentContents>().SetItem(new SelnoNor.Exams.AssesmentContent { AssessorRef = assessor });
+            Assert.True(MadresahDatabaseFactory.ExaminerAssigned(examiner));
         }
 
         [Fact]

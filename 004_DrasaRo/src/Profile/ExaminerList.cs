@@ -60,6 +60,8 @@ namespace DrasaRo.Profile
         {
             Person = person;
             Name = person.ToString();
+            // One child per editor section; the names are the cases of GetView.
+            Rows = new ObservableCollection<ExaminerTreeNode> { new ExaminerTreeNode(this, "Contact"), new ExaminerTreeNode(this, "DBS Details") };
             // An examiner not yet stored starts out as a change to apply.
             IsChanged = person.ID < 1;
         }
@@ -79,5 +81,27 @@ namespace DrasaRo.Profile
         public string Name { get => Getstring(); set => SetValue(value); }
         public ExaminerProfile Person { get; }
         public ContentControl View => GetView("Contact", Person);
+        public ObservableCollection<ExaminerTreeNode> Rows { get; }
+    }
+
+    /// <summary>Section node under an examiner; all but its name comes from the parent.</summary>
+    public class ExaminerTreeNode : IExaminerTreeNode
+    {
+        readonly ExaminerTreeRootNode _parent;
+        readonly string _name;
+        ContentControl _view;
+
+        public ExaminerTreeNode(ExaminerTreeRootNode parent, string name)
+        {
+            _parent = parent;
+            _name = name;
+        }
+
+        public ContentControl GetView(string view, IPersonName person) => _parent.GetView(view, person);
+        public bool IsChanged { get => _parent.IsChanged; set => _parent.IsChanged = value; }
+        /// <summary>The section keeps its name; a new name is the person's, for the parent.</summary>
+        public string Name { get => _name; set => _parent.Name = value; }
+        public ExaminerProfile Person => _parent.Person;
+        public ContentControl View => _view ?? (_view = GetView(_name, Person));
     }
 }

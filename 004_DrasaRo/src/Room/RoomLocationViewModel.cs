@@ -145,7 +145,7 @@ namespace DrasaRo.Room
         protected override void ApplyExecute(object parameter)
         {
             // Apply invoked from closing writes every pending row without refreshing the list.
-            if ("CloseExecute" == parameter.ToString())
+            if ("CloseExecute" == parameter?.ToString())
             {
                 // Save everything
                 foreach (var key in _rowsChanged.Keys)

@@ -94,6 +94,7 @@ namespace DrasaRo.Search
                     {
                         var dlg = new StudentProfilesView(_searchList.Person) { Owner = Application.Current.MainWindow };
                         dlg.ShowDialog();
+                        SelectProfile(_searchList.SelectedSearch, _searchList.Person);
                         break;
                     }
                 case SearchType.Teacher:

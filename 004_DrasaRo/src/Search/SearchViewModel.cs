@@ -465,12 +465,12 @@ namespace DrasaRo.Search
         {
             foreach (var profile in profiles)
             {
-                // Examiners are looked up by their TeacherRef, both for the class allocation and
-                // as the profile reference.
+                // Examiners are looked up by their TeacherRef for the class allocation; the
+                // profile reference is the examiner's own.
                 Add(AllocatedClass(profile.TeacherRef), new ProfileItem()
                 {
                     ID = profile.ID,
-                    ProfileRef = profile.TeacherRef,
+                    ProfileRef = profile.ExaminerRef,
                     Firstname = profile.Firstname,
                     Surname = profile.Surname,
                     PostCode = profile.PostCode,
