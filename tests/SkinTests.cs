@@ -18,6 +18,12 @@ namespace Tests
             var names = again.GetItems().Select(x => x.Name).OrderBy(x => x).ToArray();
             Assert.Equal(new[] { "AssesmentView", "ClassDescription" }, names);
             Assert.Equal("RendaRixLogo", again.Data.Single(x => x.Name == "AssesmentView").ImageItems.Single().Name);
+
+            // An edit in the editor's C# tab is what Save stores, built or not.
+            var node = new NNSkinEditor.Editor.ScriptTreeNode(again.Data.Single(x => x.Name == "ClassDescription"));
+            node.Tabs.Single().Text = "public class Edited : SkinViewModel { }";
+            again.SetItem(node.SkinLayout);
+            Assert.Equal("public class Edited : SkinViewModel { }", new SkinLayouts(DatabaseFactory.ActiveContext).Data.Single(x => x.Name == "ClassDescription").CScript);
         }
 
         [Fact]
@@ -55,9 +61,13 @@ namespace Tests
             DrasaRo.Examination.AssesmentSheetTreeNode.Model = new MVVMControl(layout);
             DrasaRo.Examination.AssesmentSheetTreeNode.Model.Model.GetControl(null);
             var node = new DrasaRo.Examination.AssesmentSheetTreeNode(exam, allocated, new SelnoNor.Syllabus.CourseObjectiveDetail { Subject = "Hifz" });
-            DrasaRo.Examination.AssesmentSheetTreeNode.Model.ViewModel.UpdateView(new[] { new SelnoNor.Exams.AssesmentSheet() });
+            var shown = new[] { new SelnoNor.Exams.AssesmentSheet { Topics = "Tajweed" } };
+            new DrasaRo.Examination.AssesmentSheetTreeNode().UpdateView(shown);
             node.Apply();
             node.Apply();
+            // The sheet on screen is still the one shown before Apply.
+            var model = DrasaRo.Examination.AssesmentSheetTreeNode.Model.ViewModel;
+            Assert.Same(shown[0], ((System.Collections.Generic.List<SelnoNor.Exams.AssesmentSheet>)model.GetType().GetProperty("Sheets").GetValue(model)).Single());
 
             var stored = sheets.GetItems().ToList();
             Assert.Equal(3, stored.Count);

@@ -121,10 +121,15 @@ namespace Tests
             Assert.Equal(examiner.ExaminerRef, examiners.GetItem(teacher.TeacherRef).ExaminerRef);
             Assert.False(MadresahDatabaseFactory.ExaminerAssigned(examiner));
 
+            // A placement is found again within its own exam period only.
+            var years = DatabaseFactory.Model<AcademicYears>();
+            years.SetItem(new AcademicDates { AcademicYearRef = "2024 - 2025", AcademicDay = AcademicDayType.Exams, StartDate = new DateTime(2025, 1, 6), EndDate = new DateTime(2025, 1, 10) });
+            years.SetItem(new AcademicDates { AcademicYearRef = "2024 - 2025", AcademicDay = AcademicDayType.Exams, StartDate = new DateTime(2025, 3, 3), EndDate = new DateTime(2025, 3, 7) });
             var contents = DatabaseFactory.Model<AssesmentContents>();
-            contents.SetItem(new AssesmentContent { AssesmentRef = contents.NewAssesmentRef(), AssessorRef = examiner.ExaminerRef, SubjectRef = "S1", ClassRef = "C1", CourseObjectiveRef = "O1" });
+            contents.SetItem(new AssesmentContent { AssesmentRef = contents.NewAssesmentRef(), AssessorRef = examiner.ExaminerRef, SubjectRef = "S1", ClassRef = "C1", CourseObjectiveRef = "O1", AcademicYear = "2024 - 2025", AssesmentDate = new DateTime(2025, 1, 10, 9, 30, 0) });
             Assert.True(MadresahDatabaseFactory.ExaminerAssigned(examiner));
-            Assert.Equal(examiner.ExaminerRef, contents.GetItem("S1", "C1", "O1").AssessorRef);
+            Assert.Equal(examiner.ExaminerRef, contents.GetItem("S1", "C1", "O1", "2024 - 2025", new DateTime(2025, 1, 6)).AssessorRef);
+            Assert.Null(contents.GetItem("S1", "C1", "O1", "2024 - 2025", new DateTime(2025, 3, 4)));
         }
 
         [Theory, MemberData(nameof(BackEnds))]

@@ -22,7 +22,7 @@ namespace NNSkinEditor
                 WpfScript = "<DockPanel " + Wpf + "><TextBlock DockPanel.Dock=\"Top\" Text=\"Assessment\" FontSize=\"20\"/>" +
                     "<DataGrid ItemsSource=\"{Binding Sheets}\" AutoGenerateColumns=\"False\"><DataGrid.Columns>" +
                     "<DataGridTextColumn Header=\"Name\" Binding=\"{Binding Name}\" IsReadOnly=\"True\"/>" +
-                    "<DataGridTextColumn Header=\"Subject\" Binding=\"{Binding Subject}\" IsReadOnly=\"True\"/>" +
+                    "<DataGridTextColumn Header=\"Subject\" Binding=\"{Binding Topics}\" IsReadOnly=\"True\"/>" +
                     "<DataGridTextColumn Header=\"Mark 1\" Binding=\"{Binding Column1Value}\"/>" +
                     "<DataGridTextColumn Header=\"Mark 2\" Binding=\"{Binding Column2Value}\"/>" +
                     "<DataGridTextColumn Header=\"Mark 3\" Binding=\"{Binding Column3Value}\"/>" +

@@ -28,10 +28,18 @@ namespace NNSkinEditor
             get
             {
                 if (_view == null)
-                    _view = (FrameworkElement)XamlReader.Parse(_layout.WpfScript);
+                    _view = NewView();
                 _view.DataContext = ViewModel;
                 return _view;
             }
+        }
+
+        /// <summary>A view of its own over the same view model, e.g. for a print preview.</summary>
+        public FrameworkElement NewView()
+        {
+            var view = (FrameworkElement)XamlReader.Parse(_layout.WpfScript);
+            view.DataContext = ViewModel;
+            return view;
         }
     }
 }

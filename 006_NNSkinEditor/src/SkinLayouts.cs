@@ -38,7 +38,8 @@ namespace NNSkinEditor
         public List<SkinImage> ImageItems =>
             string.IsNullOrEmpty(ImageName) ? new List<SkinImage>() : new List<SkinImage> { new SkinImage { Name = ImageName, ImageBytes = ImageBytes } };
 
-        public CScriptItem[] CScriptItems => new[] { new CScriptItem(Name, CScript) };
+        /// <summary>The C# script as the editor's one item; an edit of the item is the layout's script.</summary>
+        public CScriptItem[] CScriptItems => new[] { new CScriptItem(Name, CScript, x => CScript = x) };
     }
 
     /// <summary>

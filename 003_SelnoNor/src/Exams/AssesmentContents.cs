@@ -77,12 +77,16 @@ namespace SelnoNor.Exams
             && (dateTime.Date.CompareTo(x.AssesmentDate.Date) == 0)).ToArray();
         }
 
-        public AssesmentContent GetItem(string subjectRef,  string classRef, string courseObjectiveRef)
+        public AssesmentContent GetItem(string subjectRef,  string classRef, string courseObjectiveRef, string academicYear, DateTime date)
         {
+            // A placement belongs to its exam period: the one of its year that holds the date, or
+            // that day alone outside every period.
+            var period = MadresahDatabaseFactory.ExamTimes(academicYear).FirstOrDefault(x => x.StartDate.Date <= date.Date && date.Date <= x.EndDate.Date);
             // Returns the first match, or null when there is none.
             return Data.FirstOrDefault(x => x.ClassRef == classRef &&
             x.SubjectRef == subjectRef &&
-            x.CourseObjectiveRef == courseObjectiveRef);          
+            x.CourseObjectiveRef == courseObjectiveRef && x.AcademicYear == academicYear &&
+            (period?.StartDate.Date ?? date.Date) <= x.AssesmentDate.Date && x.AssesmentDate.Date <= (period?.EndDate.Date ?? date.Date));
         }
 
         public override int SetItem(AssesmentContent value)

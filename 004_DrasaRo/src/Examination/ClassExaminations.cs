@@ -17,15 +17,18 @@ namespace DrasaRo.Examination
 {
     /// <summary>
     /// Holds the class root nodes for one academic year. The static cache keeps one instance per
-    /// year for the life of the process, so a year's tree is built once and keeps its unsaved edits
-    /// when the user switches years.
+    /// year for the life of a results window, so a year's tree is built once and keeps its unsaved
+    /// edits when the user switches years.
     /// </summary>
     public class ClassExaminations : List<AllocatedClassTreeRootNode>
     {
         /// <summary>
-        /// Keyed by academic year. Entries are only ever added, never removed.
+        /// Keyed by academic year. Entries are added, and all removed when a results window opens.
         /// </summary>
         static Dictionary<string, ClassExaminations> _dic = new Dictionary<string, ClassExaminations>();
+
+        /// <summary>A results window opens on what is stored now.</summary>
+        public static void Reset() => _dic.Clear();
 
         void Create(string year)
         {
@@ -287,14 +290,19 @@ namespace DrasaRo.Examination
 
         /// <summary>
         /// HasChanged goes through the shared layout model, so every sheet node reports the same
-        /// change state; each node saves its own sheets through it.
+        /// change state; each node saves its own sheets through it, and the sheets on screen are
+        /// shown again afterwards.
         /// </summary>
         public void Apply()
         {
             if (!HasChanged) return;
             Model.ViewModel.UpdateView(_assesmentSheets);
             (Model.ViewModel as SkinViewModel)?.Save();
+            Model.ViewModel.UpdateView(_shown);
         }
+
+        /// <summary>The sheets the shared layout shows.</summary>
+        static AssesmentSheet[] _shown;
 
         public override void UpdateView<T>(T item)
         {
@@ -302,7 +310,7 @@ namespace DrasaRo.Examination
             // was.
             _assesmentSheets = item as AssesmentSheet[];
             if (_assesmentSheets == null) return;
-            Model.ViewModel.UpdateView(_assesmentSheets);
+            Model.ViewModel.UpdateView(_shown = _assesmentSheets);
             NotifyPropertyChanged("View");
         }
 

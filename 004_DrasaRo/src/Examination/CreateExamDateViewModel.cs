@@ -108,9 +108,9 @@ namespace DrasaRo.Examination
             var date = assesmentContent.AssesmentDate;
 
             _assesmentContents = DatabaseFactory.Model<AssesmentContents>();
-            // When nothing is stored for this subject, class and objective, the passed item is
-            // used.
-            assesmentContent = _assesmentContents.GetItem(assesmentContent.SubjectRef, assesmentContent.ClassRef, assesmentContent.CourseObjectiveRef) ?? assesmentContent;
+            // When nothing is stored for this subject, class and objective in the date's exam
+            // period, the passed item is used.
+            assesmentContent = _assesmentContents.GetItem(assesmentContent.SubjectRef, assesmentContent.ClassRef, assesmentContent.CourseObjectiveRef, assesmentContent.AcademicYear, date) ?? assesmentContent;
             assesmentContent.AssesmentDate = date;
 
             ColumnName1 = assesmentContent.Column1Name;
@@ -161,13 +161,13 @@ namespace DrasaRo.Examination
 
         /// <summary>
         /// Keeps the first two characters and caps them at 23 for hours or 59 for minutes and
-        /// seconds. For example, "123" gives "12" and "75" gives "59". Unparseable text keeps the
-        /// previous value.
+        /// seconds. For example, "9" gives "09", "123" gives "12" and "75" gives "59". Unparseable
+        /// text keeps the previous value.
         /// </summary>
         private string ToTwoDecmal(string property, string value)
         {
             int n;
-            if (int.TryParse((value + "000").Substring(0, 2), out n))
+            if (int.TryParse(value?.Length > 2 ? value.Substring(0, 2) : value, out n))
             {
                 if (property == "TextHour" && n > 23)
                     n = 23;

@@ -23,6 +23,7 @@ namespace DrasaRo.Examination
             base.OnWindowLoaded(sender, e);
             // Placeholder text shown until a node is selected.
             SylabusName = "Exam times not defined";
+            ClassExaminations.Reset();
             AcademicYearRef = MadresahDatabaseFactory.AcademicYearRef;
             AcademicYearList = new ObservableCollection<string>(AcademicYears.AcademicYearList(DateTime.Now.Year));
         }
@@ -79,8 +80,10 @@ namespace DrasaRo.Examination
 
         public void PreviewCommandExecute(object parameter)
         {
-            // ExamsNode must be set. Exceptions from showing the preview are swallowed.
-            var preview = new PrintPreview(new DocumentElement[] { new DocumentElement(ExamsNode.View as UIElement) }, PageLayout.A4s, 90);
+            // ExamsNode must be set. Exceptions from showing the preview are swallowed. The preview
+            // gets a view of its own over the same view model, so the sheet stays on this window.
+            var layout = ExamsNode is AssesmentSheetTreeNode ? AssesmentSheetTreeNode.Model : AllocatedClassTreeRootNode.Model;
+            var preview = new PrintPreview(new DocumentElement[] { new DocumentElement(layout.NewView()) }, PageLayout.A4s, 90);
             try
             {
                 preview.Owner = parameter as Window;

@@ -123,13 +123,6 @@ namespace DrasaRo.Examination
 
             AcademicYearRef = MadresahDatabaseFactory.AcademicYearRef;
             AcademicYearList = new ObservableCollection<string>(AcademicYears.AcademicYearList(DateTime.Now.Year));
-            ExamDateList = new ObservableCollection<AcademicDates>(MadresahDatabaseFactory.ExamTimes(AcademicYearRef));
-            // Lists only classes in the current academic year whose syllabus has at least one
-            // course objective detail, sorted by name.
-            AllocatedClassList = new ObservableCollection<AllocatedClass>(DatabaseFactory.Model<AllocateClasses>().Data
-                .Where(x => x.AcademicYear == AcademicYearRef && _courseObjectiveDetails.Data.Any(y => y.SubjectRef == x.SyllabusRef))
-                .OrderBy(x => x.Name));
-            AllocatedClassItem = AllocatedClassList.FirstOrDefault();
 
         }
 
@@ -146,6 +139,15 @@ namespace DrasaRo.Examination
             // or tabs are not refreshed.
             switch (info)
             {
+                case "AcademicYearRef":
+                    ExamDateList = new ObservableCollection<AcademicDates>(MadresahDatabaseFactory.ExamTimes(AcademicYearRef));
+                    // Lists only classes in the chosen academic year whose syllabus has at least one
+                    // course objective detail, sorted by name.
+                    AllocatedClassList = new ObservableCollection<AllocatedClass>(DatabaseFactory.Model<AllocateClasses>().Data
+                        .Where(x => x.AcademicYear == AcademicYearRef && _courseObjectiveDetails.Data.Any(y => y.SubjectRef == x.SyllabusRef))
+                        .OrderBy(x => x.Name));
+                    AllocatedClassItem = AllocatedClassList.FirstOrDefault();
+                    break;
                 case "AllocatedClassItem":
                     GetSubject(AllocatedClassItem);
                     break;
@@ -168,14 +170,16 @@ namespace DrasaRo.Examination
         private TabItemViewModel[] CreateExamDateControls(AcademicDates examDateItem)
         {
             List<TabItemViewModel> list = new List<TabItemViewModel>();
-            // One tab per seven days, counted from StartDate while the offset is below the span. A
-            // 14-day span gives tabs at days 0 and 7, and a 15-day span adds day 14. A span of
-            // zero days gives no tabs.
+            // The period's list is replaced when another year is chosen, which clears the choice.
+            if (examDateItem == null) return list.ToArray();
+            // One tab per seven days, counted from StartDate while the offset is within the span. A
+            // 7-day span gives tabs at days 0 and 7, so its last day has a week, and a span of zero
+            // days gives one tab.
             var totalDays = (examDateItem.EndDate - examDateItem.StartDate).TotalDays;
             var i = 0.0;
 
             var startDate = examDateItem.StartDate;
-            while (i < totalDays)
+            while (i <= totalDays)
             {
                 list.Add(new TabItemViewModel(startDate.AddDays(i), AcademicYearRef));
                 i += 7;

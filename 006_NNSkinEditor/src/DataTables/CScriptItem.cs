@@ -1,16 +1,23 @@
+using System;
+
 namespace NNSkinEditor.DataTables
 {
     /// <summary>One named C# script source.</summary>
     public class CScriptItem
     {
-        public CScriptItem(string name, string cScript)
+        readonly Action<string> _changed;
+        string _cScript;
+
+        public CScriptItem(string name, string cScript, Action<string> changed = null)
         {
             Name = name;
-            CScript = cScript;
+            _cScript = cScript;
+            _changed = changed;
         }
 
         public string Name { get; }
 
-        public string CScript { get; set; }
+        /// <summary>The source; a change is handed to the owner that asked for it.</summary>
+        public string CScript { get => _cScript; set { _cScript = value; _changed?.Invoke(value); } }
     }
 }

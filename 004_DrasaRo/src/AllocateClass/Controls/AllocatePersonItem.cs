@@ -182,16 +182,18 @@ namespace DrasaRo.AllocateClass.Controls
             {
                 foreach (var sheet in DatabaseInterface.DatabaseFactory.Model<AssesmentSheets>().GetItem(acadamicDate, this.StudentRef))
                 {
+                    // The results screen keeps the subject in Topics and the class name in Subject.
+                    var subject = string.IsNullOrEmpty(sheet.Topics) ? sheet.Subject : sheet.Topics;
                     switch (count)
                     {
                         case 0:
-                            InitalExam += $"{sheet.Subject} {sheet.Total}: ";
+                            InitalExam += $"{subject} {sheet.Total}: ";
                             break;
                         case 1:
-                            MidExam += $"{sheet.Subject} {sheet.Total}: ";
+                            MidExam += $"{subject} {sheet.Total}: ";
                             break;
                         case 2:
-                            FinalExam += $"{sheet.Subject} {sheet.Total}: ";
+                            FinalExam += $"{subject} {sheet.Total}: ";
                             break;
                     }
                 }

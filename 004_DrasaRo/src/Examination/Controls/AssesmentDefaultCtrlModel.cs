@@ -341,7 +341,7 @@ namespace DrasaRo.Examination.Controls
         }
     }
 
-    internal class CourseGrading
+    public class CourseGrading
     {
         public string Mark { get; set; }
         public string Grade { get; set; }

@@ -103,25 +103,30 @@ namespace DrasaRo.Examination.Controls
 
         private ExamDateItem[] CreateExamDate(Dictionary<DateTime, AssesmentContent[]> assesments)
         {
-            var buf = new Dictionary<TimeSpan, ExamDateItem>();
+            var buf = new Dictionary<(TimeSpan, int), ExamDateItem>();
             foreach (DateTime date in assesments.Keys)
             {
-                foreach (AssesmentContent obj in assesments[date])
+                // Exams that start at the same time of day share one row, whatever their date; the
+                // second exam at that time on one day goes to the second row of that time.
+                foreach (var time in assesments[date].GroupBy(x => x.AssesmentDate.TimeOfDay))
                 {
-                    // Exams that start at the same time of day share one row, whatever their date.
-                    var key = obj.AssesmentDate.TimeOfDay;
-                    if (!buf.TryGetValue(key, out var item))
+                    var n = 0;
+                    foreach (AssesmentContent obj in time)
                     {
-                        // The row header shows the start time, such as 09:30:00.
-                        buf[key] = item = new ExamDateItem(assesments.Keys.ToArray()) { RowHeaderText = key.ToString() };
+                        var key = (time.Key, n++);
+                        if (!buf.TryGetValue(key, out var item))
+                        {
+                            // The row header shows the start time, such as 09:30:00.
+                            buf[key] = item = new ExamDateItem(assesments.Keys.ToArray()) { RowHeaderText = time.Key.ToString() };
+                        }
+                        item.SetDay(Root._dataGrid.Columns.ToArray(), obj);
                     }
-                    item.SetDay(Root._dataGrid.Columns.ToArray(), obj);
                 }
             }
 
             var rows = new List<ExamDateItem>();
             // Rows are sorted by start time, earliest first.
-            foreach (TimeSpan key in buf.Keys.OrderBy(x => x.Ticks))
+            foreach (var key in buf.Keys.OrderBy(x => x))
             {
                 rows.Add(buf[key]);
             }

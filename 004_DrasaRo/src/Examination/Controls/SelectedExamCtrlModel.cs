@@ -55,11 +55,11 @@ namespace DrasaRo.Examination.Controls
 
         public void UpdateDrop(AssesmentContent assesmentContent)
         {
-            // Prefers the stored item with the same subject, class and course objective, so a
-            // dropped entry is replaced by its saved record when one exists.
+            // Prefers the stored item with the same subject, class and course objective in this
+            // day's exam period, so a dropped entry is replaced by its saved record when one exists.
             var ass = _assesmentContents.GetItem(assesmentContent.SubjectRef,
                 assesmentContent.ClassRef,
-                assesmentContent.CourseObjectiveRef) ?? assesmentContent;
+                assesmentContent.CourseObjectiveRef, assesmentContent.AcademicYear, _defaultDateTime) ?? assesmentContent;
             ShowPanel(ass);
             Store();
         }

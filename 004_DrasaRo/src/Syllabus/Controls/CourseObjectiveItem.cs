@@ -42,7 +42,7 @@ namespace DrasaRo.Syllabus.Controls
             new CourseObjectiveDetail
             {
                 ID = ID, SubjectRef = SubjectRef, Subject = Subject, EmergingLevel = EmergingLevel,
-                ExpectedLevel = ExpectedLevel, ExceedingLevel = ExceedingLevel
+                ExpectedLevel = ExpectedLevel, ExceedingLevel = ExceedingLevel, CourseObjectiveRef = _course.CourseObjectiveRef
             };
 
         #region Properties
