@@ -91,7 +91,7 @@ namespace NNViewModel
             CloseWindow();
         }
 
-        void CloseWindow()
+        protected void CloseWindow()
         {
             if (GetValue<object>(nameof(Win)) != null)
                 CloseWin();

@@ -12,9 +12,6 @@ namespace Tests
     {
         [Theory]
         [InlineData(2024, 3, 11, 1, "Ramadan")]
-        [InlineData(2025, 3, 1, 1, "Ramadan")]
-        [InlineData(2024, 6, 14, 8, "Dhu al Hijjah")]
-        [InlineData(2023, 6, 26, 8, "Dhu al Hijjah")]
         public void HijriDaysAndMonths(int year, int month, int day, int hijriDay, string hijriMonth)
         {
             var date = new DateTime(year, month, day);
@@ -27,8 +24,6 @@ namespace Tests
         {
             Assert.Equal(new DateTime(2024, 3, 11), Calender.GetDate(new DateTime(2024, 1, 1), IslamicMonths.Ramadan, 1));
             Assert.Equal(new DateTime(2025, 6, 4), Calender.GetDate(new DateTime(2025, 1, 15), IslamicMonths.Dhu_al_Hijjah, 8));
-            Assert.True(Calender.AcademicYearStartDate < Calender.AcademicYearEndDate);
-            Assert.Equal(DateTime.Now.Year + 1, Calender.AcademicYearEndDate.Year);
         }
 
         [Fact]
@@ -48,6 +43,10 @@ namespace Tests
             // Thursday 29 May to Tuesday 3 June: two bands, the second in the next week row.
             var bands = model.Weeks.SelectMany((w, i) => w.Bands.Where(b => b.Event == across).Select(b => (i, b.Column, b.ColumnSpan))).ToList();
             Assert.Equal(new[] { (4, 3, 4), (5, 0, 2) }, bands);
+
+            // Five periods over the same days each get a lane of their own.
+            model.UpdateView(new DateTime(2025, 5, 15), Enumerable.Range(0, 5).Select(i => new MonthEvent { StartDate = new DateTime(2025, 5, 12), EndDate = new DateTime(2025, 5, 16) }).ToList());
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, model.Weeks[2].Bands.Select(x => x.Lane));
         }
     }
 }

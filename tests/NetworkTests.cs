@@ -70,6 +70,12 @@ namespace Tests
             Assert.Same(packet, key);
             var sent = gateway.Received.Single();
             Assert.Equal(("+447700900123", "School closes early"), (sent.PhoneNumber, sent.Message));
+
+            // A phone cannot send to an empty number, and says so.
+            reply = null;
+            phone.SendSMSMessage(new SMSPacket("StREF00002", "", "School closes early"));
+            Until(() => reply != null);
+            Assert.StartsWith("Not sent", reply);
             gateway.Link.Disconnect();
         }
 
@@ -123,6 +129,12 @@ namespace Tests
             NetworkList.HostNetwork.Database = new DatabaseInterface.DataTableModel(login);
             client = new NetworkList().Connect("127.0.0.1", port);
             Assert.Equal("Class B", client.GetTable("AllocateClasses").Rows[0]["Name"]);
+
+            // The class list's day shows that person's record of that class and date.
+            DatabaseInterface.DatabaseFactory.Model<SelnoNor.Profile.Common.AttendedDetails>().SetItem(new SelnoNor.Profile.Common.AttendedItem { PersonRef = "StREF00001", ClassRef = "ClREF00009", AbsentDate = new DateTime(2025, 1, 6, 9, 0, 0), TypeOfAbsent = SelnoNor.Profile.Common.AttendedType.Late });
+            NNServerClientViews.NNDatabase.Set(client);
+            Assert.Equal(NNServerClientViews.ClassList.Control.AttendedType.Late, NNServerClientViews.ClassList.Control.AttendedItem.Of("StREF00001", "ClREF00009", new DateTime(2025, 1, 6)).TypeOfAbsent);
+            Assert.Null(NNServerClientViews.ClassList.Control.AttendedItem.Of("StREF00001", "ClREF00009", new DateTime(2025, 1, 7)));
             client.Disconnect();
             NetworkList.HostNetwork.Database = null;
         }

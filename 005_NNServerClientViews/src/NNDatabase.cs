@@ -19,13 +19,14 @@ namespace NNServerClientViews
 
         public static bool HasValidDB { get; private set; }
 
-        /// <summary>Takes the tables from this server from now on; the class tables are read at once.</summary>
+        /// <summary>Takes the tables from this server from now on; the class and attendance tables are read at once.</summary>
         public static void Set(NetworkItem server)
         {
             HasValidDB = false;
             _this._tables.Clear();
             _this._server = server;
             HasValidDB = _this.Table("AllocateClasses") != null && _this.Table("AllocatePersonClasses") != null;
+            _this.Table("AttendedDetails");
         }
 
         public DataTable this[string tableName] => Table(tableName);

@@ -26,13 +26,15 @@ namespace NNCalendar.Controls
         public int Column { get; set; }
         public int ColumnSpan { get; set; }
         public int Lane { get; set; }
-        public int Row => Lane + 1;
     }
 
     public class MonthWeek
     {
         public List<CalendarDay> Days { get; } = new List<CalendarDay>();
         public List<MonthBand> Bands { get; } = new List<MonthBand>();
+
+        /// <summary>The bands lane by lane, the first lane on top.</summary>
+        public IEnumerable<MonthBand[]> Lanes => Bands.GroupBy(b => b.Lane).OrderBy(g => g.Key).Select(g => g.ToArray());
     }
 
     /// <summary>
@@ -41,8 +43,6 @@ namespace NNCalendar.Controls
     /// </summary>
     public class MonthCtrlModel : ViewModel
     {
-        public const int Lanes = 4;
-
         public void UpdateView(DateTime date, List<MonthEvent> events)
         {
             var start = CalendarDay.Monday(new DateTime(date.Year, date.Month, 1));
@@ -60,7 +60,7 @@ namespace NNCalendar.Controls
                     if (from > to)
                         continue;
                     int column = (from - weekStart).Days, span = (to - from).Days + 1;
-                    int lane = Enumerable.Range(0, Lanes).FirstOrDefault(l => !week.Bands.Any(b => b.Lane == l && b.Column < column + span && column < b.Column + b.ColumnSpan));
+                    int lane = Enumerable.Range(0, week.Bands.Count + 1).First(l => !week.Bands.Any(b => b.Lane == l && b.Column < column + span && column < b.Column + b.ColumnSpan));
                     week.Bands.Add(new MonthBand { Event = item, Column = column, ColumnSpan = span, Lane = lane });
                 }
                 weeks.Add(week);

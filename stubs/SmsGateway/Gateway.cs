@@ -3,6 +3,7 @@
 // phone would. Usage: SmsGateway HOST PORT
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Threading;
 using NNTCPInterface;
 using NNTCPInterface.Packets;
@@ -29,6 +30,9 @@ namespace SmsGateway
         {
             lock (_received) _received.Add(packet);
             Console.WriteLine(packet.PhoneNumber + "\t" + packet.Message);
+            // A phone sends only to a number of digits, with an optional leading + and spaces.
+            if (!Regex.IsMatch(packet.PhoneNumber ?? string.Empty, @"^\+?[\d ]*\d[\d ]*$"))
+                return "Not sent: no valid number '" + packet.PhoneNumber + "'";
             return "Sent to " + packet.PhoneNumber;
         }
 

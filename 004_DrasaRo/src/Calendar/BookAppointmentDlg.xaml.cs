@@ -111,6 +111,15 @@ namespace DrasaRo.Calendar
 			base.ApplyExecute(parameter);
 		}
 
+		/// <summary>
+		/// Close: once Apply has stored the appointment the dialog's result stays true.
+		/// </summary>
+		protected override void CancelExecute(object parameter)
+		{
+			if (DialogResult == true) CloseWindow();
+			else base.CancelExecute(parameter);
+		}
+
 		protected override bool CloseCanExecute(object parameter)
 		{
 			var timeOK = true;

@@ -23,6 +23,7 @@ namespace NNServerClientViews.ClassList.Control
         {
             Attandance = attandance;
             Date = date;
+            Attended = AttendedItem.Of(attandance.PersonRef, attandance.ClassRef, date);
         }
 
         /// <summary>

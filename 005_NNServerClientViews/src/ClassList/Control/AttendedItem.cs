@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 
 namespace NNServerClientViews.ClassList.Control
 {
@@ -34,6 +35,17 @@ namespace NNServerClientViews.ClassList.Control
             MessageSent = (bool)row["MessageSent"];
             MessageDelivered = (bool)row["MessageDelivered"];
             ReplyReceived = (bool)row["ReplyReceived"];
+        }
+
+        /// <summary>
+        /// The record of a person in a class on a day, from the AttendedDetails rows NNDatabase
+        /// brings; null when there is none.
+        /// </summary>
+        public static AttendedItem Of(string personRef, string classRef, DateTime date)
+        {
+            var row = NNDatabase.DB["AttendedDetails"]?.Select().FirstOrDefault(x => x["PersonRef"].ToString() == personRef &&
+                x["ClassRef"].ToString() == classRef && ((DateTime)x["AbsentDate"]).Date == date.Date);
+            return row == null ? null : new AttendedItem(row);
         }
 
         public string AcademicYear { get; set; }

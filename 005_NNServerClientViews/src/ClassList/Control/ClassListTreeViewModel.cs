@@ -36,11 +36,11 @@ namespace NNServerClientViews.ClassList.Control
 
         public string Name { get => GetValue<string>(); set => SetValue(value); }
         /// <summary>
-        /// ClassName and Items both come from the student node, so selecting a class shows its
-        /// students.
+        /// ClassName and Items both come from the first node, so selecting a class shows its
+        /// teacher rows.
         /// </summary>
-        public string ClassName { get => Rows.Last().ClassName; }
-        public ObservableCollection<AtendanceItem> Items { get => Rows.Last().Items; }
+        public string ClassName { get => Rows.First().ClassName; }
+        public ObservableCollection<AtendanceItem> Items { get => Rows.First().Items; }
         public ObservableCollection<ProfileTreeRootNode> Rows { get; }
     }
 

@@ -84,12 +84,11 @@ namespace NNServerClientViews.SMS.Controls
 		public string Name { get; }
 		public string ClassName { get; }
 		/// <summary>
-		/// Shows the first person's number; with no people FirstOrDefault yields null and the
-		/// property throws.
+		/// Shows the first person's number; a class with no people has none.
 		/// </summary>
-		public string Mobile => Items.FirstOrDefault().Mobile;
+		public string Mobile => Items.FirstOrDefault()?.Mobile;
 
-		public string ProfileRef => Items.FirstOrDefault().ProfileRef;
+		public string ProfileRef => Items.FirstOrDefault()?.ProfileRef;
 
 		public ObservableCollection<IProfileClassTreeNode> Items { get; }
 	}
