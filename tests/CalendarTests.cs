@@ -24,6 +24,13 @@ namespace Tests
         {
             Assert.Equal(new DateTime(2024, 3, 11), Calender.GetDate(new DateTime(2024, 1, 1), IslamicMonths.Ramadan, 1));
             Assert.Equal(new DateTime(2025, 6, 4), Calender.GetDate(new DateTime(2025, 1, 15), IslamicMonths.Dhu_al_Hijjah, 8));
+
+            // The default rows of an academic year start from its own start: a Hijri day already
+            // past in that Hijri year comes in the next one.
+            var start = Calender.AcademicYearStartDate("2018 - 2019");
+            Assert.Equal((new DateTime(2018, 9, 1), new DateTime(2019, 7, 31)), (start, Calender.AcademicYearEndDate("2018 - 2019")));
+            Assert.Equal(new DateTime(2019, 5, 6), Calender.RamadanDate(start));
+            Assert.Equal(new DateTime(2019, 8, 9), Calender.GetDate(start, IslamicMonths.Dhu_al_Hijjah, 8));
         }
 
         [Fact]

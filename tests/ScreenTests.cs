@@ -51,6 +51,10 @@ namespace Tests
             Assert.Equal(3, moved.Count);
             Assert.All(moved, x => Assert.Equal("2025 - 2026", x.AcademicYear));
             Assert.Single(moved, x => x.TeacherRef == "TeREF00001");
+
+            // A class with nobody in it is copied too.
+            new TransferList("2024 - 2025", "2025 - 2026", template, new AllocatedClass { Name = "Class E" }).Save();
+            Assert.Contains(DatabaseFactory.Model<AllocateClasses>().GetItems("2025 - 2026"), x => x.Name == "Class E");
         }
 
         [Fact]
@@ -140,6 +144,11 @@ namespace Tests
             syllabus.CourseObjectiveRow = syllabus.CourseObjectiveRows.First();
             syllabus.DeleteRowCommand.Execute(null);
             Assert.Single(DatabaseFactory.Model<CourseObjectiveDetails>().GetSubjectRefItems("SyREF00001"));
+
+            // After Apply the saved syllabus is the baseline: nothing is left to apply.
+            syllabus.Title = "Quran and Tajweed";
+            syllabus.Apply();
+            Assert.False(syllabus.HasChanged);
         }
     }
 }

@@ -148,6 +148,9 @@ namespace Tests
             var payments = DatabaseFactory.Model<StudentFeePayments>();
             payments.SetItem(new StudentFeePayment { AcademicYearRef = "2024 - 2025", StudentRef = "StREF00001", MonthlyFee = 25 });
             Assert.Equal(25, payments.GetItem("2024 - 2025", "StREF00001").MonthlyFee);
+            // A student's payments of the current year follow the year's rows as changed since.
+            DatabaseFactory.Model<AcademicYears>().SetItem(new AcademicDates { AcademicYearRef = "2024 - 2025", AcademicDay = AcademicDayType.TermTime, StartDate = DateTime.Now.AddDays(-1), EndDate = DateTime.Now.AddDays(1) });
+            Assert.Equal(25, payments.GetItems("StREF00001").Single().MonthlyFee);
 
             var attendance = DatabaseFactory.Model<AttendedDetails>();
             attendance.SetItem(new AttendedItem { AttendanceRef = attendance.NewAttendanceRef(), AcademicYear = "2024 - 2025", PersonRef = "StREF00001", AbsentDate = new DateTime(2025, 2, 3), TypeOfAbsent = AttendedType.Sick });

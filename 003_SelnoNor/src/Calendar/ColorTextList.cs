@@ -11,8 +11,9 @@ namespace SelnoNor.Calendar
         /// <summary>   Constructor. </summary>
         public ColorTextList() : base()
         {
-            // Each list instance shares the same cached blocks as the static cache.
-            AddRange(Values);
+            // Each list instance holds blocks of its own, as an element has one parent; a list
+            // selects by the colour's name.
+            AddRange(Values.Select(x => new ColourTextBlock(x.Text)));
         }
 
         /// <summary>   Color. </summary>

@@ -10,20 +10,15 @@ namespace SelnoNor.ClassFee
 {
     public class StudentFeePayments : DatabaseModel<StudentFeePayment>
     {
-        private AcademicYears _academicYears;
-
         public StudentFeePayments(IDatabaseContext db)
             : base("StudentFeePayments", db)
         {
-            // A separate AcademicYears model is built from the same database context to resolve
-            // the current year.
-            _academicYears = new AcademicYears(db);
         }
      
         public IEnumerable<StudentFeePayment> GetItems(string studentRef)
         {
-            // The current academic year is looked up on every call.
-            string year = _academicYears.GetCurrentAcademicYear();
+            // The current academic year is looked up on every call, through the shared model.
+            string year = MadresahDatabaseFactory.AcademicYearRef;
             return GetItems(year, studentRef);
         }
 

@@ -136,7 +136,7 @@ namespace DrasaRo.AllocateClass
                     if (result == true)
                     {
                         MessageBoxView.ShowMessage("Wait transfering");
-                        var newclass=twin.DataModel.TransferListRow.Save();
+                        var newclass=twin.DataModel.TransferListRow?.Save();
                         id = newclass?.ID ?? -1;
                     }
 

@@ -107,6 +107,7 @@ namespace DrasaRo.AllocateClass
 	{
 		private AllocatePersonClasses _db;
 		private string _transfetToYear;
+		private AllocatedClass _transferTo;
 
 		/// <summary>
 		/// Rows are numbered from 1 in the order they are added: the source class's students first,
@@ -115,6 +116,7 @@ namespace DrasaRo.AllocateClass
 		public TransferList(string year, string toYear, AllocatedClass transferFrom, AllocatedClass transferTo)
 		{
 			_transfetToYear = toYear;
+			_transferTo = transferTo;
 
 			// FirstOrDefault gives null when the target year has no Year entry; the students then
 			// keep their own dates.
@@ -132,37 +134,33 @@ namespace DrasaRo.AllocateClass
 		}
 
 		/// <summary>
-		/// Finds or creates the target-year class by name for each row, then writes one allocation
-		/// per row; returns the class used for the last row, or null when the list is empty.
+		/// Finds or creates the target-year class by name, also for a class with nobody in it,
+		/// then writes one allocation per row; returns that class.
 		/// </summary>
 		public AllocatedClass Save()
 		{
 			var classList = DatabaseFactory.Model<AllocateClasses>();
-			AllocatedClass classItem = null;
+			// The match is by class name within the target year, not by ClassRef, so one
+			// target class is reused across all rows.
+			var classItem = classList.Data.FirstOrDefault(x => x.AcademicYear.Equals(_transfetToYear) && x.Name == _transferTo.Name);
+			if (classItem == null)
+			{
+				classItem = new AllocatedClass
+				{
+					ID = -1,
+					ClassRef = classList.NewClassRef(),
+					AcademicYear = _transfetToYear,
+					CourseTitle = _transferTo.CourseTitle,
+					Name = _transferTo.Name,
+					SyllabusId = _transferTo.SyllabusId,
+					SyllabusRef = _transferTo.SyllabusRef,
+					RoomId = _transferTo.RoomId,
+					RoomRef = _transferTo.RoomRef
+				};
+				classItem.ID = classList.SetItem(classItem);
+			}
 			foreach (var item in this)
 			{
-				// The match is by class name within the target year, not by ClassRef, so one
-				// target class is reused across all rows.
-				classItem = classList.Data.FirstOrDefault(x => x.AcademicYear.Equals(_transfetToYear) && x.Name == item.TransferToItem.Name);
-				if (classItem == null)
-				{
-					classItem = new AllocatedClass
-					{
-						ID = -1,
-						ClassRef = classList.NewClassRef(),
-						AcademicYear = _transfetToYear,
-						CourseTitle = item.TransferToItem.CourseTitle,
-						Name = item.TransferToItem.Name,
-						SyllabusId = item.TransferToItem.SyllabusId,
-						SyllabusRef = item.TransferToItem.SyllabusRef,
-						RoomId = item.TransferToItem.RoomId,
-						RoomRef = item.TransferToItem.RoomRef
-					};
-					// SetItem's return value becomes the ID, so later rows find this class through
-					// the lookup above instead of creating it again.
-					classItem.ID = classList.SetItem(classItem);
-				}
-
 				AllocatePerson personItem = null;
 				// A row with neither ref set counts as both student and teacher, and the teacher
 				// lookup then wins.

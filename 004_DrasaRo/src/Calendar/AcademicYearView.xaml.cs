@@ -88,19 +88,20 @@ namespace DrasaRo.Calendar
 		}
 
 		/// <summary>
-		/// Builds the default rows: term time, then Ramadan, then Hajj. Ramadan runs 30 days from
-		/// its start, so a 1 March start ends on 31 March. Hajj starts on 8 Dhu al-Hijjah and ends
-		/// 7 days later.
+		/// Builds the default rows of the year being edited: term time, then Ramadan, then Hajj,
+		/// each from the year's start. Ramadan runs 30 days from its start, so a 1 March start ends
+		/// on 31 March. Hajj starts on 8 Dhu al-Hijjah and ends 7 days later.
 		/// </summary>
 		private List<AcademicItem> SetDefault()
 		{
+			var start = SyreRex.IslamicCalender.Calender.AcademicYearStartDate(AcademicYearItem);
 			var rows = new List<AcademicItem>
 			{
-				new AcademicItem(new SelnoNor.Calendar.AcademicDates() { AcademicYearRef = AcademicYearItem, AcademicDay = SelnoNor.Calendar.AcademicDayType.TermTime, Description = "Term time", StartDate = SyreRex.IslamicCalender.Calender.AcademicYearStartDate, EndDate = SyreRex.IslamicCalender.Calender.AcademicYearEndDate }, PreviousYear),
+				new AcademicItem(new SelnoNor.Calendar.AcademicDates() { AcademicYearRef = AcademicYearItem, AcademicDay = SelnoNor.Calendar.AcademicDayType.TermTime, Description = "Term time", StartDate = start, EndDate = SyreRex.IslamicCalender.Calender.AcademicYearEndDate(AcademicYearItem) }, PreviousYear),
 			};
-			var date = SyreRex.IslamicCalender.Calender.RamadanDate;
+			var date = SyreRex.IslamicCalender.Calender.RamadanDate(start);
 			rows.Add(new AcademicItem(new SelnoNor.Calendar.AcademicDates() { AcademicYearRef = AcademicYearItem, AcademicDay = SelnoNor.Calendar.AcademicDayType.School, Description = "Ramadhan", StartDate = date, EndDate = date.AddDays(30) }, PreviousYear));
-			var time = SyreRex.IslamicCalender.Calender.GetDate(DateTime.Now, SyreRex.IslamicCalender.IslamicMonths.Dhu_al_Hijjah, 8);
+			var time = SyreRex.IslamicCalender.Calender.GetDate(start, SyreRex.IslamicCalender.IslamicMonths.Dhu_al_Hijjah, 8);
 			rows.Add(new AcademicItem(new SelnoNor.Calendar.AcademicDates() { AcademicYearRef = AcademicYearItem, AcademicDay = SelnoNor.Calendar.AcademicDayType.School, Description = "Hajj", StartDate = time, EndDate = time.AddDays(7) }, PreviousYear));
 			return rows;
 		}
@@ -223,6 +224,7 @@ namespace DrasaRo.Calendar
 		protected override void NotifyPropertyChanged(string info)
 		{
 			base.NotifyPropertyChanged(info);
+			if (info == "ColourText") base.NotifyPropertyChanged("Colour");
 			if (Item == null) return;
 			if (info == "AcademicDayString")
 			{
@@ -259,6 +261,9 @@ namespace DrasaRo.Calendar
 
 		#region ColourText
 		public SelnoNor.Calendar.ColourTextBlock ColourText { get => GetValue<SelnoNor.Calendar.ColourTextBlock>(); set => SetValue(value); }
+
+		/// <summary>The colour's name, by which the row's colour list selects.</summary>
+		public string Colour { get => ColourText?.Text; set => ColourText = SelnoNor.Calendar.ColorTextList.Value(value); }
 		#endregion ColourText
 
 		#region AcademicDay

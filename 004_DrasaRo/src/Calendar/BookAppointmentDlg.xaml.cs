@@ -161,6 +161,9 @@ namespace DrasaRo.Calendar
 
 		#region ColourText
 		public SelnoNor.Calendar.ColourTextBlock ColourText { get => GetValue<SelnoNor.Calendar.ColourTextBlock>(); set => SetValue(value); }
+
+		/// <summary>The colour's name, by which the colour list selects.</summary>
+		public string Colour { get => ColourText?.Text; set => ColourText = SelnoNor.Calendar.ColorTextList.Value(value); }
 		#endregion ColourText
 
 		#region Description

@@ -4,8 +4,8 @@ using System.Globalization;
 namespace SyreRex.IslamicCalender
 {
     /// <summary>
-    /// Hijri dates of the Gregorian calendar (Umm al-Qura), and the default dates of the academic
-    /// year that runs now.
+    /// Hijri dates of the Gregorian calendar (Umm al-Qura), and the default dates of an academic
+    /// year.
     /// </summary>
     public static class Calender
     {
@@ -16,17 +16,20 @@ namespace SyreRex.IslamicCalender
 
         public static string MonthName(DateTime date) => ((IslamicMonths)_hijri.GetMonth(date)).ToString().Replace('_', ' ');
 
-        /// <summary>The Gregorian date of a Hijri day and month in the Hijri year of reference.</summary>
-        public static DateTime GetDate(DateTime reference, IslamicMonths month, int day) =>
-            _hijri.ToDateTime(_hijri.GetYear(reference), (int)month, day, 0, 0, 0, 0);
+        /// <summary>The first Gregorian date, on or after the day of reference, of a Hijri day and month.</summary>
+        public static DateTime GetDate(DateTime reference, IslamicMonths month, int day)
+        {
+            var date = _hijri.ToDateTime(_hijri.GetYear(reference), (int)month, day, 0, 0, 0, 0);
+            return date < reference.Date ? _hijri.AddYears(date, 1) : date;
+        }
 
-        /// <summary>1 Ramadan of this Hijri year.</summary>
-        public static DateTime RamadanDate => GetDate(DateTime.Now, IslamicMonths.Ramadan, 1);
+        /// <summary>The first 1 Ramadan on or after a date.</summary>
+        public static DateTime RamadanDate(DateTime from) => GetDate(from, IslamicMonths.Ramadan, 1);
 
-        /// <summary>The academic year starts on 1 September of the year it is named after.</summary>
-        public static DateTime AcademicYearStartDate => new DateTime(DateTime.Now.Year, 9, 1);
+        /// <summary>An academic year, such as "2024 - 2025", starts on 1 September of its first year.</summary>
+        public static DateTime AcademicYearStartDate(string academicYear) => new DateTime(int.Parse(academicYear.Split('-')[0]), 9, 1);
 
         /// <summary>It ends on 31 July of the next year.</summary>
-        public static DateTime AcademicYearEndDate => new DateTime(DateTime.Now.Year + 1, 7, 31);
+        public static DateTime AcademicYearEndDate(string academicYear) => AcademicYearStartDate(academicYear).AddMonths(11).AddDays(-1);
     }
 }

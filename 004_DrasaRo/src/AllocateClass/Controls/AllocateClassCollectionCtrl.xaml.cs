@@ -49,9 +49,12 @@ namespace DrasaRo.AllocateClass.Controls
 
 			if (_tv.Items.Count > index)
 			{
-				// ContainerFromIndex gives null when the container has not been generated yet,
-				// such as with virtualisation or before layout.
+				// The tree is laid out first, so that the container of a new list exists; one
+				// still not generated, such as with virtualisation, leaves the selection alone.
+				_tv.UpdateLayout();
 				var lbi = (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+				if (lbi == null)
+					return;
 				lbi.BringIntoView();
 				lbi.IsSelected = true;
 			}

@@ -48,7 +48,7 @@ namespace DrasaRo.ClassFee.Controls
             ShowPaidIsChecked = Visibility.Collapsed;
 
             // While false, SetDateVisibility hides due dates that fall before the academic year's
-            // start year. Set to true, it leaves the ShowPayment values untouched.
+            // start year. Set to true, it shows every due date.
             IsEditable = false;
         }
 
@@ -92,6 +92,9 @@ namespace DrasaRo.ClassFee.Controls
             {
                 case "AcademicYearRef":
                     Header = "Fee Payment for " + AcademicYearRef;
+                    break;
+                case "IsEditable":
+                    SetDateVisibility();
                     break;
                 case "Paid1":
                     // Each paid flag maps to a colour name, "Green" when paid and "Red" otherwise.
@@ -1119,22 +1122,23 @@ namespace DrasaRo.ClassFee.Controls
         /// </summary>
         private void SetDateVisibility()
         {
-            // Early returns leave the ShowPayment values from the previous item in place.
-            if (IsEditable || AcademicYearRef == null)
+            // Early returns leave the ShowPayment values from the previous item in place. In the
+            // editable screen every due date is shown, as if the start year were 0.
+            if (!IsEditable && AcademicYearRef == null)
             {
                 return;
             }
 
             // With fewer than two parts after splitting on '-', no start year can be read, so
             // visibility is left as it was.
-            var split = AcademicYearRef.Split('-');
-            if (split.Length < 2)
+            var split = (AcademicYearRef ?? string.Empty).Split('-');
+            if (!IsEditable && split.Length < 2)
             {
                 return;
             }
 
             // This throws FormatException if the text before the first '-' is not an integer.
-            int startYear = int.Parse(split[0]);
+            int startYear = IsEditable ? 0 : int.Parse(split[0]);
 
             // A date whose year is earlier than the start year is hidden. A default DateTime has
             // year 1, so unset dates are always hidden whenever a start year was parsed.

@@ -34,9 +34,13 @@ namespace DrasaRo.Profile.Examiners
 
 		public void SelectItem(int index)
 		{
-			if (_tv.Items.Count > index)
+			// -1 (no examiner left) selects nothing.
+			if (index >= 0 && _tv.Items.Count > index)
 			{
+				// The tree is laid out first, so that the container of a new list exists.
+				_tv.UpdateLayout();
 				var item = (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+				if (item == null) return;
 				item.BringIntoView();
 				item.IsSelected = true;
 			}

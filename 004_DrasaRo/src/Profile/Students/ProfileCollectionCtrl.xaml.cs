@@ -56,7 +56,13 @@ namespace DrasaRo.Profile.Students
 			}
 			if (_tv.Items.Count > index)
 			{
+				// The tree is laid out first, so that the container of a new list exists.
+				_tv.UpdateLayout();
 				var item = (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+				if (item == null)
+				{
+					return;
+				}
 				item.BringIntoView();
 				item.IsSelected = true;
 			}

@@ -56,9 +56,12 @@ namespace DrasaRo.Profile.Teachers
             if (index < 0) return;
             if (_tv.Items.Count > index)
             {
-                // The container is null for items the tree has not generated yet, for example ones
-                // scrolled out of a virtualized panel.
+                // The tree is laid out first, so that the container of a new list exists; one
+                // still not generated, for example scrolled out of a virtualized panel, leaves the
+                // selection alone.
+                _tv.UpdateLayout();
                 var item = (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+                if (item == null) return;
                 item.BringIntoView();
                 item.IsSelected = true;
             }

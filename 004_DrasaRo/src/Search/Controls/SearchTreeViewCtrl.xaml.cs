@@ -42,11 +42,13 @@ namespace DrasaRo.Search.Controls
         /// <param name="index">Index of the tree node</param>
         public void SelectItem(int index)
         {
-            // Indexes past the end are ignored; the container may still be null if the item has
-            // not been generated yet.
+            // Indexes past the end are ignored; the tree is laid out first, and a container still
+            // not generated leaves the selection alone.
             if (_tv.Items.Count > index)
             {
+                _tv.UpdateLayout();
                 var item = ((TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index));
+                if (item == null) return;
                 item.BringIntoView();
                 item.IsSelected = true;
             }

@@ -61,9 +61,9 @@ namespace DrasaRo.Syllabus.Controls
         /// </summary>
         public void Apply()
         {
-            // The syllabus record is written only when one of its own fields changed; objective
-            // rows are saved separately below.
-            if (SyllabusChanged) DatabaseFactory.Model<CourseSyllabuses>().SetItem(NewSyllabus);
+            // The syllabus record is written only when one of its own fields changed, and then is
+            // the new baseline; objective rows are saved separately below.
+            if (SyllabusChanged) DatabaseFactory.Model<CourseSyllabuses>().SetItem(_course = NewSyllabus);
             var sel = CourseObjectiveRows.IndexOf(CourseObjectiveRow);
             _courseObjectives.Apply();
             UpdateSubjects(sel);

@@ -42,8 +42,11 @@ namespace DrasaRo.Syllabus.Controls
             if (index < 0) return;
             if (_tv.Items.Count > index)
             {
+                // The tree is laid out first, so that the container of a new list exists.
+                _tv.UpdateLayout();
                 var treeViewItem =
                     (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+                if (treeViewItem == null) return;
                 treeViewItem.BringIntoView();
                 treeViewItem.IsSelected = true;
             }
