@@ -18,7 +18,7 @@ namespace Tests
         {
             var login = School.LoginRow(School.Local);
             login.IsSelected = true;
-            DatabaseLinks.Content.GetDefaultModel().SetItem(login);
+            DatabaseLinks.Content.DefaultModel.SetItem(login);
             var settings = DatabaseLinks.Content.DefaultLoginList.Single();
             Assert.True(File.Exists(DatabaseLinks.Content.DefaultDatabase));
             Assert.Equal(login.DataSource, settings.DataSource);

@@ -121,6 +121,9 @@ namespace CalreNo
             RibbonTabIndex = (RibbonTabItems as RibbonTab).Show(appCode);
         }
 
+        /// <summary>The calendar shows the periods as they are stored now.</summary>
+        public override void UpdateView() => CalenderContext.UpdateView();
+
         void Refresh()
         {
             NNViewModel.DispatchService.DoEvents();

@@ -30,19 +30,34 @@ namespace DatabaseInterface.Default
     public DefaultLogin DefaultSettings => new FileRootMode1(AppName, DefaultDatabase).LoginDetails as DefaultLogin;
 
     /// <summary>The settings table, made on first use; null when it cannot be opened.</summary>
-    public DefaultLoginModel GetDefaultModel()
+    public DefaultLoginModel DefaultModel
     {
-      try
+      get
       {
-        Directory.CreateDirectory(Path.GetDirectoryName(DefaultDatabase));
-        return new DefaultLoginModel(DefaultSettings);
-      }
-      catch (Exception)
-      {
-        return null;
+        try
+        {
+          Directory.CreateDirectory(Path.GetDirectoryName(DefaultDatabase));
+          return new DefaultLoginModel(DefaultSettings);
+        }
+        catch (Exception)
+        {
+          return null;
+        }
       }
     }
 
-    public IEnumerable<DefaultLogin> DefaultLoginList => GetDefaultModel()?.Data ?? Enumerable.Empty<DefaultLogin>();
+    /// <summary>
+    /// Shows the database list over the settings database, owned by the main window; gives the
+    /// settings model when the dialog's result is true, and null otherwise.
+    /// </summary>
+    public DefaultLoginModel GetDefaultModel()
+    {
+      if (DefaultModel == null)
+        return null;
+      var view = new UI.DefaultDatabaseView(DefaultSettings) { Owner = System.Windows.Application.Current?.MainWindow };
+      return view.ShowDialog() == true ? view.DataModel.DefaultModel : null;
+    }
+
+    public IEnumerable<DefaultLogin> DefaultLoginList => DefaultModel?.Data ?? Enumerable.Empty<DefaultLogin>();
   }
 }

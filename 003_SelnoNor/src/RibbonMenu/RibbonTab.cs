@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using DatabaseInterface.Views;
 using SelnoNor.RibbonMenu.RibbonTabs;
@@ -68,18 +69,16 @@ namespace SelnoNor.RibbonMenu
                     _ribbonProfileTab.Show(userType);
                     break;
                 case "Examiner":
-                    // Here the tab is only made visible. Its button group is not built in this
-                    // step.
-                    _ribbonExaminationTab.Visible = Visibility.Visible;
+                    _ribbonExaminationTab.Show(userType);
                     break;
                 case "Accounts":
                     _ribbonProfileTab.Visible = Visibility.Visible;
                     _ribbonViewTab.Visible = Visibility.Visible;
                     break;
             }
-            // Always returns the profile tab's index, which is 2, whatever the role, even when
-            // that tab is hidden.
-            return Items.IndexOf(_ribbonProfileTab);
+            // The profile tab's index when the role sees it, else that of the first tab it sees;
+            // -1 when it sees none.
+            return _ribbonProfileTab.Visible == Visibility.Visible ? Items.IndexOf(_ribbonProfileTab) : Items.IndexOf(Items.FirstOrDefault(x => x.Visible == Visibility.Visible));
         }
     }
 }

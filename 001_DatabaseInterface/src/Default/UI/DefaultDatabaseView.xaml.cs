@@ -58,12 +58,9 @@ namespace DatabaseInterface.Default.UI
             return ApplyData;
         }
 
-        /// <summary>
-        /// Throws when no row is selected.
-        /// </summary>
         public override void CloseExecute(object parameter)
         {
-            SelectedRow.SetTableModel();
+            SelectedRow?.SetTableModel();
             base.CloseExecute(parameter);
         }
         public Command CreateKeyCommand { get; set; }
