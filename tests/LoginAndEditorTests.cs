@@ -69,7 +69,10 @@ namespace Tests
             rooms.SQLMessage = "SELECT Nothing FROM RoomLocations";
             Assert.Contains("Nothing", rooms.SQLMessage.Split('\n').Last());
 
+            // A file named without ".sdf" gets it, and is made once.
             var to = School.LoginRow(School.Local);
+            to.DataSource = Path.ChangeExtension(to.DataSource, null);
+            new DatabaseInterface.SQLDatabase.SQLContext(to).CreateDatabase();
             new DatabaseInterface.SQLDatabase.SQLContext(to).CreateDatabase();
             var copy = new CopyDataTableViewModel
             {
@@ -81,6 +84,9 @@ namespace Tests
             var copied = new DataTableModel(to).DB.ExecuteSQL("SELECT RoomName FROM RoomLocations");
             Assert.Equal("Hall", copied.Rows.Cast<System.Data.DataRow>().Single()["RoomName"]);
             Assert.DoesNotContain("UserLogins", new DataTableModel(to).TableList);
+
+            // An editor made without a database has an empty table list to check.
+            Assert.Empty(new DatabaseCtrlModel { IsAllSelected = true }.TableList);
         }
     }
 }

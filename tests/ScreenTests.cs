@@ -43,12 +43,15 @@ namespace Tests
             var named = new AllocatedClass { Name = "Class A2", ClassRef = template.ClassRef, CourseTitle = "Nazirah" };
 
             var copied = new TransferList("2024 - 2025", "2025 - 2026", from, named).Save();
+            // Copied again, with a record of no student in the class and a student new to it.
+            people.SetItem(new AllocatedTeacher(copied.ClassRef, "TeREF00002", "2025 - 2026") { StudentRef = null });
+            people.SetItem(new AllocatedStudent(from.ClassRef, "StREF00003", "2024 - 2025") { Name = "Carim" });
             new TransferList("2024 - 2025", "2025 - 2026", from, named).Save();
 
             var target = DatabaseFactory.Model<AllocateClasses>().GetItems("2025 - 2026").Single();
             Assert.Equal(("Class A2", "Nazirah", target.ClassRef), (target.Name, target.CourseTitle, copied.ClassRef));
             var moved = people.GetClassRefItems(target.ClassRef).ToList();
-            Assert.Equal(3, moved.Count);
+            Assert.Equal(5, moved.Count);
             Assert.All(moved, x => Assert.Equal("2025 - 2026", x.AcademicYear));
             Assert.Single(moved, x => x.TeacherRef == "TeREF00001");
 
@@ -70,6 +73,19 @@ namespace Tests
             // 20 days with one absence gives 95%; the late day was attended.
             Assert.Equal(" 95%", new AllocatePersonItem(1, "2024 - 2025", person).Attendance);
             Assert.Equal(string.Empty, new AllocatePersonItem(1, "2023 - 2024", new AllocatedStudent("C", "S", "2023 - 2024")).Attendance);
+        }
+
+        [Fact]
+        public void AClassRowShowsItsPersonWithOrWithoutAProfile()
+        {
+            School.Open(School.Local);
+            // No teacher is selected for the flag to mark.
+            var vm = new AllocateClassViewModel { TeacherHasLeft = true };
+            // Amina has no profile row: her panel is blank.
+            vm.StudentProfileItem = new AllocatePersonItem(1, "2024 - 2025", new AllocatedStudent("ClREF00001", "StREF00001", "2024 - 2025") { Name = "Amina" });
+            Assert.Equal(string.Empty, vm.Firstname);
+            vm.DateOfBirth = DateTime.Today.AddYears(-10).AddDays(1);
+            Assert.Equal("9", vm.Age);
         }
 
         [Fact]
@@ -113,6 +129,8 @@ namespace Tests
             School.Open(School.Local);
             var accident = new AccidentReportCtrlViewModel(DatabaseFactory.ActiveContext);
             accident.Add();
+            accident.ParentsBeenNotified = null;
+            Assert.Equal(accident.ParentsBeenNotifiedList.First(), accident.ParentsBeenNotified);
             accident.InjuredPersonName = "Amina";
             accident.Apply();
             accident.AccidentLocation = "Hall";

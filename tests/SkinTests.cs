@@ -74,6 +74,30 @@ namespace Tests
             Assert.Equal(9, stored.Single(x => x.ID == hifz.ID).Column1Value);
             Assert.Equal(5, stored.Single(x => x.Topics == "Tajweed").Column1Value);
             Assert.Single(stored, x => x.NameRef == "StREF00002" && x.Topics == "Hifz");
+
+            // Opening another year keeps the layout that holds the edits.
+            DatabaseFactory.SelectedUser = new DatabaseInterface.Model.UserLoginDetail { AppCode = "Administrator" };
+            DrasaRo.Examination.ClassExaminations.Reset();
+            DrasaRo.Examination.ClassExaminations.Initialize(year);
+            var shared = DrasaRo.Examination.AssesmentSheetTreeNode.Model;
+            DrasaRo.Examination.ClassExaminations.Initialize("2025 - 2026");
+            Assert.Same(shared, DrasaRo.Examination.AssesmentSheetTreeNode.Model);
+        }
+
+        class Numbers
+        {
+            public int Whole { get; set; } = -5;
+            public float Part { get; set; } = 1.5f;
+            public int? Maybe { get; set; } = 3;
+        }
+
+        [Fact]
+        public void ThePropertyGridKeepsSignsPointsAndNullableNumbers()
+        {
+            var numbers = new Numbers();
+            foreach (var property in typeof(Numbers).GetProperties())
+                new PropertyItem(numbers, property);
+            Assert.Equal((-5, 1.5f, (int?)3), (numbers.Whole, numbers.Part, numbers.Maybe));
         }
     }
 }

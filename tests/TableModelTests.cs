@@ -59,7 +59,9 @@ namespace Tests
             Assert.Equal("Hifz", subjects.GetItem("S2").Title);
             Assert.Equal("Juz 1", objectives.GetSubjectRefItems("S1").Single().ExpectedLevel);
 
+            objectives.SetItem(new CourseObjectiveDetail("S1") { CourseObjectiveRef = objectives.NewCourseObjectiveRef() });
             objectives.Delete("S1");
+            Assert.Empty(objectives.Data);
             Assert.Empty(objectives.GetItems());
         }
 
@@ -89,6 +91,9 @@ namespace Tests
             School.Open(backEnd);
             var years = DatabaseFactory.Model<AcademicYears>();
             var now = DateTime.Now;
+            // With no term stored, the current year is the one that started last September.
+            var start = SyreRex.IslamicCalender.Calender.AcademicYearStartDate(MadresahDatabaseFactory.AcademicYearRef);
+            Assert.InRange(now, start, start.AddYears(1));
             years.SetItem(new AcademicDates { AcademicYearRef = "2030 - 2031", AcademicDay = AcademicDayType.TermTime, StartDate = now.AddDays(-1), EndDate = now.AddDays(1) });
             years.SetItem(new AcademicDates { AcademicYearRef = "2030 - 2031", AcademicDay = AcademicDayType.Exams, StartDate = now, EndDate = now.AddDays(5) });
             Assert.Equal("2030 - 2031", MadresahDatabaseFactory.AcademicYearRef);
@@ -99,6 +104,9 @@ namespace Tests
             events.SetItem(new EventCalendar { EventCalendarRef = events.NewEventCalendarsRef(), StartDate = now.Date, EndDate = now.Date.AddHours(2) });
             Assert.Single(events.GetItems(now.Date));
             Assert.Empty(events.GetItems(now.Date.AddDays(3)));
+            // An event over several days is listed on each of them.
+            events.SetItem(new EventCalendar { EventCalendarRef = events.NewEventCalendarsRef(), StartDate = now.Date.AddDays(5), EndDate = now.Date.AddDays(7) });
+            Assert.Single(events.GetItems(now.Date.AddDays(6)));
         }
 
         [Theory, MemberData(nameof(BackEnds))]

@@ -40,5 +40,16 @@ namespace CalreNo
             // Cleared because a closed Window cannot be shown again.
             _this = null;
         }
+
+        /// <summary>
+        /// A window closed with its own close button is forgotten too, so the next message opens a
+        /// new one.
+        /// </summary>
+        protected override void OnClosed(System.EventArgs e)
+        {
+            base.OnClosed(e);
+            if (_this == this)
+                _this = null;
+        }
     }
 }

@@ -82,6 +82,14 @@ namespace DatabaseInterface.Dialog
         }
         protected override void ApplyExecute(object parameter)
         {
+            // With no user selected, the typed details are a new user, added to the list.
+            if (SelectedUser == null)
+            {
+                var user = UserDetail;
+                user.ID = -1;
+                UserList.Add(user);
+                SelectedUser = user;
+            }
             SelectedUser.ID = ID = _userLoginModel.SetItem(SelectedUser);
             RetypePassword = string.Empty;
         }

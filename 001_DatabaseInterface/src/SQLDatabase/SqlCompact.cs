@@ -246,9 +246,9 @@ namespace DatabaseInterface.SQLDatabase
   public class SqlCompactDatabase
   {
     /// <summary>
-    /// Upgrade failures are swallowed; the caller cannot tell whether the new file was written.
+    /// A failed upgrade is shown to the user and returns false; the new file is then not used.
     /// </summary>
-    public static void Upgrade(string oldSource, string newSource)
+    public static bool Upgrade(string oldSource, string newSource)
     {
       try
       {
@@ -269,10 +269,14 @@ namespace DatabaseInterface.SQLDatabase
             connection.Close();
           }
         }
+        return true;
       }
-      catch (Exception)
+      catch (Exception e)
       {
-
+        System.Windows.MessageBox.Show(e.Message, "Upgrade",
+             System.Windows.MessageBoxButton.OK,
+             System.Windows.MessageBoxImage.Hand);
+        return false;
       }
     }
 
@@ -303,7 +307,8 @@ namespace DatabaseInterface.SQLDatabase
         // The new connection string is made by replacing the file name, which assumes that name
         // appears exactly once in it.
         var newCon = oldCon.Replace(oldFileName, newFileName);
-        SqlCompactDatabase.Upgrade(oldCon, newCon);
+        if (!SqlCompactDatabase.Upgrade(oldCon, newCon))
+          return db;
         File.Copy(newDataSource, db.DataSource, true);
         if (File.Exists(newDataSource))
           File.Delete(newDataSource);
@@ -346,11 +351,10 @@ namespace DatabaseInterface.SQLDatabase
           if (File.Exists(newDataSource))
             File.Delete(newDataSource);
 
-          // dt is still null here when the DataTableModel constructor threw, so this line throws a
-          // NullReferenceException.
-          var oldCon = dt.DB.ConnectionString;
+          var oldCon = new SQLContext(loginDetail).ConnectionString;
           var newCon = oldCon.Replace(oldFileName, newFileName);
-          Upgrade(oldCon, newCon);
+          if (!Upgrade(oldCon, newCon))
+            return null;
           File.Copy(newDataSource, loginDetail.DataSource, true);
           if (File.Exists(newDataSource))
             File.Delete(newDataSource);

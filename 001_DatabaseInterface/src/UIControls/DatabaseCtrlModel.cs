@@ -17,6 +17,7 @@ namespace DatabaseInterface.UIControls
             : base()
         {
             ExecuteCommand = new Command(ExecuteCommandExecute);
+            this.Refresh();
         }
 
         /// <summary>

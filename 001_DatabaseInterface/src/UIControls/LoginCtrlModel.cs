@@ -223,8 +223,11 @@ namespace DatabaseInterface.UIControls
                         this.DatabasePath = DatabaseName = string.Empty;
                         break;
                     }
-                    this.DatabasePath = Path.GetDirectoryName(DataSource);
-                    this.DatabaseName = Path.GetFileName(DataSource);
+                    // Both parts come from the source as given: setting the folder first rebuilds
+                    // the source from the old file name.
+                    var source = DataSource;
+                    this.DatabasePath = Path.GetDirectoryName(source);
+                    this.DatabaseName = Path.GetFileName(source);
                     
                     break;
                 case "DatabasePath":
@@ -248,7 +251,7 @@ namespace DatabaseInterface.UIControls
                     var t = Path.Combine(this.DatabasePath, this.DatabaseName);
                     // The comparison ignores case and outer spaces, so equal paths do not loop
                     // through the DataSource case again.
-                    if (this.DataSource.Trim().ToUpper() != t.Trim().ToUpper())
+                    if (this.DataSource?.Trim().ToUpper() != t.Trim().ToUpper())
                     {
                         this.DataSource = t.Trim() ;
                     }

@@ -51,7 +51,7 @@ namespace DatabaseInterface.UIControls
                 };
 
                 view.ShowDialog();
-                UserLogins = UserLoginList.GetItems();
+                UserLogins = UserLoginList?.GetItems();
             }
             else
             {
@@ -187,6 +187,8 @@ namespace DatabaseInterface.UIControls
                                     Password = DatabaseLogin.Password
                                 });
                             }
+                            else
+                                UserLoginList = null;
                             break;
 
                         case DatabaseTypeEnum.MySQL:
@@ -204,12 +206,13 @@ namespace DatabaseInterface.UIControls
                     break;
 
                 case "UserLoginList":
-                    UserLogins = UserLoginList.GetItems();
-                    if (AppKeyValid() && UserLogins.Count() == 0)
+                    UserLogins = UserLoginList?.GetItems();
+                    if (AppKeyValid() && UserLogins?.Count() == 0)
                     {
                         AppKeyLabel = "Login";
                     }
-                    break;
+                    // The user and password typed are checked against this database's users.
+                    goto case "Password";
 
                 case "UserName":
                 case "Password":
@@ -219,7 +222,7 @@ namespace DatabaseInterface.UIControls
                         if (UserLogins == null)
                             return;
 
-                        SelectedUser = UserLogins.FirstOrDefault(x => x.Username.Trim() == this.UserName.Trim() && x.Password.Trim() == this.Password.Trim());
+                        SelectedUser = UserLogins.FirstOrDefault(x => x.Username.Trim() == this.UserName.Trim() && x.Password == this.Password);
                         _LoginValid = SelectedUser != null;
                     }
                     break;

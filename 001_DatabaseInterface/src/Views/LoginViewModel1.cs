@@ -255,13 +255,12 @@ namespace DatabaseInterface.Views
                 AppKey = ((ApplicationKey)this).AppKey
             };
 
-            // DataSource is left out of the comparison, so a change only to path or name does not
-            // mark the login as changed.
             if (_selectedLogin.DatabaseType == login.DatabaseType
                 && _selectedLogin.Location == login.Location
                 && _selectedLogin.IsSelected == login.IsSelected
                 && _selectedLogin.IP == login.IP
                 && _selectedLogin.Port == login.Port
+                && _selectedLogin.DataSource == login.DataSource
                 && _selectedLogin.UserName == login.UserName
                 && _selectedLogin.Password == login.Password
                 && _selectedLogin.AppCode == login.AppCode

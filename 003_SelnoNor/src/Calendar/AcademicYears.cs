@@ -51,11 +51,11 @@ namespace SelnoNor.Calendar
                 && x.AcademicDay == AcademicDayType.TermTime
                 && x.StartDate.CompareTo(DateTime.Now) < 0
                 && x.EndDate.CompareTo(DateTime.Now) > 0);
-            // With no matching term, the year is built from the calendar year, so early in a year
-            // this gives the coming year, e.g. "2024 - 2025" in March 2024.
+            // With no matching term, the year is built from the calendar year; an academic year
+            // starts in September, so March 2024 gives "2023 - 2024".
             if (string.IsNullOrEmpty(date?.AcademicYearRef))
             {
-                return AcademicYearRef(DateTime.Now.Year);
+                return AcademicYearRef(DateTime.Now.Month < 9 ? DateTime.Now.Year - 1 : DateTime.Now.Year);
             }
             return date?.AcademicYearRef;
         }

@@ -43,10 +43,8 @@ namespace SelnoNor.Calendar
         ///             </returns>
         public IEnumerable<EventCalendar> GetItems(DateTime date)
         {
-            // Matches on the start date only, so a multi-day event is listed only on its first
-            // day.
-            return Data.Where(x => x.StartDate.Day == date.Day && x.StartDate.Month == date.Month
-                && x.StartDate.Year == date.Year);
+            // The start day lists the event, and so does every later day up to its end date.
+            return Data.Where(x => x.StartDate.Date == date.Date || x.StartDate.Date <= date.Date && date.Date <= x.EndDate.Date);
         }
 
         public override int SetItem(EventCalendar value)

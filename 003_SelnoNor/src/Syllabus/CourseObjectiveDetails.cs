@@ -50,10 +50,9 @@ namespace SelnoNor.Syllabus
         public void Delete(string subjectRef)
         {
             // Doubling quotes keeps the ref inside a single SQL string literal. The database
-            // deletes every row with this SubjectRef.
+            // deletes every row with this SubjectRef, and so does the cache.
             DB.ExecuteSQL($"DELETE FROM {TableName} WHERE SubjectRef = \'{subjectRef?.Replace("'", "''")}\'");
-            var o = _data.FirstOrDefault(x => x.SubjectRef == subjectRef);
-            _data.Remove(o);
+            lock (this) _data.RemoveAll(x => x.SubjectRef == subjectRef);
         }
 
         public IEnumerable<CourseObjectiveDetail> GetSubjectRefItems(string subjectRef) => Data.Where(x => x.SubjectRef == subjectRef);

@@ -162,7 +162,9 @@ namespace DrasaRo.AllocateClass
             {
                 _classAllocationList.Apply();
             }
-            if (HasProfileChanged(_allocatedClass) == true)
+            // With no class selected, for example in a year without classes, the edits already
+            // pending are still saved.
+            if (_allocatedClass == null ? _changedDic.Count > 0 : HasProfileChanged(_allocatedClass))
             {
                 // The position is kept so that the same row, or the last one if the list is now
                 // shorter, is selected again after the reload.
@@ -189,8 +191,8 @@ namespace DrasaRo.AllocateClass
                 return;
             // Any pending edit of the class is dropped so it is not written back after the row is
             // deleted.
-            if(_changedDic.ContainsKey(_allocatedClass.ClassRef))
-                _changedDic.Remove(_allocatedClass.ClassRef);
+            if(_changedDic.ContainsKey(_allocatedClass.ID))
+                _changedDic.Remove(_allocatedClass.ID);
             var index = ClassAllocationNodes.IndexOf(SelectedClass);
             DatabaseFactory.Model<AllocateClasses>().DeleteItem(_allocatedClass.ID);
             // Clears the class's allocations held by its node before the list is rebuilt without
@@ -218,18 +220,18 @@ namespace DrasaRo.AllocateClass
                 && allocatedClass.CourseTitle== this.CourseTitle
                 )
             {
-                if (_changedDic.ContainsKey(allocatedClass.ClassRef))
-                    _changedDic.Remove(allocatedClass.ClassRef);
+                if (_changedDic.ContainsKey(allocatedClass.ID))
+                    _changedDic.Remove(allocatedClass.ID);
                 SelectedClass.IsChanged = false;
                 // This class matches, but others edited earlier may still be waiting, so the
                 // result is whether any remain.
                 return _changedDic.Count > 0;
             }
-            if (_changedDic.ContainsKey(allocatedClass.ClassRef) == false)
-                _changedDic.Add(allocatedClass.ClassRef, allocatedClass);
+            if (_changedDic.ContainsKey(allocatedClass.ID) == false)
+                _changedDic.Add(allocatedClass.ID, allocatedClass);
             // The fields are stored as a new object, so later edits do not change the snapshot
             // already saved.
-            _changedDic[allocatedClass.ClassRef]= NewAllocatedClass;
+            _changedDic[allocatedClass.ID]= NewAllocatedClass;
             SelectedClass.IsChanged = true;
             return true;
         }
@@ -244,7 +246,7 @@ namespace DrasaRo.AllocateClass
             SelectedView = new ObservableCollection<object>(new object[] {  item.View });
             // A class with a pending edit shows that edit rather than the stored values, so
             // switching rows keeps unsaved changes.
-            UpdateView(_changedDic.ContainsKey(item.SelectedItem.ClassRef)? _changedDic[item.SelectedItem.ClassRef]: item.SelectedItem);
+            UpdateView(_changedDic.ContainsKey(item.SelectedItem.ID)? _changedDic[item.SelectedItem.ID]: item.SelectedItem);
             _allocatedClass = item.SelectedItem;
         }
         private void UpdateView(AllocatedClass item)
@@ -278,6 +280,8 @@ namespace DrasaRo.AllocateClass
         {
             SelectedView = new ObservableCollection<object>();
             ClassAllocationNodes = new ObservableCollection<IClassAllocationNode>(_classAllocationList.GetItems(year));
+            // An empty year leaves no class selected, not the one shown before.
+            if (ClassAllocationNodes.Count < 1) SelectedClass = null;
             if (index < 0 || ClassAllocationNodes.Count < 1) return;
             if (ClassAllocationNodes.Count > index)
                 SelectedClass = ClassAllocationNodes[index];
@@ -311,10 +315,10 @@ namespace DrasaRo.AllocateClass
         private ClassAllocationList _classAllocationList;
         private AllocatedClass _allocatedClass;
         /// <summary>
-        /// Pending profile edits keyed by ClassRef, each holding the edited values of that class
-        /// until Apply.
+        /// Pending profile edits keyed by the class's ID (a stored class may have no ClassRef),
+        /// each holding the edited values of that class until Apply.
         /// </summary>
-        private Dictionary<string, AllocatedClass> _changedDic= new Dictionary<string, AllocatedClass>();
+        private Dictionary<int, AllocatedClass> _changedDic= new Dictionary<int, AllocatedClass>();
 
 
 

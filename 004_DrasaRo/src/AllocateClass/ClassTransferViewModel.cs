@@ -165,9 +165,9 @@ namespace DrasaRo.AllocateClass
 				// A row with neither ref set counts as both student and teacher, and the teacher
 				// lookup then wins.
 				if (item.IsStudent)
-					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear.Equals(_transfetToYear) && x.ClassRef.Equals(classItem.ClassRef) && x.StudentRef.Equals(item.StudentRef));
+					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear == _transfetToYear && x.ClassRef == classItem.ClassRef && x.StudentRef == item.StudentRef);
 				if (item.IsTeacher)
-					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear.Equals(_transfetToYear) && x.ClassRef.Equals(classItem.ClassRef) && x.TeacherRef.Equals(item.TeacherRef));
+					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear == _transfetToYear && x.ClassRef == classItem.ClassRef && x.TeacherRef == item.TeacherRef);
 
 				// With no existing allocation in the target year and class, a new one with ID -1
 				// is built from the row.

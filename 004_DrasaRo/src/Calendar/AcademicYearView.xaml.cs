@@ -157,7 +157,9 @@ namespace DrasaRo.Calendar
 				if (row.NewItem.ID != ID) row.UpdateView(DB.GetItem(ID));
 				else row.UpdateView(row.NewItem);
 			}
+			// The grid is filled again with the year's rows as now stored.
 			AcademicRows.Clear();
+			NotifyPropertyChanged("AcademicYearItem");
 			base.ApplyExecute(parameter);
 		}
 

@@ -134,10 +134,10 @@ namespace DrasaRo.Calendar
 
 			if (!string.IsNullOrEmpty(Description))
 			{
-				// A description is required. The booking is then accepted if the times are in
-				// order or the start date is earlier. So 10:00 to 09:00 passes when the end falls
-				// on a later day.
-				if (timeOK || StartDate.CompareTo(EndDate) < 0) return true;
+				// A description is required. The days are compared without their time: the end
+				// may not fall before the start, and on one day the times must be in order. So
+				// 10:00 to 09:00 passes only when the end falls on a later day.
+				if (StartDate.Date <= EndDate.Date && (timeOK || StartDate.Date < EndDate.Date)) return true;
 			}
 
 			return false;

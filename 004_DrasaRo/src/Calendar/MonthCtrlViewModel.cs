@@ -112,6 +112,9 @@ namespace DrasaRo.Calendar
                 // dispatcher thread.
                 DispatchService.Invoke(() =>
                 {
+                    // An update started earlier may have added its rows since the grid was
+                    // cleared, so the grid is cleared again: it holds this update's rows only.
+                    SelectedRows.Clear();
                     // Six rows give 42 days, enough for up to 7 leading days plus 31.
                     var temp = AddDataGridRow(startDate.AddDays(dif));
                     temp = AddDataGridRow(temp);

@@ -27,17 +27,25 @@ namespace DrasaRo.Examination
         /// </summary>
         static Dictionary<string, ClassExaminations> _dic = new Dictionary<string, ClassExaminations>();
 
-        /// <summary>A results window opens on what is stored now.</summary>
-        public static void Reset() => _dic.Clear();
+        /// <summary>A results window opens on what is stored now, with layouts of its own.</summary>
+        public static void Reset()
+        {
+            _dic.Clear();
+            AssesmentSheetTreeNode.Model = AllocatedClassTreeRootNode.Model = null;
+        }
 
         void Create(string year)
         {
             // Both layouts are looked up by name and stored in statics that every node of that
-            // type shares. Building another year reassigns them for the nodes already cached.
-            AssesmentSheetTreeNode.Model = new MVVMControl(DatabaseFactory.Model<SkinLayouts>().Data.FirstOrDefault(x => x.Name == "AssesmentView"));
-            AssesmentSheetTreeNode.Model.Model.GetControl(null);
-            AllocatedClassTreeRootNode.Model = new MVVMControl(DatabaseFactory.Model<SkinLayouts>().Data.FirstOrDefault(x => x.Name == "ClassDescription"));
-            AllocatedClassTreeRootNode.Model.Model.GetControl(null);
+            // type shares. They are built once per results window, so another year's nodes use
+            // the same layouts and the edits they hold.
+            if (AssesmentSheetTreeNode.Model == null)
+            {
+                AssesmentSheetTreeNode.Model = new MVVMControl(DatabaseFactory.Model<SkinLayouts>().Data.FirstOrDefault(x => x.Name == "AssesmentView"));
+                AssesmentSheetTreeNode.Model.Model.GetControl(null);
+                AllocatedClassTreeRootNode.Model = new MVVMControl(DatabaseFactory.Model<SkinLayouts>().Data.FirstOrDefault(x => x.Name == "ClassDescription"));
+                AllocatedClassTreeRootNode.Model.Model.GetControl(null);
+            }
             var examTimes = MadresahDatabaseFactory.ExamTimes(year);
             Clear();
             // Root nodes are added in class-name order. Each class gets a child for every exam

@@ -112,8 +112,8 @@ namespace DrasaRo.Profile
             ProfileList.RemoveAt(sel);
             // If the removed entry was last, the previous one is selected. For example, removing
             // index 4 of 5 leaves 4 entries and selects index 3.
-            if (sel >= ProfileList.Count) sel = ProfileList.Count - 1;
-            else if (ProfileList.Count < 1) sel = 0;
+            if (ProfileList.Count < 1) sel = 0;
+            else if (sel >= ProfileList.Count) sel = ProfileList.Count - 1;
             SelectItem?.Invoke(sel);
         }
 
@@ -207,9 +207,8 @@ namespace DrasaRo.Profile
         public DateTime DateOfBirth
         {
             get { return GetValue<DateTime>(); }
-            // Age is counted in calendar years only, so before this year's birthday it is one
-            // higher than the exact age.
-            set { SetValue(value); Age = DateTime.Now.Year - value.Year; }
+            // Age in whole years, one less while this year's birthday has not come yet.
+            set { SetValue(value); Age = DateTime.Now.Year - value.Year - (value.Date.AddYears(DateTime.Now.Year - value.Year) > DateTime.Today ? 1 : 0); }
         }
         public string Address
         {

@@ -560,7 +560,7 @@ namespace DrasaRo.Profile
 
     private bool RemoveCanExecute(object parameter)
     {
-      return DatabaseFactory.SelectedUser?.AppCode == "Administrator";
+      return DatabaseFactory.SelectedUser?.AppCode == "Administrator" && _selectedProfile != null;
     }
 
     private void RemoveExecute(object parameter)
@@ -583,9 +583,9 @@ namespace DrasaRo.Profile
       {
         _changedDic.Remove(SelectedProfile.StudentRef);
       }
-      // Position is taken before deletion. Refresh then selects the next student, or the last one
-      // if the removed student was at the end.
-      var index = ProfileList.IndexOf(SelectedProfile);
+      // Position is taken before deletion, of the student a selected section row belongs to.
+      // Refresh then selects the next student, or the last one if the removed student was at the end.
+      var index = ProfileList.IndexOf(ProfileList.FirstOrDefault(x => x.StudentRef == SelectedProfile.StudentRef));
       var profiles = DatabaseFactory.Model<StudentProfiles>();
       profiles.DeleteItem(SelectedProfile.Person.ID);
 

@@ -192,7 +192,7 @@ namespace DrasaRo.Profile
 
         private bool RemoveCanExecute(object parameter)
         {
-            return DatabaseFactory.SelectedUser?.AppCode == "Administrator";
+            return DatabaseFactory.SelectedUser?.AppCode == "Administrator" && _selectedProfile != null;
         }
 
         private void RemoveExecute(object parameter)
@@ -213,7 +213,8 @@ namespace DrasaRo.Profile
 
             // Drops any pending edit so a later Apply does not write back the deleted teacher.
             if (_changedDic.ContainsKey(SelectedProfile.TeacherRef)) _changedDic.Remove(SelectedProfile.TeacherRef);
-            var index = ProfileList.IndexOf(SelectedProfile);
+            // A selected section row counts by its teacher's position.
+            var index = ProfileList.IndexOf(ProfileList.FirstOrDefault(x => x.TeacherRef == SelectedProfile.TeacherRef));
             DatabaseFactory.Model<TeacherProfiles>().DeleteItem(SelectedProfile.Person.ID);
             Refresh(index);
         }

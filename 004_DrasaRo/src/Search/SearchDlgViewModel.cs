@@ -502,9 +502,8 @@ namespace DrasaRo.Search
         public DateTime DateOfBirth
         {
             get { return GetValue<DateTime>(); }
-            // Age is a plain difference of years. A birth year ten before the current one gives
-            // 10, even if the birthday has not come yet.
-            set { SetValue(value); Age = DateTime.Now.Year - value.Year; }
+            // Age in whole years, one less while this year's birthday has not come yet.
+            set { SetValue(value); Age = DateTime.Now.Year - value.Year - (value.Date.AddYears(DateTime.Now.Year - value.Year) > DateTime.Today ? 1 : 0); }
         }
         public int Age
         {

@@ -112,8 +112,7 @@ namespace DrasaRo.Search
                 case "SearchFirstname": // Search firstname
                 case "SearchSurname": // Search surname
                 case "SetList":
-                    // Update reads _profileDetails, so these cases throw if no profile type has
-                    // been loaded yet.
+                    // Before any profile type is loaded, Update filters an empty list.
                     Update();
                     break;
                 case "SelectedProfileItem": // Update profile details
@@ -142,7 +141,7 @@ namespace DrasaRo.Search
         {
             // Every filter change builds a new collection rather than editing the bound one, so
             // the grid rebinds as a whole.
-            ProfileList = new ObservableCollection<ProfileItem>(_profileDetails.Where(x =>
+            ProfileList = new ObservableCollection<ProfileItem>((_profileDetails ?? Enumerable.Empty<ProfileItem>()).Where(x =>
                 IsMatch(x.Class, SearchClass) &&
                 IsMatch(x.Firstname, SearchFirstname) &&
                 IsMatch(x.Surname, SearchSurname)).OrderBy(x => x.Class));

@@ -109,8 +109,7 @@ namespace DrasaRo.Syllabus
         /// <summary>
         /// Requires a selection. The index is taken before deleting, so Refresh selects the node
         /// that moves into that slot. Example: deleting index 2 of 3 leaves 2 nodes, so the last
-        /// one, index 1, is selected. A selected child node is not in the list, gives -1, and
-        /// leaves nothing selected.
+        /// one, index 1, is selected. A selected child node counts by its syllabus's position.
         /// </summary>
         public void DeleteSyllabusCommandExecute(object parameter)
         {
@@ -119,7 +118,7 @@ namespace DrasaRo.Syllabus
                 return;
             }
             var courseSyllabuses = DatabaseFactory.Model<CourseSyllabuses>();
-            int index = CourseSyllabusSubjectNodes.IndexOf(SelectedSyllabus);
+            int index = CourseSyllabusSubjectNodes.IndexOf(CourseSyllabusSubjectNodes.FirstOrDefault(x => x.Course == SelectedSyllabus.Course));
             // DataContext exists here because selecting a node calls GetView through UpdateView,
             // which creates it. Subjects are removed before the syllabus row.
             SelectedSyllabus.DataContext.DeleteAllSubject();
@@ -185,18 +184,20 @@ namespace DrasaRo.Syllabus
         /// </summary>
         public void UpdateView(ICourseSyllabusNode node)
         {
-            SelectedPrinter = node.View;
-            ShowEditCommand = node.View is CourseDescriptionCtrl ? Visibility.Collapsed : Visibility.Visible;
+            SelectedPrinter = node?.View;
+            ShowEditCommand = node?.View is CourseDescriptionCtrl ? Visibility.Collapsed : Visibility.Visible;
         }
         /// <summary>
-        /// Rebuilds the list from the database, dropping unsaved edits. An index below 0 or an
-        /// empty list selects nothing, and the previous selection stays. An index past the end
-        /// selects the last node. Example: with 3 syllabuses, index 5 selects the third.
+        /// Rebuilds the list from the database, dropping unsaved edits. An index below 0 selects
+        /// nothing, and the previous selection stays; an empty list clears it. An index past the
+        /// end selects the last node. Example: with 3 syllabuses, index 5 selects the third.
         /// </summary>
         private void Refresh(int index)
         {
             _subjectList = new SubjectList();
             CourseSyllabusSubjectNodes = new ObservableCollection<ICourseSyllabusNode>(_subjectList);
+            if (CourseSyllabusSubjectNodes.Count < 1)
+                SelectedSyllabus = null;
 
             if (index < 0 || CourseSyllabusSubjectNodes.Count < 1)
             {

@@ -51,7 +51,7 @@ namespace NNServerClientViews.Computers
 
         public void Clear()
         {
-            ComputerList.Clear();
+            ComputerList?.Clear();
             // Empties both this copy and the shared network list it was taken from.
             NNTCPInterface.NetworkList.List?.ClearList();
         }

@@ -31,12 +31,13 @@ namespace NNSkinEditor.DataTables
             base.NotifyPropertyChanged(info);
             if (info == nameof(Value))
             {
-                // Numeric input is reduced to digits before conversion so Convert.ChangeType does
-                // not throw on stray characters.
+                // Numeric input is reduced to a sign, digits and a point before conversion so
+                // Convert.ChangeType does not throw on stray characters. A nullable property takes
+                // a value of its underlying type.
                 if (IsNumeric(_property.PropertyType))
                     _value = GetNumbers(_value);
 
-                _property.SetValue(Context, Convert.ChangeType(_value, _property.PropertyType));
+                _property.SetValue(Context, Convert.ChangeType(_value, Nullable.GetUnderlyingType(_property.PropertyType) ?? _property.PropertyType));
             }
         }
         public string Name
@@ -57,13 +58,16 @@ namespace NNSkinEditor.DataTables
                 return "0";
 
             string modString = obj.ToString();
-            // Only double properties keep a decimal point, and only the first one; float and
-            // decimal lose theirs.
-            bool deliminator = _property.PropertyType == typeof(Double);
+            // Double, float and decimal properties keep a decimal point, only the first one; a
+            // leading minus sign is kept.
+            var type = Nullable.GetUnderlyingType(_property.PropertyType) ?? _property.PropertyType;
+            bool deliminator = type == typeof(Double) || type == typeof(Single) || type == typeof(Decimal);
 
             var num = "0123456789";
-            var newString = new string(modString.Where(c =>
+            var newString = new string(modString.Where((c, i) =>
             {
+                if (c == '-' && i == 0)
+                    return true;
                 if (c == '.' && deliminator)
                     return (deliminator = false) || true;
                 else if (num.Contains(c))
@@ -72,7 +76,7 @@ namespace NNSkinEditor.DataTables
                 return false;
             }).ToArray());
 
-            if (string.IsNullOrEmpty(newString))
+            if (string.IsNullOrEmpty(newString) || newString == "-")
                 return "0";
 
             // Drops one leading zero unless a point follows, e.g. "05" becomes "5" but "0.5"

@@ -256,6 +256,8 @@ namespace DatabaseInterface.Default.UI
                 SelectedRow = TableRows[index];
             else if (TableRows.Count > 0)
                 SelectedRow = TableRows[TableRows.Count - 1];
+            else
+                SelectedRow = null;
         }
 
         /// <summary>

@@ -69,9 +69,11 @@ namespace DatabaseInterface.Default.UI
             }
             catch(System.Data.SqlServerCe.SqlCeInvalidDatabaseFormatException)
             {
+                LoginList = new System.Collections.ObjectModel.ObservableCollection<DefaultLogin>();
             }
             catch (Exception)
             {
+                LoginList = new System.Collections.ObjectModel.ObservableCollection<DefaultLogin>();
             }
         }
 

@@ -71,12 +71,14 @@ namespace DrasaRo.AllocateClass.Controls
 					UpdateProfile(TeacherProfileItem);
 					break;
 				// The checkbox writes straight through to the selected item, which marks it
-				// changed until Apply saves it. This throws if nothing is selected.
+				// changed until Apply saves it. With nothing selected there is nothing to mark.
 				case nameof(StudentHasLeft):
-					StudentProfileItem.HasLeftCourse = StudentHasLeft;
+					if (StudentProfileItem != null)
+						StudentProfileItem.HasLeftCourse = StudentHasLeft;
 					break;
 				case nameof(TeacherHasLeft):
-					TeacherProfileItem.HasLeftCourse = TeacherHasLeft;
+					if (TeacherProfileItem != null)
+						TeacherProfileItem.HasLeftCourse = TeacherHasLeft;
 					break;
 				default:
 					break;
@@ -117,10 +119,12 @@ namespace DrasaRo.AllocateClass.Controls
 			}
 			// Only the student list's selection is left alone (index -1); the new row is then
 			// selected by its database id, since its position depends on the name ordering.
-			// The teacher rows on screen are kept, so their pending edits are still applied.
+			// The rows on screen are kept, so their pending edits are still applied; only the
+			// new row is read again.
 			var list = Refresh();
-			list.RemoveAll(x => x.IsTeacher);
+			list.RemoveAll(x => x.IsTeacher || StudentProfileRows.Any(y => y.ID == x.ID));
 			list.AddRange(TeacherProfileRows);
+			list.AddRange(StudentProfileRows);
 			RefreshStudent(-1, list);
 			StudentProfileItem = StudentProfileRows.FirstOrDefault(x => x.ID == id);
 		}
@@ -155,10 +159,12 @@ namespace DrasaRo.AllocateClass.Controls
 			}
 			// Only the teacher list's selection is left alone (index -1); the new row is then
 			// selected by its database id, since its position depends on the name ordering.
-			// The student rows on screen are kept, so their pending edits are still applied.
+			// The rows on screen are kept, so their pending edits are still applied; only the
+			// new row is read again.
 			var list = Refresh();
-			list.RemoveAll(x => x.IsStudent);
+			list.RemoveAll(x => x.IsStudent || TeacherProfileRows.Any(y => y.ID == x.ID));
 			list.AddRange(StudentProfileRows);
+			list.AddRange(TeacherProfileRows);
 			RefreshTeacher(-1, list);
 			TeacherProfileItem = TeacherProfileRows.FirstOrDefault(x => x.ID == id);
 		}
@@ -239,9 +245,8 @@ namespace DrasaRo.AllocateClass.Controls
 		public DateTime DateOfBirth
 		{
 			get { return GetValue<DateTime>(); }
-			// Age is a difference of calendar years only: born December 2010, shown in January
-			// 2024, gives 14 even though the person is 13.
-			set { SetValue(value); Age = (DateTime.Now.Year - value.Year).ToString(); }
+			// Age in whole years: born December 2010, shown in January 2024, gives 13.
+			set { SetValue(value); Age = (DateTime.Now.Year - value.Year - (value.Date.AddYears(DateTime.Now.Year - value.Year) > DateTime.Today ? 1 : 0)).ToString(); }
 		}
 		public string Age
 		{
@@ -305,19 +310,19 @@ namespace DrasaRo.AllocateClass.Controls
 			if (item?.IsStudent ?? false)
 			{
 				var studentProfilesModel = DatabaseFactory.Model<StudentProfiles>();
-				profile = studentProfilesModel.Data.FirstOrDefault(x => x.StudentRef == item.StudentRef);
+				profile = studentProfilesModel.Data.FirstOrDefault(x => x.StudentRef == item.StudentRef) ?? new StudentProfile();
 			}
 			else if (item?.IsTeacher ?? false)
 			{
 				var teacherProfilesModel = DatabaseFactory.Model<TeacherProfiles>();
-				profile = teacherProfilesModel.Data.FirstOrDefault(x => x.TeacherRef == item.TeacherRef);
+				profile = teacherProfilesModel.Data.FirstOrDefault(x => x.TeacherRef == item.TeacherRef) ?? new TeacherProfile();
 			}
 			else
 				profile = new StudentProfile();
 
 			Firstname = profile.Firstname;
 			Surname = profile.Surname;
-			// If no matching profile row exists, profile is null and these reads throw.
+			// A row whose profile is missing shows blank fields.
 			DateOfBirth = profile.DateOfBirth;
 			Address = profile.Address;
 			PostCode = profile.PostCode;

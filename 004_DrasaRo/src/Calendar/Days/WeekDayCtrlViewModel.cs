@@ -190,12 +190,16 @@ namespace DrasaRo.Calendar.Days
                     map = 30;
                 }
 
-                var timeLineBorder = SetTimeLine(sHr, sMin, map, height, (date.ColourText as TextBlock).Background, (date.ColourText as TextBlock).Foreground);
+                // As in the month view, an event without a colour is white with black text.
+                var colour = date.ColourText as TextBlock;
+                var background = colour?.Background ?? Brushes.White;
+                var foreground = colour?.Foreground ?? Brushes.Black;
+                var timeLineBorder = SetTimeLine(sHr, sMin, map, height, background, foreground);
                 // The event is kept in Tag so the click handler can open it.
                 timeLineBorder.Tag = date;
                 timeLineBorder.MouseUp += OnMouseUp;
 
-                var textBlk = SetText(map + 5, top + 5, date.TypeString, date.Description, (date.ColourText as TextBlock).Background, (date.ColourText as TextBlock).Foreground);
+                var textBlk = SetText(map + 5, top + 5, date.TypeString, date.Description, background, foreground);
                 textBlk.Tag = date;
                 textBlk.MouseUp += OnMouseUp;
 
@@ -203,7 +207,7 @@ namespace DrasaRo.Calendar.Days
                 // means events over 100 minutes.
                 if (height > 50)
                 {
-                    var txt = SetText(map + 5, top + 25, date.Description, "", Brushes.Transparent, (date.ColourText as TextBlock).Foreground);
+                    var txt = SetText(map + 5, top + 25, date.Description, "", Brushes.Transparent, foreground);
                     txt.Tag = date;
                     txt.MouseUp += OnMouseUp;
                 }

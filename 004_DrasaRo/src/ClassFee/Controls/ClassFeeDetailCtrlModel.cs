@@ -856,9 +856,10 @@ namespace DrasaRo.ClassFee.Controls
                     int paymentId = model.SetItem(item);
                     if (StudentRef == _studentFeePayment.StudentRef)
                     {
-                        // The baseline is reset to the saved form values. Without this, the next
-                        // IsChanged would still compare against the pre-save record and report a
-                        // change.
+                        // The form and the baseline take the saved record's ID and values. Without
+                        // this, the next IsChanged would still compare against the pre-save record
+                        // and report a change.
+                        PaidID = paymentId;
                         _studentFeePayment = NewStudentFeePayment;
                         _studentFeePayment.ID = paymentId;
                     }

@@ -144,7 +144,8 @@ namespace DrasaRo.Examination.Controls
         public void SaveAssesmentSheets(AssesmentContent contentItem)
         {
             var sheetsDB = DatabaseFactory.Model<AssesmentSheets>();
-            var assesmentRef = string.Empty;
+            // The sheets carry the content's reference, by which the content finds them again.
+            var assesmentRef = contentItem.AssesmentRef;
             // Only rows whose marks, assessor, date or comment differ from their loaded sheet are
             // written. Padding rows with no pupil or class are skipped through IsEmpty.
             foreach (var item in AssesmentItems.Select(x => (ClassAssesmentItem)x).Where(x => x.HasChanged))
@@ -153,7 +154,7 @@ namespace DrasaRo.Examination.Controls
                 var sheet = item.NewAssesmentSheet;
                 sheet.AssessorName = contentItem.AssessorName;
                 sheet.AssessorRef = contentItem.AssessorRef;
-                // The first written sheet fixes the reference for the whole batch. It reuses that
+                // A content without a reference leaves it to the first written sheet: it reuses that
                 // sheet's reference if it has one, otherwise it asks for a new one. Every later
                 // sheet in the loop is then given the same reference.
                 if (string.IsNullOrEmpty(assesmentRef))
@@ -183,6 +184,10 @@ namespace DrasaRo.Examination.Controls
 
         private void UpdateAssesmentContent(AssesmentContent assesmentContent)
         {
+            // The rows shown are let go first, so the header values set below do not reach the
+            // rows of the pair shown before.
+            AssesmentItems = null;
+            var previousKey = _key;
             ClassName = assesmentContent.ClassName;
             Subject = assesmentContent.Subject;
             // The key is built as trimmed class plus "_" plus trimmed subject, e.g. "7B " and
@@ -190,8 +195,8 @@ namespace DrasaRo.Examination.Controls
             // key made here.
             _key = ClassName.Trim() + "_" + Subject.Trim();
             // Only a pair not seen before takes its column names, assessor and date from the
-            // content. A pair already in the dictionary keeps the header values the screen holds
-            // now.
+            // content. Switching back to a pair already in the dictionary shows its own header
+            // again; the same pair once more keeps the header values the screen holds now.
             if (!_classDict.TryGetValue(_key.Trim(), out var item))
             {
                 Column1Name = assesmentContent.Column1Name;
@@ -205,6 +210,16 @@ namespace DrasaRo.Examination.Controls
                 Subject = assesmentContent.Subject;
                 item = new ClassAssesments(assesmentContent);
                 _classDict[_key] = item;
+            }
+            else if (_key != previousKey)
+            {
+                Column1Name = item.Column1Name;
+                Column2Name = item.Column2Name;
+                Column3Name = item.Column3Name;
+                Column4Name = item.Column4Name;
+                AssessorName = item.AssessorName;
+                AssessorRef = item.AssessorRef;
+                AssesmentDate = item.AssesmentDate;
             }
             HideColumn1 = Visibility.Visible;
             // An empty column name hides that column. Column 1 is always shown.

@@ -43,15 +43,17 @@ namespace DrasaRo.Examination.Controls
         }
 
         /// <summary>
-        /// Indexes that are negative or past the end are ignored. The container has to be generated
-        /// already, otherwise the cast gives null.
+        /// Indexes that are negative or past the end are ignored. The tree is laid out first, and a
+        /// container still not generated leaves the selection alone.
         /// </summary>
         public void SelectItem(int index)
         {
             if (index < 0) return;
             if (_tv.Items.Count > index)
             {
+                _tv.UpdateLayout();
                 var treeViewItem = (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+                if (treeViewItem == null) return;
                 treeViewItem.BringIntoView();
                 treeViewItem.IsSelected = true;
             }

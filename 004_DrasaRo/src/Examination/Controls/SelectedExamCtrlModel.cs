@@ -174,6 +174,8 @@ namespace DrasaRo.Examination.Controls
 
         public void ShowExamDateView()
         {
+            // An empty slot has no exam to edit.
+            if (AssesmentContent == null) return;
             // Writes the shown time back before the editor opens. int.Parse throws if any time
             // text is not a number.
             AssesmentContent.AssesmentDate = AssesmentContent.AssesmentDate.Date + GetTime();

@@ -47,7 +47,9 @@ namespace DrasaRo.Profile.Students
 			{
 				new BitmapImage(new Uri(filename));
 			}
-			catch (NotSupportedException)
+			// An unknown format, a corrupt or truncated file and a file that cannot be read are
+			// all rejected.
+			catch (Exception)
 			{
 				return false;
 			}

@@ -346,8 +346,8 @@ namespace DrasaRo.Reports.Control
 
 
                 // For example, "Yes. Verbally" matches "Yes. Verbally ". A value matching no
-                // option falls back to "No ".
-                var st = ParentsBeenNotifiedList.FirstOrDefault(x => x.Trim().Equals(value.Trim()));
+                // option, or none, falls back to "No ".
+                var st = ParentsBeenNotifiedList.FirstOrDefault(x => x.Trim().Equals(value?.Trim()));
 
                 SetValue(String.IsNullOrEmpty(st) ? ParentsBeenNotifiedList.First() : st);
                 

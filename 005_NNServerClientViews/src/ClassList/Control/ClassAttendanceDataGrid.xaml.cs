@@ -23,8 +23,10 @@ namespace NNServerClientViews.ClassList.Control
         void OnDataGridMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             // Opens the profile of the first selected cell's row as a modal dialog owned by the
-            // main window.
-            bool? hasValue = new ProfileView(((sender as DataGrid).SelectedCells.First().Item as AtendanceItem)) { Owner = Application.Current.MainWindow }.ShowDialog();
+            // main window; a click on no row (a header, empty space, the new-row line) opens none.
+            var item = (sender as DataGrid).SelectedCells.FirstOrDefault().Item as AtendanceItem;
+            if (item == null) return;
+            bool? hasValue = new ProfileView(item) { Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         void OnDataGridSelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)

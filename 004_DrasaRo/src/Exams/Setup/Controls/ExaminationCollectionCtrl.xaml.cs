@@ -61,8 +61,11 @@ namespace DrasaRo.Exams.Setup.Controls
             }
             if (_tv.Items.Count > index)
             {
-                // Containers are looked up by position among the top-level items only.
+                // Containers are looked up by position among the top-level items only, once the
+                // tree is laid out; one still not generated leaves the selection alone.
+                _tv.UpdateLayout();
                 var containerItem = (TreeViewItem)_tv.ItemContainerGenerator.ContainerFromIndex(index);
+                if (containerItem == null) return;
                 containerItem.BringIntoView();
                 containerItem.IsSelected = true;
             }

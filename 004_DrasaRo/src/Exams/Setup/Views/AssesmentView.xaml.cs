@@ -114,8 +114,8 @@ namespace DrasaRo.Exams.Setup.Views
             {
                 columncount += 1;
             }
-            // The grid is narrowed to 20 less than its rendered width on every redraw.
-            _dataGrid.Width = _dataGrid.ActualWidth - 20;
+            // The grid is 20 narrower than this view, so redrawing again keeps its width.
+            _dataGrid.Width = ActualWidth - 20;
             // The fixed 350 is the 200 Names column plus the 150 Comments column. For example,
             // with two named marks and a width of 950, each numeric column gets (950 - 350) / 3 =
             // 200.
