@@ -27,7 +27,7 @@ namespace DatabaseInterface.Default
     /// <summary>Where a new school database is made by default.</summary>
     public string SQLDatabase => Path.Combine(LocalPath, AppName, "Madresah.sdf");
 
-    public DefaultLogin DefaultSettings => new FileRootMode1(AppName, DefaultDatabase).LoginDetails as DefaultLogin;
+    public DefaultLogin DefaultSettings => new FileRootNode(AppName, DefaultDatabase).LoginDetails as DefaultLogin;
 
     /// <summary>The settings table, made on first use; null when it cannot be opened.</summary>
     public DefaultLoginModel DefaultModel

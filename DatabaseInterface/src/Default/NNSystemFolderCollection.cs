@@ -9,28 +9,28 @@ namespace DatabaseInterface.Default
   /// <summary>
   /// One node per subfolder of the local content path; throws if that path does not exist.
   /// </summary>
-  public class NNSystemFolderCollection1 : List<FolderRootMode1>
+  public class NNSystemFolderCollection : List<FolderRootNode>
   {
-    public NNSystemFolderCollection1()
+    public NNSystemFolderCollection()
     {
       foreach (var item in Directory.GetDirectories(DatabaseLinks.Content.LocalPath))
       {
-        this.Add(new FolderRootMode1(item));
+        this.Add(new FolderRootNode(item));
       }
     }
   }
 
-  public class FolderRootMode1 : NNViewModel.ViewModel
+  public class FolderRootNode : NNViewModel.ViewModel
   {
-    public FolderRootMode1(string folder)
+    public FolderRootNode(string folder)
     {
       this.Folder = folder;
-      this.Items = new ObservableCollection<FileRootMode1>();
+      this.Items = new ObservableCollection<FileRootNode>();
       // Keeps only files whose path contains both ".sdf" and "Default".
       foreach (var file in Directory.GetFiles(this.Folder).Where(x => x.Contains(".sdf")))
       {
         if (file.Contains("Default"))
-          this.Items.Add(new FileRootMode1(this.Name, file));
+          this.Items.Add(new FileRootNode(this.Name, file));
       }
       this.ClickCommand = new NNViewModel.Command(this.ClickCommandExecute);
       this.DoubleClickCommand = new NNViewModel.Command(this.DoubleClickCommandExecute);
@@ -58,7 +58,7 @@ namespace DatabaseInterface.Default
 
     public string Folder { get; }
 
-    public ObservableCollection<FileRootMode1> Items { get; set; }
+    public ObservableCollection<FileRootNode> Items { get; set; }
 
   }
 

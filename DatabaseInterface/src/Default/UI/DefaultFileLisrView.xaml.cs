@@ -31,7 +31,7 @@ namespace DatabaseInterface.Default.UI
         protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
             base.OnWindowLoaded(sender, e);
-            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>(new NNSystemFolderCollection1());
+            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootNode>(new NNSystemFolderCollection());
             PropertyCollection.SelectionChanged += OnSelectionChanged;
 
 
@@ -49,7 +49,7 @@ namespace DatabaseInterface.Default.UI
         {
             // Assumes every selection event carries a file item; any other argument type leaves
             // args null and the next access throws.
-            SelectedEventArg<FileRootMode1> args = e as SelectedEventArg<FileRootMode1>;
+            SelectedEventArg<FileRootNode> args = e as SelectedEventArg<FileRootNode>;
             // Fields are cleared first so a file that fails to open leaves nothing from the
             // previous selection.
             FileName = string.Empty;
@@ -73,7 +73,7 @@ namespace DatabaseInterface.Default.UI
         public override Visibility IsApplyVisible => Visibility.Collapsed;
 
         public SQLDatabase.ILoginDetail LoginDetails { get; set; }
-        public System.Collections.ObjectModel.ObservableCollection<FolderRootMode1> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>>();
+        public System.Collections.ObjectModel.ObservableCollection<FolderRootNode> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootNode>>();
             set => SetValue(value); }
 
         public string FileName { get => Getstring(); set => SetValue(value); }

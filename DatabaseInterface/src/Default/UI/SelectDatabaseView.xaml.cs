@@ -37,7 +37,7 @@ namespace DatabaseInterface.Default.UI
         protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
             base.OnWindowLoaded(sender, e);
-            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>(new NNSystemFolderCollection1());
+            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootNode>(new NNSystemFolderCollection());
             PropertyCollection.SelectionChanged += OnSelectionChanged;
 
 
@@ -53,7 +53,7 @@ namespace DatabaseInterface.Default.UI
 
         private void OnSelectionChanged(object sender, PropertyEventArgs e)
         {
-            SelectedEventArg<FileRootMode1> args = e as SelectedEventArg<FileRootMode1>;
+            SelectedEventArg<FileRootNode> args = e as SelectedEventArg<FileRootNode>;
             // The file name is shown even when the file cannot be opened.
             Filename = args.Item.Name + "-" + args.Item.File;
             var login = args.Item.GetDefaultDB();
@@ -77,7 +77,7 @@ namespace DatabaseInterface.Default.UI
             }
         }
 
-        public System.Collections.ObjectModel.ObservableCollection<FolderRootMode1> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>>(); set => SetValue(value); }
+        public System.Collections.ObjectModel.ObservableCollection<FolderRootNode> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootNode>>(); set => SetValue(value); }
         public string Filename { get => GetValue<string>(); set => SetValue(value); }
         public System.Collections.ObjectModel.ObservableCollection<DefaultLogin> LoginList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<DefaultLogin>>(); set => SetValue(value); }
 

@@ -3,13 +3,13 @@ using NNViewModel;
 
 namespace DatabaseInterface.Default
 {
-    public class FileRootMode1 : ViewModel
+    public class FileRootNode : ViewModel
     {
         /// <summary>
         /// Each instance stands for one local database file and always logs in as a SQL Server
         /// Compact source pointing at that file.
         /// </summary>
-        public FileRootMode1(string appName, string fullPath)
+        public FileRootNode(string appName, string fullPath)
         {
             Name = appName;
             FullPath = fullPath;

@@ -15,12 +15,12 @@ namespace DatabaseInterface.Views
     /// Edits a single DefaultLogin and records every login whose fields differ from the loaded copy
     /// in _changedDic, keyed by ID.
     /// </summary>
-    public class LoginViewModel1 : WindowViewModel
+    public class LoginEditViewModel : WindowViewModel
     {
         protected DefaultLogin _selectedLogin;
         protected Dictionary<int, DefaultLogin> _changedDic = new Dictionary<int, DefaultLogin>();
 
-        public LoginViewModel1()
+        public LoginEditViewModel()
         {
             CreateDatabaseCommand = new Command(CreateDatabaseCommandExecute, CreateDatabaseCommandCanExecute);
             SelectDatabaseCommand = new Command(SelectDatabaseCommandExecute);

@@ -6,13 +6,13 @@ using System.Windows;
 
 namespace DatabaseInterface.Default.UI
 {
-    public class SelectDatabaseViewModel1 : LoginViewModel1
+    public class SelectDatabaseEditViewModel : LoginEditViewModel
     {
 
         /// <summary>
         /// Subscribed in the constructor, so it is released only when CloseExecute runs.
         /// </summary>
-        public SelectDatabaseViewModel1()
+        public SelectDatabaseEditViewModel()
         {
             PropertyCollection.SelectionChanged += OnSelectionChanged;
 
@@ -21,7 +21,7 @@ namespace DatabaseInterface.Default.UI
         protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
             base.OnWindowLoaded(sender, e);
-            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>(new NNSystemFolderCollection1());
+            FolderList = new System.Collections.ObjectModel.ObservableCollection<FolderRootNode>(new NNSystemFolderCollection());
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace DatabaseInterface.Default.UI
 
         private void OnSelectionChanged(object sender, PropertyEventArgs e)
         {
-            SelectedEventArg<FileRootMode1> args = e as SelectedEventArg<FileRootMode1>;
+            SelectedEventArg<FileRootNode> args = e as SelectedEventArg<FileRootNode>;
             Filename = args.Item.Name + "-" + args.Item.File;
             var login = args.Item.GetDefaultDB();
             DefaultModel = login;
@@ -60,7 +60,7 @@ namespace DatabaseInterface.Default.UI
             return !string.IsNullOrEmpty(RetypePassword) && RetypePassword == Password;
         }
 
-        public System.Collections.ObjectModel.ObservableCollection<FolderRootMode1> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootMode1>>(); set => SetValue(value); }
+        public System.Collections.ObjectModel.ObservableCollection<FolderRootNode> FolderList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<FolderRootNode>>(); set => SetValue(value); }
         public System.Collections.ObjectModel.ObservableCollection<DefaultLogin> LoginList { get => GetValue<System.Collections.ObjectModel.ObservableCollection<DefaultLogin>>(); set => SetValue(value); }
 
         public DefaultLogin LoginItem { get => GetValue<DefaultLogin>(); set => SetValue(value); }
