@@ -122,15 +122,6 @@ namespace System.Data.SqlServerCe
         }
 
         public void Dispose() { Close(); }
-
-        public List<KeyValuePair<string, string>> GetDatabaseInfo()
-        {
-            return new List<KeyValuePair<string, string>>
-            {
-                new KeyValuePair<string, string>("Locale Identifier", "1033"),
-                new KeyValuePair<string, string>("Encryption Mode", "")
-            };
-        }
     }
 
     public sealed class SqlCeCommand : IDisposable

@@ -32,7 +32,6 @@ namespace DatabaseInterface.Dialog
         ///////////////////////////////////////////////////////////////////////////
         protected override void OnIdle(object sender, EventArgs e)
         {
-            bool refresh = HasPropertyChanged;
             HasPropertyChanged = false;
         }
         protected override void NotifyPropertyChanged(string info)

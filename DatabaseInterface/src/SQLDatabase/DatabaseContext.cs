@@ -67,14 +67,14 @@ namespace DatabaseInterface.SQLDatabase
     private static IEnumerable<T> ConvertToList<T>(DataTable dt)
     {
       var data = new List<T>();
-      var rs = typeof(T);
+      var type = typeof(T);
 
-      var properties = rs.GetProperties();
+      var properties = type.GetProperties();
       var columnNames = dt.Columns.Cast<DataColumn>().ToList();
 
       foreach (DataRow dr in dt.Rows)
       {
-        var m = (T)Activator.CreateInstance(rs);
+        var record = (T)Activator.CreateInstance(type);
 
         foreach (var pr in properties)
         {
@@ -83,35 +83,35 @@ namespace DatabaseInterface.SQLDatabase
             // Column match is by exact, case-sensitive name.
             if (columnNames.Find(c => c.ColumnName == pr.Name) != null && pr.CanWrite)
             {
-              string value = pr.PropertyType.Name.Trim();
-              switch (value)
+              string typeName = pr.PropertyType.Name.Trim();
+              switch (typeName)
               {
                 // DBNull becomes 0, false or an empty array so value-type properties never receive
                 // null.
                 case "Int32":
                   if (dr[pr.Name].GetType().Name == "DBNull")
-                    pr.SetValue(m, 0, null);
+                    pr.SetValue(record, 0, null);
                   else
-                    pr.SetValue(m, Convert.ToInt32(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
+                    pr.SetValue(record, Convert.ToInt32(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
                   break;
 
                 case "Double":
                   if (dr[pr.Name].GetType().Name == "DBNull")
-                    pr.SetValue(m, 0.0, null);
+                    pr.SetValue(record, 0.0, null);
                   else
-                    pr.SetValue(m, Convert.ToDouble(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
+                    pr.SetValue(record, Convert.ToDouble(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
                   break;
 
                 case "Boolean":
                   if (dr[pr.Name].GetType().Name == "DBNull")
-                    pr.SetValue(m, false, null);
+                    pr.SetValue(record, false, null);
                   else
-                    pr.SetValue(m, Convert.ToBoolean(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
+                    pr.SetValue(record, Convert.ToBoolean(dr[pr.Name], CultureInfo.InvariantCulture.NumberFormat), null);
                   break;
 
                 // DBNull turns into an empty string here, since DBNull.ToString() returns "".
                 case "String":
-                  pr.SetValue(m, dr[pr.Name].ToString(), null);
+                  pr.SetValue(record, dr[pr.Name].ToString(), null);
                   break;
 
                 // Any List<T> lands here, but a List<string> is built, so only List<string>
@@ -120,20 +120,20 @@ namespace DatabaseInterface.SQLDatabase
                 case "List`1":
                   {
                     List<string> list = new List<string>();
-                    string value1 = dr[pr.Name].ToString();
-                    foreach (var v32 in value1.Split('|').Where(x => !string.IsNullOrEmpty(x)))
+                    string text = dr[pr.Name].ToString();
+                    foreach (var item in text.Split('|').Where(x => !string.IsNullOrEmpty(x)))
                     {
-                      list.Add(v32.Trim());
+                      list.Add(item.Trim());
                     }
-                    pr.SetValue(m, list, null);
+                    pr.SetValue(record, list, null);
                   }
                   break;
 
                 case "Byte[]":
                   if (dr[pr.Name].GetType().Name == "DBNull")
-                    pr.SetValue(m, new byte[0], null);
+                    pr.SetValue(record, new byte[0], null);
                   else
-                    pr.SetValue(m, dr[pr.Name], null);
+                    pr.SetValue(record, dr[pr.Name], null);
                   break;
 
                 default:
@@ -142,9 +142,9 @@ namespace DatabaseInterface.SQLDatabase
                   if (dr[pr.Name] is DBNull)
                     break;
                   if (pr.PropertyType.IsEnum)
-                    pr.SetValue(m, Enum.Parse(pr.PropertyType, dr[pr.Name].ToString(), true), null);
+                    pr.SetValue(record, Enum.Parse(pr.PropertyType, dr[pr.Name].ToString(), true), null);
                   else
-                    pr.SetValue(m, dr[pr.Name], null);
+                    pr.SetValue(record, dr[pr.Name], null);
                   break;
               }
             }
@@ -154,7 +154,7 @@ namespace DatabaseInterface.SQLDatabase
           }
         }
 
-        data.Add(m);
+        data.Add(record);
       }
 
       return data;
@@ -384,12 +384,12 @@ namespace DatabaseInterface.SQLDatabase
 
       script.AppendFormat("CREATE TABLE [{0}] ({1}   ", Table.TableName, Environment.NewLine);
 
-      bool flag = true;
-      // The flag puts a separating comma before every column except the first.
+      bool first = true;
+      // A separating comma goes before every column except the first.
       foreach (var column in Table.Columns.OfType<DataColumn>())
       {
-        if (flag)
-        { flag = false; }
+        if (first)
+        { first = false; }
         else
         { script.Append("   ,"); }
         if (column.ColumnName == primaryKey)

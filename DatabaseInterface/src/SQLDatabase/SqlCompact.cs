@@ -117,12 +117,6 @@ namespace DatabaseInterface.SQLDatabase
         "FROM INFORMATION_SCHEMA.COLUMNS " +
         "WHERE TABLE_NAME = '" + tableName?.Replace("'", "''") + "'";
 
-      var columns = new List<string>();
-      foreach (DataRow row in this.ExecuteSQL(sql)?.Rows)
-      {
-        columns.Add(row[0].ToString());
-      }
-
       var table = this.ExecuteSQL(sql);
 
       return table?.Rows.Cast<DataRow>();
@@ -258,14 +252,6 @@ namespace DatabaseInterface.SQLDatabase
           using (SqlCeConnection connection = new SqlCeConnection(newSource))
           {
             connection.Open();
-
-            // Get the database properties.
-            var info = connection.GetDatabaseInfo();
-
-            string results = "\nGetDatabaseInfo() results:";
-            foreach (KeyValuePair<string, string> p in info)
-              results += p.Key + " = " + p.Value;
-
             connection.Close();
           }
         }
