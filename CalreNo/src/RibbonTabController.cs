@@ -41,15 +41,15 @@ namespace CalreNo
             {
                 Window win = null;
                 if (value is SettingButton)
-                    win = RibbnTabAction((SettingButton)value);
+                    win = RibbonTabAction((SettingButton)value);
                 else if (value is ViewProfile)
-                    win = RibbnTabAction((ViewProfile)value);
+                    win = RibbonTabAction((ViewProfile)value);
                 else if (value is ViewButton)
-                    win = RibbnTabAction((ViewButton)value);
+                    win = RibbonTabAction((ViewButton)value);
                 else if (value is ExaminationButton)
-                    win = RibbnTabAction((ExaminationButton)value);
+                    win = RibbonTabAction((ExaminationButton)value);
                 else if (value is ClassSyllabusButton)
-                    win = RibbnTabAction((ClassSyllabusButton)value);
+                    win = RibbonTabAction((ClassSyllabusButton)value);
                 // An unmapped button stops here, so UpdateView never gets null from this method.
                 if (win == null)
                     return;
@@ -60,7 +60,7 @@ namespace CalreNo
             catch (Exception) { }
         }
 
-        Window RibbnTabAction(SettingButton e)
+        Window RibbonTabAction(SettingButton e)
         {
             switch (e)
             {
@@ -74,7 +74,7 @@ namespace CalreNo
             return null;
         }
 
-        Window RibbnTabAction(ViewProfile e)
+        Window RibbonTabAction(ViewProfile e)
         {
             switch (e)
             {
@@ -86,7 +86,7 @@ namespace CalreNo
             return null;
         }
 
-        Window RibbnTabAction(ViewButton e)
+        Window RibbonTabAction(ViewButton e)
         {
             // Reports opens the reports dialog with the active database context and the button
             // value; SMS opens the SMS screen over the tables of the open database.
@@ -98,7 +98,7 @@ namespace CalreNo
                 return null;
         }
 
-        Window RibbnTabAction(ExaminationButton e)
+        Window RibbonTabAction(ExaminationButton e)
         {
             switch (e)
             {
@@ -108,7 +108,7 @@ namespace CalreNo
             return null;
         }
 
-        Window RibbnTabAction(ClassSyllabusButton e)
+        Window RibbonTabAction(ClassSyllabusButton e)
         {
             switch (e)
             {
