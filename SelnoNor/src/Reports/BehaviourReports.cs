@@ -16,10 +16,10 @@ namespace SelnoNor.Reports
         }
 
         /// <summary>
-        /// Despite its name, this returns a behaviour reference: MAX(ID) plus one, padded to five
-        /// digits, so 7 gives "BREF00008". An empty table gives "BREF00001".
+        /// The next behaviour reference: MAX(ID) plus one, padded to five digits, so 7 gives
+        /// "BREF00008". An empty table gives "BREF00001".
         /// </summary>
-        public string NewAccidentRef()
+        public string NewBehaviourRef()
         {
             using (DataTable dt = DB.ExecuteSQL("SELECT MAX(ID) as ID FROM " + TableName))
             {

@@ -38,16 +38,16 @@ namespace SelnoNor.RibbonMenu
             _setupUsers = new RibbonApplicationMenuModel(Resources.User_32x.GetHbitmap(), "Setup users", value =>
             {
                 // The access level choices are the names of the UserTypes enum.
-                var singleModel = new DatabaseInterface.Dialog.AddLoginUsersDlg(DatabaseFactory.ActiveContext, Enum.GetNames(typeof(UserTypes))) { Owner = Application.Current.MainWindow };
-                singleModel.ShowDialog();
+                var view = new DatabaseInterface.Dialog.AddLoginUsersDlg(DatabaseFactory.ActiveContext, Enum.GetNames(typeof(UserTypes))) { Owner = Application.Current.MainWindow };
+                view.ShowDialog();
             });
 
             _databaseEditor = new RibbonApplicationMenuModel(Resources.ComputerService_32x.GetHbitmap(), "Database Editor", value =>
             {
-                var dbm = new SelectDatabaseView() { Owner = Application.Current.MainWindow };
-                dbm.DataModel.UpdateView(DatabaseLinks.Content.DefaultSettings);
+                var view = new SelectDatabaseView() { Owner = Application.Current.MainWindow };
+                view.DataModel.UpdateView(DatabaseLinks.Content.DefaultSettings);
 
-                dbm.ShowDialog();
+                view.ShowDialog();
                 // The caller is told after the dialog closes, with the editor entry as the
                 // argument.
                 update?.Invoke(_databaseEditor);

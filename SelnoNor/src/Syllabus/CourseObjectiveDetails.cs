@@ -26,7 +26,7 @@ namespace SelnoNor.Syllabus
                     else index++;
                 }
 
-            return ClassRef(index);
+            return CourseObjectiveRef(index);
         }
 
         public int MaxCourseObjectiveRefID()
@@ -45,7 +45,7 @@ namespace SelnoNor.Syllabus
         /// <summary>
         /// Pads to five digits. Numbers above 99999 simply print wider.
         /// </summary>
-        public static string ClassRef(int id) => $"CObjREF{id:00000}";
+        public static string CourseObjectiveRef(int id) => $"CObjREF{id:00000}";
 
         public void Delete(string subjectRef)
         {

@@ -119,7 +119,7 @@ namespace SelnoNor.Syllabus
         /// <summary>
         /// Returns a new empty subject rather than null when nothing matches.
         /// </summary>
-        public CourseSyllabusesSubject GetItem(string roomRef) => DB.ExecuteSQL<CourseSyllabusesSubject>($"SELECT * FROM {TableName} WHERE SubjectRef = \'{roomRef?.Replace("'", "''")}\'").FirstOrDefault() ?? new CourseSyllabusesSubject() ;
+        public CourseSyllabusesSubject GetItem(string subjectRef) => DB.ExecuteSQL<CourseSyllabusesSubject>($"SELECT * FROM {TableName} WHERE SubjectRef = \'{subjectRef?.Replace("'", "''")}\'").FirstOrDefault() ?? new CourseSyllabusesSubject() ;
 
         /// <summary>
         /// Returns null when no row matches, unlike GetItem.

@@ -180,7 +180,7 @@ namespace DrasaRo.Reports.Control
             // context.
             if (String.IsNullOrEmpty(behaviour.BehaviourRef))
             {
-                SubjectRef = _context.NewAccidentRef();
+                SubjectRef = _context.NewBehaviourRef();
             }
             else
             {

@@ -12,7 +12,7 @@ namespace SelnoNor.RibbonMenu.RibbonTabs
     public class RibbonExaminationTab : IRibbonTabModel
     {
         private RibbonButtonModel _examSetup;
-        private RibbonButtonModel _exaResults;
+        private RibbonButtonModel _examResults;
 
         public RibbonExaminationTab(System.Action<object> action, Visibility visible) : base("Examination", visible)
         {
@@ -23,7 +23,7 @@ namespace SelnoNor.RibbonMenu.RibbonTabs
             {
                 ButtonToolTip = "Examination"
             };
-            _exaResults = new RibbonButtonModel("Results", Resources.Sales, true, (obj) =>
+            _examResults = new RibbonButtonModel("Results", Resources.Sales, true, (obj) =>
             {
                 action(ExaminationButton.ExamResults);
             })
@@ -43,7 +43,7 @@ namespace SelnoNor.RibbonMenu.RibbonTabs
                                 new RibbonGroupModel("") {
                                     RibbonButtonData = new ObservableCollection<RibbonButtonModel>{ 
                                         _examSetup,
-                                        _exaResults
+                                        _examResults
                                     }
                                 }
                             };
