@@ -26,12 +26,10 @@ namespace SelnoNor.ClassFee
         {
             // This reads straight from the database, not the in-memory Data; quotes are doubled,
             // and null arguments become empty strings.
-            var value = DB.ExecuteSQL<StudentFeePayment>(
+            return DB.ExecuteSQL<StudentFeePayment>(
                                     "SELECT * FROM " + this.TableName + "\r\n" +
                                            " WHERE AcademicYearRef = '" + (academicYear ?? string.Empty).Replace("'", "''") + "'" + "\r\n" +
                                            "   AND StudentRef  = '" + (studentRef ?? string.Empty).Replace("'", "''") + "'");             
-
-            return value;
         }
 
 

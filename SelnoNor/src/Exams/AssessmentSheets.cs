@@ -66,8 +66,7 @@ namespace SelnoNor.Exams
         public AssesmentSheet GetItem(string classRef, AcademicDates examDate, string nameRef)
         {
             // Returns null when no sheet in the exam period matches the class and name.
-            var item = GetItem(classRef, examDate).FirstOrDefault(x => x.NameRef == nameRef);
-            return item;
+            return GetItem(classRef, examDate).FirstOrDefault(x => x.NameRef == nameRef);
         }
      
 

@@ -63,8 +63,7 @@ namespace SelnoNor.Profile.Common
 
             // References are sorted as strings, which matches numeric order only while every
             // number has the same five-digit padding.
-            var finalDataToList = _data.OrderBy(x => x.AttendanceRef).LastOrDefault();
-            string str = finalDataToList.AttendanceRef ?? string.Empty;
+            string str = _data.OrderBy(x => x.AttendanceRef).LastOrDefault().AttendanceRef ?? string.Empty;
 
             int iResult = -1;
             // The number after the prefix is incremented, so "AttendREF00012" gives 13; a
