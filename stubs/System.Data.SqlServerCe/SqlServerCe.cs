@@ -257,7 +257,7 @@ namespace System.Data.SqlServerCe
         /// <summary>Writes the database, in the current format, to the file the other connection string names.</summary>
         public void Upgrade(string destinationConnectionString)
         {
-            var (from, password) = SqlCeConnection.Parse(LocalConnectionString);
+            var (from, _) = SqlCeConnection.Parse(LocalConnectionString);
             var (to, _) = SqlCeConnection.Parse(destinationConnectionString);
             using (var cn = new SqlCeConnection(LocalConnectionString))
                 cn.Open();

@@ -25,7 +25,7 @@ namespace DatabaseInterface.Default
         }
         public Command ClickCommand { get; set; }
 
-        public void ClickCommandExecute(object paraneter)
+        public void ClickCommandExecute(object parameter)
         {
             IsSelected = true;
             // Listeners receive this item and expect its IsSelected flag to be set before the
@@ -34,7 +34,7 @@ namespace DatabaseInterface.Default
         }
 
         public Command DoubleClickCommand { get; set; }
-        public void DoubleClickCommandExecute(object paraneter)
+        public void DoubleClickCommandExecute(object parameter)
         {
 
         }

@@ -40,13 +40,13 @@ namespace DatabaseInterface.Default
     /// <summary>
     /// Throws when the folder has no matching files, since First() needs at least one item.
     /// </summary>
-    public void ClickCommandExecute(object paraneter)
+    public void ClickCommandExecute(object parameter)
     {
       NNViewModel.PropertyCollection.FireSelectionChanged(this.Items.First());
     }
 
     public NNViewModel.Command DoubleClickCommand { get; set; }
-    public void DoubleClickCommandExecute(object paraneter)
+    public void DoubleClickCommandExecute(object parameter)
     {
 
     }

@@ -14,8 +14,7 @@ namespace DatabaseInterface.SQLDatabase
     /// </summary>
     private string CreateKey(ILoginDetail loginDetail)
     {
-      string Key = string.Empty;
-      Key = loginDetail.DataSource;
+      string Key = loginDetail.DataSource;
       if (!string.IsNullOrEmpty(loginDetail.IP))
       {
         Key += loginDetail.IP;

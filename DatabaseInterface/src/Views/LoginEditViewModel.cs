@@ -160,10 +160,9 @@ namespace DatabaseInterface.Views
             if (string.IsNullOrEmpty(DatabaseName) || string.IsNullOrEmpty(Password))
                 return false;
 
-            var db = DatabaseType;
             // Creation is offered only for an SQLCompact file that does not yet exist; every other
             // type returns false.
-            if (db == "SQLCompact" && !File.Exists(DataSource))
+            if (DatabaseType == "SQLCompact" && !File.Exists(DataSource))
                 IsHasFileLocation = Visibility.Visible;
 
             return IsHasFileLocation == Visibility.Visible;
@@ -411,9 +410,8 @@ namespace DatabaseInterface.Views
         {
             get
             {
-                string dataSource = string.Empty;
-                string db = DatabaseType;
-                switch (db)
+                string dataSource;
+                switch (DatabaseType)
                 {
                     case "None":
                     case "SQLCompact":
