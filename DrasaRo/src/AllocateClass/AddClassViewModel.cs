@@ -21,7 +21,7 @@ namespace DrasaRo.AllocateClass
         public AddClassViewModel()
         {
             // The copy-from controls stay hidden until IsTransfer is switched on.
-            IsTranferVisible = Visibility.Collapsed;
+            IsTransferVisible = Visibility.Collapsed;
             IsClassRefVisible = Visibility.Collapsed;
         }
 
@@ -66,12 +66,12 @@ namespace DrasaRo.AllocateClass
                     if (IsTransfer)
                     {
                         TransferYearRef = DatabaseFactory.Model<AcademicYears>().GetCurrentAcademicYear();
-                        IsTranferVisible = Visibility.Visible;
+                        IsTransferVisible = Visibility.Visible;
                     }
                     else
                     {
                         TransferYearRef = "";
-                        IsTranferVisible = Visibility.Collapsed;
+                        IsTransferVisible = Visibility.Collapsed;
                     }
                     break;
                 case nameof(TransferYearRef):
@@ -191,7 +191,7 @@ namespace DrasaRo.AllocateClass
         public bool IsTransfer { get { return GetValue<bool>(); } set { SetValue(value); } }
         public string TransferYearRef { get { return Getstring(); } set { SetValue(value); } }
         public AllocatedClass TransferFromItem { get { return GetValue<AllocatedClass>(); } set { SetValue(value); } }
-        public Visibility IsTranferVisible { get { return GetValue<Visibility>(); } set { SetValue(value); } }
+        public Visibility IsTransferVisible { get { return GetValue<Visibility>(); } set { SetValue(value); } }
 
         //------------------------------------------------------------------
 

@@ -153,8 +153,8 @@ namespace DrasaRo.Calendar
 				// If SetItem returns a different ID, the row was newly stored, so it is reloaded
 				// from the database. Either way UpdateView resets the baseline, so HasChanged
 				// becomes false.
-				var ID = DB.SetItem(row.NewItem);
-				if (row.NewItem.ID != ID) row.UpdateView(DB.GetItem(ID));
+				var id = DB.SetItem(row.NewItem);
+				if (row.NewItem.ID != id) row.UpdateView(DB.GetItem(id));
 				else row.UpdateView(row.NewItem);
 			}
 			// The grid is filled again with the year's rows as now stored.

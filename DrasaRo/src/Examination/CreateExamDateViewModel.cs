@@ -164,7 +164,7 @@ namespace DrasaRo.Examination
         /// seconds. For example, "9" gives "09", "123" gives "12" and "75" gives "59". Unparseable
         /// text keeps the previous value.
         /// </summary>
-        private string ToTwoDecmal(string property, string value)
+        private string ToTwoDecimal(string property, string value)
         {
             int n;
             if (int.TryParse(value?.Length > 2 ? value.Substring(0, 2) : value, out n))
@@ -191,17 +191,17 @@ namespace DrasaRo.Examination
         public string TextHour
         {
             get { return Getstring("TextHour"); }
-            set { SetValue<string>("TextHour", ToTwoDecmal("TextHour", value)); }
+            set { SetValue<string>("TextHour", ToTwoDecimal("TextHour", value)); }
         }
         public string TextMin
         {
             get { return Getstring("TextMin"); }
-            set { SetValue<string>("TextMin", ToTwoDecmal("TextMin", value)); }
+            set { SetValue<string>("TextMin", ToTwoDecimal("TextMin", value)); }
         }
         public string TextSec
         {
             get { return Getstring("TextSec"); }
-            set { SetValue<string>("TextSec", ToTwoDecmal("TextSec", value)); }
+            set { SetValue<string>("TextSec", ToTwoDecimal("TextSec", value)); }
         }
         public string ColumnName1
         {

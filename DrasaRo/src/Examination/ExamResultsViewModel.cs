@@ -22,7 +22,7 @@ namespace DrasaRo.Examination
         {
             base.OnWindowLoaded(sender, e);
             // Placeholder text shown until a node is selected.
-            SylabusName = "Exam times not defined";
+            SyllabusName = "Exam times not defined";
             ClassExaminations.Reset();
             AcademicYearRef = MadresahDatabaseFactory.AcademicYearRef;
             AcademicYearList = new ObservableCollection<string>(AcademicYears.AcademicYearList(DateTime.Now.Year));
@@ -55,7 +55,7 @@ namespace DrasaRo.Examination
                     }
                     break;
                 case "ExamsNode":
-                    SylabusName = ExamsNode?.Name;
+                    SyllabusName = ExamsNode?.Name;
                     // Reading View re-renders the shared layout control for this node.
                     SelectedPrinter = ExamsNode?.View;
                     break;
@@ -103,10 +103,10 @@ namespace DrasaRo.Examination
             get { return Getstring("AcademicYearRef"); }
             set { SetValue<string>("AcademicYearRef", value); }
         }
-        public string SylabusName
+        public string SyllabusName
         {
-            get { return Getstring("SylabusName"); }
-            set { SetValue<string>("SylabusName", value); }
+            get { return Getstring("SyllabusName"); }
+            set { SetValue<string>("SyllabusName", value); }
         }
         public ObservableCollection<IExamTreeNode> ExamsNodes
         {

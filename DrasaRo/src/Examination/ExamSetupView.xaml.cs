@@ -41,7 +41,6 @@ namespace DrasaRo.Examination
 
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
-            var point = e.GetPosition(null);
             // A drag starts only while the left button is held and a view model, subject and class
             // are all selected, because the payload needs each of them.
             if (e.LeftButton == MouseButtonState.Pressed && DataModel != null && DataModel.SubjectItem != null && DataModel.AllocatedClassItem != null)
@@ -99,13 +98,13 @@ namespace DrasaRo.Examination
         /// </summary>
         public void PreviewCommandExecute(object parameter)
         {
-            var viewModal = new ShowSkinViewModel();
+            var viewModel = new ShowSkinViewModel();
             var view = new ShowSkinView
             {
-                DataContext = viewModal,
+                DataContext = viewModel,
                 Owner = Application.Current.MainWindow
             };
-            viewModal.ShowView(PageLayout.A3L, ExamDateTabs.First().Ctrl(PageLayout.A3L.Size.Width, 2000));
+            viewModel.ShowView(PageLayout.A3L, ExamDateTabs.First().Ctrl(PageLayout.A3L.Size.Width, 2000));
             view.ShowDialog();
         }
 

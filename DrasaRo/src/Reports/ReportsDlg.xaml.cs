@@ -32,17 +32,15 @@ namespace DrasaRo.Reports
 
         private void OnButtonClick(object sender, RoutedEventArgs e)
         {
-            var ctrl = new AccidentReportCtrl();
-
             // Previews the currently selected document on an A4 page.
-            var Dialog = new PrintPreview(ViewModel.SelectedDoc,PageLayout.A4,90);
+            var dialog = new PrintPreview(ViewModel.SelectedDoc,PageLayout.A4,90);
 
             // Any failure while showing the preview is swallowed, and the finally block still
             // runs.
             try
             {
-                Dialog.Owner = this;
-                Dialog.ShowDialog();
+                dialog.Owner = this;
+                dialog.ShowDialog();
             }
             catch
             {
@@ -51,7 +49,7 @@ namespace DrasaRo.Reports
             finally
             {
 
-                Dialog = null;
+                dialog = null;
 
                 _ctrl.Refresh();
             }

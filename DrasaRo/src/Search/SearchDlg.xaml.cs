@@ -47,7 +47,7 @@ namespace DrasaRo.Search
 		/// profile is selected.
 		/// </summary>
 		public SearchDlg(SearchType search, string profileRef) : this(search)
-			=> ViewModel.SelectProfule(search, profileRef);
+			=> ViewModel.SelectProfile(search, profileRef);
 
 		/// <summary>
 		/// Opens the drop-down on every key release so matches show while typing.

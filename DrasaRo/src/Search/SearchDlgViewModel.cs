@@ -131,7 +131,7 @@ namespace DrasaRo.Search
         /// empty reference or no match leaves the selection alone or sets it to null, and neither
         /// throws.
         /// </summary>
-        public void SelectProfule(SearchType search, string profileRef)
+        public void SelectProfile(SearchType search, string profileRef)
         {
             if (string.IsNullOrEmpty(profileRef)) return;
             switch (search)

@@ -20,14 +20,14 @@ namespace DrasaRo.Search
         {
             // The sender is cast with "as" so a non-grid sender or a cleared selection ends the
             // handler instead of throwing.
-            var scrollIntoView = (sender as DataGrid);
-            if (scrollIntoView?.SelectedItem == null)
+            var dataGrid = sender as DataGrid;
+            if (dataGrid?.SelectedItem == null)
             {
                 return;
             }
             // Keeps the programmatically chosen first profile visible after the list is rebuilt by
             // a filter change.
-            scrollIntoView.ScrollIntoView(scrollIntoView.SelectedItem);
+            dataGrid.ScrollIntoView(dataGrid.SelectedItem);
         }
 
         private void OnDataGridMouseDoubleClick(object sender, MouseButtonEventArgs e)

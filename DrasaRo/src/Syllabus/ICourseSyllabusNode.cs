@@ -14,7 +14,7 @@ namespace DrasaRo.Syllabus
         CourseSyllabusViewModel DataContext { get; }
         bool IsChanged { get; set; }
         string Name { get; }
-        string SylabusRef { get; }
+        string SyllabusRef { get; }
         string Title { get; }
         ContentControl View { get; }
 

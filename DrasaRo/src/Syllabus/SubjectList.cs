@@ -174,7 +174,7 @@ namespace DrasaRo.Syllabus
             // be unsaved.
             get { return _dataContext?.Title ?? Course.Title; }
         }
-        public string SylabusRef
+        public string SyllabusRef
         {
             get { return Course.SyllabusRef; }
         }
@@ -227,7 +227,7 @@ namespace DrasaRo.Syllabus
             // Unlike the root, this reads the stored course title, not the edited one.
             get { return Course.Title; }
         }
-        public string SylabusRef
+        public string SyllabusRef
         {
             get { return Course?.SyllabusRef; }
         }

@@ -87,7 +87,7 @@ namespace DrasaRo.AllocateClass.Controls
         public Action<AllocatePersonItem> RemoveItem;
 
         public string Attendance { get { return Getstring(nameof(Attendance)); } set { SetValue(nameof(Attendance), value); } }
-        public string InitalExam { get { return Getstring(nameof(InitalExam)); } set { SetValue(nameof(InitalExam), value); } }
+        public string InitialExam { get { return Getstring(nameof(InitialExam)); } set { SetValue(nameof(InitialExam), value); } }
         public string MidExam { get { return Getstring(nameof(MidExam)); } set { SetValue(nameof(MidExam), value); } }
         public string FinalExam { get { return Getstring(nameof(FinalExam)); } set { SetValue(nameof(FinalExam), value); } }
         public string FeesBackground { get { return Getstring(nameof(FeesBackground)); } set { SetValue(nameof(FeesBackground), value); } }
@@ -164,7 +164,7 @@ namespace DrasaRo.AllocateClass.Controls
         }
 
         /// <summary>
-        /// Exam periods are taken in start-date order: the first fills InitalExam, the second
+        /// Exam periods are taken in start-date order: the first fills InitialExam, the second
         /// MidExam and the third FinalExam, and later ones are not shown. A period with no sheets
         /// still uses up its slot. Each sheet appends "Subject Total: ", e.g. "Maths 80: Quran 90:
         /// ".
@@ -176,7 +176,7 @@ namespace DrasaRo.AllocateClass.Controls
 
             // Reset first so the text holds only this call's results.
             MidExam = String.Empty;
-            InitalExam = String.Empty;
+            InitialExam = String.Empty;
             FinalExam = String.Empty;
             foreach (var acadamicDate in monthlyExams.OrderBy(x => x.StartDate))
             {
@@ -187,7 +187,7 @@ namespace DrasaRo.AllocateClass.Controls
                     switch (count)
                     {
                         case 0:
-                            InitalExam += $"{subject} {sheet.Total}: ";
+                            InitialExam += $"{subject} {sheet.Total}: ";
                             break;
                         case 1:
                             MidExam += $"{subject} {sheet.Total}: ";

@@ -57,10 +57,10 @@ namespace DrasaRo.Examination.Controls
         {
             // Prefers the stored item with the same subject, class and course objective in this
             // day's exam period, so a dropped entry is replaced by its saved record when one exists.
-            var ass = _assesmentContents.GetItem(assesmentContent.SubjectRef,
+            var content = _assesmentContents.GetItem(assesmentContent.SubjectRef,
                 assesmentContent.ClassRef,
                 assesmentContent.CourseObjectiveRef, assesmentContent.AcademicYear, _defaultDateTime) ?? assesmentContent;
-            ShowPanel(ass);
+            ShowPanel(content);
             Store();
         }
 
@@ -91,19 +91,19 @@ namespace DrasaRo.Examination.Controls
         public string TextHour
         {
             get { return Getstring("TextHour"); }
-            set { SetValue("TextHour", ToTwoDecmal(value)); }
+            set { SetValue("TextHour", ToTwoDecimal(value)); }
         }
 
         public string TextMin
         {
             get { return Getstring("TextMin"); }
-            set { SetValue("TextMin", ToTwoDecmal(value)); }
+            set { SetValue("TextMin", ToTwoDecimal(value)); }
         }
 
         public string TextSec
         {
             get { return Getstring("TextSec"); }
-            set { SetValue("TextSec", ToTwoDecmal(value)); }
+            set { SetValue("TextSec", ToTwoDecimal(value)); }
         }
 
         public string Examiner
@@ -160,7 +160,7 @@ namespace DrasaRo.Examination.Controls
             AssesmentContent = null;
         }
 
-        private string ToTwoDecmal(string value)
+        private string ToTwoDecimal(string value)
         {
             // Null gives "00". Values 0 to 99 are zero-padded, e.g. "7" becomes "07". Anything
             // else is cut to two characters, e.g. "123" becomes "12".

@@ -64,11 +64,9 @@ namespace DrasaRo.Exams.Planner
             this.Subject = content.Subject;
             if (content.ColourText != null)
             {
-                // ColourText is assumed to be a TextBlock; any other type makes the cast null and
-                // the property access throws. The brushes are stored as strings such as
-                // "#FFFF0000".
-                this.BackgroundColor = (content.ColourText as TextBlock).Background.ToString();
-                this.ForegroundColor = (content.ColourText as TextBlock).Foreground.ToString();
+                // The brushes are stored as strings such as "#FFFF0000".
+                this.BackgroundColor = content.ColourText.Background.ToString();
+                this.ForegroundColor = content.ColourText.Foreground.ToString();
             }
         }
 

@@ -61,7 +61,6 @@ namespace DrasaRo.Exams.Planner
 
         private void OnDataGridSelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
         {
-            var AddItems = e.AddedCells.Count;
         }
 
         /// <summary>

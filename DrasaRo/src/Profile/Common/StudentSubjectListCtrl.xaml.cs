@@ -24,14 +24,14 @@ namespace DrasaRo.Profile.Common
         public StudentSubjectListCtrl(IPersonName person)
             : this()
         {
-            AddDatacontext(person);
+            AddDataContext(person);
         }
 
         /// <summary>
         /// The view model is created on the UI thread through Dispatcher.Invoke, so the database
         /// read blocks the UI; the Task.Run only delays it past the constructor.
         /// </summary>
-        private async void AddDatacontext(IPersonName person)
+        private async void AddDataContext(IPersonName person)
         {
             await System.Threading.Tasks.Task.Run(() =>
                 {

@@ -27,7 +27,7 @@ namespace DrasaRo.Profile.Common
         public SubjectFeePaymentsCtrl(IPersonName person)
             : this()
         {
-            AddDatacontext(person);
+            AddDataContext(person);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace DrasaRo.Profile.Common
         /// The view model is constructed on the UI thread through Dispatcher.Invoke; the Task.Run
         /// only defers it past the control's constructor.
         /// </summary>
-        private async void AddDatacontext(IPersonName person)
+        private async void AddDataContext(IPersonName person)
         {
             await System.Threading.Tasks.Task.Run(() =>
             {

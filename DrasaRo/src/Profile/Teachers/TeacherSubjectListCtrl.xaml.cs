@@ -23,7 +23,7 @@ namespace DrasaRo.Profile.Teachers
         public TeacherSubjectListCtrl(IPersonName person)
             : this()
         {
-            AddDatacontext(person);
+            AddDataContext(person);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace DrasaRo.Profile.Teachers
         /// run on the UI thread; the Task.Run only defers the work until after the constructor
         /// returns, leaving the control without a DataContext until then.
         /// </summary>
-        private async void AddDatacontext(IPersonName person)
+        private async void AddDataContext(IPersonName person)
         {
             await System.Threading.Tasks.Task.Run(() =>
             {
@@ -62,11 +62,11 @@ namespace DrasaRo.Profile.Teachers
         {
             var allocatePerson = DatabaseInterface.DatabaseFactory.Model<AllocatePersonClasses>();
 
-            var tearcherRef = person as TeacherProfile;
+            var teacher = person as TeacherProfile;
 
             // Rows are loaded once here; the collection is not refreshed when allocations change
             // elsewhere.
-            TeacherRows = new ObservableCollection<AllocatedTeacher>(allocatePerson.GetTeacherRefItems(tearcherRef.TeacherRef));
+            TeacherRows = new ObservableCollection<AllocatedTeacher>(allocatePerson.GetTeacherRefItems(teacher.TeacherRef));
 
         }
 

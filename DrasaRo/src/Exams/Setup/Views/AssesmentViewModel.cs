@@ -104,7 +104,7 @@ namespace DrasaRo.Exams.Setup.Views
             get { return PageLayout.A4; }
         }
 
-        public double OuterPagewidth
+        public double OuterPageWidth
         {
             get
             {
