@@ -79,16 +79,16 @@ namespace DrasaRo.AllocateClass
     /// </summary>
     public class ClassAllocationTreeRootNode : ViewModel, IClassAllocationNode
     {
-        private string _acdamicYear;
+        private string _academicYear;
         private AllocatedClass _course;
 
         #region ctor
         public ClassAllocationTreeRootNode()
         {
         }
-        public ClassAllocationTreeRootNode(string acdamicYear, AllocatedClass item)
+        public ClassAllocationTreeRootNode(string academicYear, AllocatedClass item)
         {
-            _acdamicYear = acdamicYear;
+            _academicYear = academicYear;
             _course = item;
             SelectedItem = item;
             Name = item.Name;

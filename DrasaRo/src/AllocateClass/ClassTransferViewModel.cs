@@ -106,7 +106,7 @@ namespace DrasaRo.AllocateClass
 	public class TransferList : System.Collections.Generic.List<TransferItem>
 	{
 		private AllocatePersonClasses _db;
-		private string _transfetToYear;
+		private string _transferToYear;
 		private AllocatedClass _transferTo;
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace DrasaRo.AllocateClass
 		/// </summary>
 		public TransferList(string year, string toYear, AllocatedClass transferFrom, AllocatedClass transferTo)
 		{
-			_transfetToYear = toYear;
+			_transferToYear = toYear;
 			_transferTo = transferTo;
 
 			// FirstOrDefault gives null when the target year has no Year entry; the students then
@@ -125,12 +125,12 @@ namespace DrasaRo.AllocateClass
 			// Students (no TeacherRef) of the source class in the source year; each takes the
 			// target year's start and end dates.
 			foreach (var item in _db.Data.Where(x => x.ClassRef == transferFrom.ClassRef && string.IsNullOrEmpty(x.TeacherRef) && x.AcademicYear == year).OrderBy(x => x.Name)) //Get from year not toYear
-				Add(new TransferItem(Count + 1, item, _transfetToYear) { TransferFromItem = transferFrom, TransferToItem = transferTo, StartDate = friday?.StartDate ?? item.StartDate, EndDate = friday?.EndDate ?? item.EndDate });
+				Add(new TransferItem(Count + 1, item, _transferToYear) { TransferFromItem = transferFrom, TransferToItem = transferTo, StartDate = friday?.StartDate ?? item.StartDate, EndDate = friday?.EndDate ?? item.EndDate });
 
 			// Teachers (no StudentRef) of the target class in the source year move with it into
 			// the target year, keeping their own dates.
 			foreach (var item in _db.Data.Where(x => x.ClassRef == transferTo.ClassRef && string.IsNullOrEmpty(x.StudentRef) && x.AcademicYear == year).OrderBy(x => x.Name))
-				Add(new TransferItem(Count + 1, item, _transfetToYear) { TransferFromItem = transferTo, TransferToItem = transferTo });
+				Add(new TransferItem(Count + 1, item, _transferToYear) { TransferFromItem = transferTo, TransferToItem = transferTo });
 		}
 
 		/// <summary>
@@ -142,14 +142,14 @@ namespace DrasaRo.AllocateClass
 			var classList = DatabaseFactory.Model<AllocateClasses>();
 			// The match is by class name within the target year, not by ClassRef, so one
 			// target class is reused across all rows.
-			var classItem = classList.Data.FirstOrDefault(x => x.AcademicYear.Equals(_transfetToYear) && x.Name == _transferTo.Name);
+			var classItem = classList.Data.FirstOrDefault(x => x.AcademicYear.Equals(_transferToYear) && x.Name == _transferTo.Name);
 			if (classItem == null)
 			{
 				classItem = new AllocatedClass
 				{
 					ID = -1,
 					ClassRef = classList.NewClassRef(),
-					AcademicYear = _transfetToYear,
+					AcademicYear = _transferToYear,
 					CourseTitle = _transferTo.CourseTitle,
 					Name = _transferTo.Name,
 					SyllabusId = _transferTo.SyllabusId,
@@ -165,9 +165,9 @@ namespace DrasaRo.AllocateClass
 				// A row with neither ref set counts as both student and teacher, and the teacher
 				// lookup then wins.
 				if (item.IsStudent)
-					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear == _transfetToYear && x.ClassRef == classItem.ClassRef && x.StudentRef == item.StudentRef);
+					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear == _transferToYear && x.ClassRef == classItem.ClassRef && x.StudentRef == item.StudentRef);
 				if (item.IsTeacher)
-					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear == _transfetToYear && x.ClassRef == classItem.ClassRef && x.TeacherRef == item.TeacherRef);
+					personItem = _db.Data.FirstOrDefault(x => x.AcademicYear == _transferToYear && x.ClassRef == classItem.ClassRef && x.TeacherRef == item.TeacherRef);
 
 				// With no existing allocation in the target year and class, a new one with ID -1
 				// is built from the row.
@@ -182,7 +182,7 @@ namespace DrasaRo.AllocateClass
 					ClassRef = classItem.ClassRef,
 					TeacherRef = personItem.TeacherRef,
 					StudentRef = personItem.StudentRef,
-					AcademicYear = _transfetToYear,
+					AcademicYear = _transferToYear,
 					Name = personItem.Name,
 					Comment = personItem.Comment,
 					StartDate = personItem.StartDate,

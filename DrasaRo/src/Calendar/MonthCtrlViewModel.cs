@@ -17,7 +17,7 @@ namespace DrasaRo.Calendar
     {
         private IDatabaseContext _activeDB = null;
         private IEnumerable<AcademicDates> _currentYear = null;
-        private AcademicYears _acadamicYearContextDB = null;
+        private AcademicYears _academicYearContextDB = null;
 
         public string AcademicYear
         {
@@ -76,7 +76,7 @@ namespace DrasaRo.Calendar
         {
             AcademicYear = "Academic Year " + DatabaseFactory.Model<AcademicYears>().GetCurrentAcademicYear();
             _activeDB = DatabaseFactory.ActiveContext;
-            _acadamicYearContextDB = new AcademicYears(_activeDB);
+            _academicYearContextDB = new AcademicYears(_activeDB);
 
             UpdateView(DisplayDate);
         }
@@ -86,7 +86,7 @@ namespace DrasaRo.Calendar
             // Cleared before the context check, so the grid empties even when no context exists
             // yet.
             SelectedRows.Clear();
-            if(_acadamicYearContextDB == null)
+            if(_academicYearContextDB == null)
             {
                 return;
             }
@@ -95,8 +95,8 @@ namespace DrasaRo.Calendar
             {
                 // The raw year value is the key for GetItems, so it is read before AcademicYear
                 // gets its display prefix.
-                AcademicYear = _acadamicYearContextDB.GetCurrentAcademicYear();
-                _currentYear = _acadamicYearContextDB.GetItems(AcademicYear);
+                AcademicYear = _academicYearContextDB.GetCurrentAcademicYear();
+                _currentYear = _academicYearContextDB.GetItems(AcademicYear);
                 AcademicYear = "Academic Year " + DatabaseFactory.Model<AcademicYears>().GetCurrentAcademicYear();
 
                 DateTime startDate = new DateTime(date.Year, date.Month, 1);

@@ -16,7 +16,7 @@ namespace DrasaRo.Examination
     /// </summary>
     public class CreateExamDateViewModel : WindowViewModel
     {
-        MVVMControl _mVVMcontrol;
+        MVVMControl _mvvmControl;
         ISkinViewModel _skinViewModel;
         AssesmentDefaultCtrl _assesmentDefaultCtrl;
         AssesmentContents _assesmentContents;
@@ -124,11 +124,11 @@ namespace DrasaRo.Examination
 
         private void AddSkin(SkinLayout skinLayout)
         {
-            _mVVMcontrol = new MVVMControl(skinLayout);            
-            _mVVMcontrol.Model.GetControl(null);
+            _mvvmControl = new MVVMControl(skinLayout);            
+            _mvvmControl.Model.GetControl(null);
 
-            _skinViewModel = _mVVMcontrol.Model.Control as ISkinViewModel;
-            DataModel.UpdateView(NNPrinter.PageLayout.A4s, 90d, new DocumentElement[] { new DocumentElement(_mVVMcontrol.View) });
+            _skinViewModel = _mvvmControl.Model.Control as ISkinViewModel;
+            DataModel.UpdateView(NNPrinter.PageLayout.A4s, 90d, new DocumentElement[] { new DocumentElement(_mvvmControl.View) });
         }
 
         private void UpdateDateTime(DateTime dateTime)

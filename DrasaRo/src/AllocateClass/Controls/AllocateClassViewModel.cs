@@ -33,7 +33,7 @@ namespace DrasaRo.AllocateClass.Controls
 			AcademicYears academicYears = DatabaseFactory.Model<AcademicYears>();
 			// Uses the year's enrolment day for the dates of a new allocation; without one they
 			// start today.
-			_acadamicDate = academicYears.GetItems(_allocatedClass.AcademicYear)
+			_academicDate = academicYears.GetItems(_allocatedClass.AcademicYear)
 				.FirstOrDefault(x => x.AcademicDay == AcademicDayType.Enrollment);
 			UpdateCourseSyllabus();
 			// Index 0 selects the first teacher and first student when the lists are not empty, so
@@ -85,7 +85,7 @@ namespace DrasaRo.AllocateClass.Controls
 			}
 		}
 
-		private AcademicDates _acadamicDate;
+		private AcademicDates _academicDate;
 		public Command AddStudentCommand { get; set; }
 		public void AddStudentCommandExecute(object parameter)
 		{
@@ -111,8 +111,8 @@ namespace DrasaRo.AllocateClass.Controls
 					AcademicYear = _allocatedClass.AcademicYear,
 					Name = dlg.DataModel.ToString(),
 					Comment = "Student",
-					StartDate = _acadamicDate?.StartDate ?? DateTime.Today,
-					EndDate = _acadamicDate?.EndDate ?? DateTime.Today,
+					StartDate = _academicDate?.StartDate ?? DateTime.Today,
+					EndDate = _academicDate?.EndDate ?? DateTime.Today,
 					CourseTitle = _allocatedClass.CourseTitle,
 					HasLeftCourse = false
 				});
@@ -151,8 +151,8 @@ namespace DrasaRo.AllocateClass.Controls
 					AcademicYear = _allocatedClass.AcademicYear,
 					Name = dlg.DataModel.ToString(),
 					Comment = "Teacher",
-					StartDate = _acadamicDate?.StartDate ?? DateTime.Today,
-					EndDate = _acadamicDate?.EndDate ?? DateTime.Today,
+					StartDate = _academicDate?.StartDate ?? DateTime.Today,
+					EndDate = _academicDate?.EndDate ?? DateTime.Today,
 					CourseTitle = _allocatedClass.CourseTitle,
 					HasLeftCourse = false
 				});

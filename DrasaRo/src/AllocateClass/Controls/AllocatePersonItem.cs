@@ -178,9 +178,9 @@ namespace DrasaRo.AllocateClass.Controls
             MidExam = String.Empty;
             InitialExam = String.Empty;
             FinalExam = String.Empty;
-            foreach (var acadamicDate in monthlyExams.OrderBy(x => x.StartDate))
+            foreach (var academicDate in monthlyExams.OrderBy(x => x.StartDate))
             {
-                foreach (var sheet in DatabaseInterface.DatabaseFactory.Model<AssesmentSheets>().GetItem(acadamicDate, this.StudentRef))
+                foreach (var sheet in DatabaseInterface.DatabaseFactory.Model<AssesmentSheets>().GetItem(academicDate, this.StudentRef))
                 {
                     // The results screen keeps the subject in Topics and the class name in Subject.
                     var subject = string.IsNullOrEmpty(sheet.Topics) ? sheet.Subject : sheet.Topics;

@@ -42,9 +42,9 @@ namespace DrasaRo.Examination.Controls
 
         public static ExamClassList Initialize(AcademicDates examDateItem)
         {
-            if (_dic.TryGetValue(examDateItem, out ExamClassList exis))
+            if (_dic.TryGetValue(examDateItem, out ExamClassList existing))
             {
-                return exis;
+                return existing;
             }
             var list = new ExamClassList();
             list.Create(examDateItem);
@@ -64,6 +64,6 @@ namespace DrasaRo.Examination.Controls
         /// <summary>
         /// False when no class node has unsaved changes, including when the list is empty.
         /// </summary>
-        public bool HasChanged => this?.Any(x => x.HasChanged) ?? false;
+        public bool HasChanged => this.Any(x => x.HasChanged);
     }
 }

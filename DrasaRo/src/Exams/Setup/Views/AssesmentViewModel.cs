@@ -83,7 +83,7 @@ namespace DrasaRo.Exams.Setup.Views
             set { SetValue("AssesmentItems", value); }
         }
 
-        #region ViewpItem
+        #region ViewItem
 
         public StudentAssesment AssesmentItem
         {
