@@ -127,10 +127,4 @@ namespace DatabaseInterface
       DB.CheckIfColumnExits<T>(TableName);
     }
   }
-
-  /// <summary>The older name of DatabaseModel.</summary>
-  public class NNDatabaseModel<T> : DatabaseModel<T> where T : IDataRow, new()
-  {
-    public NNDatabaseModel(string tableName, IDatabaseContext db) : base(tableName, db) { }
-  }
 }

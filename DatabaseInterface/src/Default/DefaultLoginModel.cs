@@ -3,7 +3,7 @@ using DatabaseInterface.SQLDatabase;
 
 namespace DatabaseInterface.Default
 {
-    public sealed class DefaultLoginModel:NNDatabaseModel<DefaultLogin>
+    public sealed class DefaultLoginModel:DatabaseModel<DefaultLogin>
     {
         public const string TABLENAME = "DatabaseList";
 
