@@ -33,7 +33,7 @@ namespace DatabaseInterface
 
     protected virtual bool CreateTable()
     {
-      if (!DB.TableExits(TableName))
+      if (!DB.TableExists(TableName))
         DB.ExecuteSQL(DB.CreateTableScript<T>(TableName, Key));
       return true;
     }
@@ -124,7 +124,7 @@ namespace DatabaseInterface
     /// <summary>Adds the columns of T that the table lacks.</summary>
     public void CheckColumns()
     {
-      DB.CheckIfColumnExits<T>(TableName);
+      DB.CheckIfColumnExists<T>(TableName);
     }
   }
 }

@@ -45,10 +45,7 @@ namespace DatabaseInterface
 
     public interface IDatabaseContext
     {
-        /// <summary>
-        /// Both this method and TableExits keep their spelling; callers rely on these names.
-        /// </summary>
-        bool CheckIfColumnExits<T>(string TableName);
+        bool CheckIfColumnExists<T>(string TableName);
         void CreateDatabase();
         string CreateTableScript(DataTable Table, string primaryKey);
         string CreateTableScript<T>(string table, string primaryKey);
@@ -62,7 +59,7 @@ namespace DatabaseInterface
         /// <param name="row">DataRow</param>
         /// <param name="primaryKey">The primary key column name</param>
         string InsertSql(DataRow row, string primaryKey);
-        bool TableExits(string TableName);
+        bool TableExists(string TableName);
         /// <summary>
         /// Takes several key columns, while the DataRow overload takes a single one.
         /// </summary>

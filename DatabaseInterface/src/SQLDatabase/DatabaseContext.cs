@@ -164,7 +164,7 @@ namespace DatabaseInterface.SQLDatabase
     /// Adds any attributed property of T that is missing as a column. "WHERE ID = 0" only fetches
     /// the schema and expects an ID column. Always returns true.
     /// </summary>
-    public bool CheckIfColumnExits<T>(string TableName)
+    public bool CheckIfColumnExists<T>(string TableName)
     {
       var data = this.ExecuteSQL( "SELECT * FROM " + TableName + " WHERE ID = 0");
       var infos = typeof(T).GetProperties().Where(x => x.CustomAttributes.Count() > 0);
@@ -375,7 +375,7 @@ namespace DatabaseInterface.SQLDatabase
     /// </summary>
     public virtual string CreateTableScript(DataTable Table, string primaryKey)
     {
-      if (this.TableExits(Table.TableName))
+      if (this.TableExists(Table.TableName))
       {
         return string.Empty;
       }
@@ -419,7 +419,7 @@ namespace DatabaseInterface.SQLDatabase
     public abstract bool Exist { get; }
     public abstract IEnumerable<string> TableList { get; }
 
-    public abstract bool TableExits(string TableName);
+    public abstract bool TableExists(string TableName);
 
     /// <summary>
     /// The value a property is stored as: null, and a date before the engines' range, as NULL; a

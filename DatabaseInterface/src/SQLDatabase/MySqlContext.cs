@@ -100,7 +100,7 @@ namespace DatabaseInterface.Database.Mysql
         return dt.Rows.Cast<DataRow>().ToList();
     }
 
-    public override bool TableExits(string TableName)
+    public override bool TableExists(string TableName)
     {
       using (var dt = Query("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @t", TableName))
         return dt.Rows.Count > 0;

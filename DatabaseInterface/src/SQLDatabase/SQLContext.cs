@@ -19,7 +19,7 @@ namespace DatabaseInterface.SQLDatabase
         _db = new SqlCompact(login as Default.DefaultLogin, login.DataSource, login.Password);
     }
 
-    public bool CheckIfColumnExits<T>(string TableName) => _db.CheckIfColumnExits<T>(TableName);
+    public bool CheckIfColumnExists<T>(string TableName) => _db.CheckIfColumnExists<T>(TableName);
     public void CreateDatabase() => _db.CreateDatabase();
     public string CreateTableScript(DataTable Table, string primaryKey) => _db.CreateTableScript(Table, primaryKey);
     public string CreateTableScript<T>(string table, string primaryKey) => _db.CreateTableScript<T>(table, primaryKey);
@@ -28,7 +28,7 @@ namespace DatabaseInterface.SQLDatabase
     public IEnumerable<DataRow> GetColumnNames(string tableName) => _db.GetColumnNames(tableName);
     public string InsertSql<T>(string table, string primaryKey) => _db.InsertSql<T>(table, primaryKey);
     public string InsertSql(DataRow row, string primaryKey) => _db.InsertSql(row, primaryKey);
-    public bool TableExits(string TableName) => _db.TableExits(TableName);
+    public bool TableExists(string TableName) => _db.TableExists(TableName);
     public string UPDATESql<T>(string table, string[] primaryKey) => _db.UPDATESql<T>(table, primaryKey);
     public string UPDATESql(DataRow row, string primaryKey) => _db.UPDATESql(row, primaryKey);
     public string DataSource => _db.DataSource;

@@ -122,7 +122,7 @@ namespace DatabaseInterface.SQLDatabase
       return table?.Rows.Cast<DataRow>();
     }
 
-    public override bool TableExits(string TableName)
+    public override bool TableExists(string TableName)
     {
       var SQL = "SELECT TABLE_NAME " +
          "\r\n FROM INFORMATION_SCHEMA.TABLES " +

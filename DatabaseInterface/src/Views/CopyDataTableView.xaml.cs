@@ -76,7 +76,7 @@ namespace DatabaseInterface.Views
                 using (var data = from.ExecuteSQL("SELECT * FROM " + table.TableName))
                 {
                     data.TableName = table.TableName;
-                    if (!to.TableExits(table.TableName))
+                    if (!to.TableExists(table.TableName))
                         to.ExecuteSQL(to.CreateTableScript(data, "ID"));
                     foreach (DataRow row in data.Rows)
                     {
