@@ -62,14 +62,13 @@ namespace DrasaRo.Profile.Common
         /// </summary>
         private void OnNumericTextInput(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = IsTextNumeric(e.Text);
+            e.Handled = IsTextNonNumeric(e.Text);
         }
 
         /// <summary>
-        /// Despite its name, this returns true when the text contains a non-numeric character,
-        /// which is what the handler above needs.
+        /// True when the text contains a character other than a digit or a dot.
         /// </summary>
-        private static bool IsTextNumeric(string str)
+        private static bool IsTextNonNumeric(string str)
         {
             var reg = new Regex("[^0-9.]");
             return reg.IsMatch(str);
