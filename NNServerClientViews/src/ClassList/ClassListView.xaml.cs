@@ -25,9 +25,6 @@ namespace NNServerClientViews.ClassList
         {
             // Returns early when the event has no click count or no sender.
             if (e.ClickCount < 1 || sender == null) return;
-
-            // Before any cell is current there is no column.
-            bool @readonly = (sender as DataGrid).CurrentCell.Column?.IsReadOnly == true;
         }
 
         public ClassListViewModel ViewModel => DataContext as ClassListViewModel;

@@ -30,7 +30,6 @@ namespace NNServerClientViews.Computers
 
         void OnTvExpanded(object sender, RoutedEventArgs e)
         {
-            TreeViewItem item = e.OriginalSource as TreeViewItem;
         }
 
         public void SelectItem(int index)

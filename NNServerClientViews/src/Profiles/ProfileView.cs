@@ -7,7 +7,7 @@ namespace NNServerClientViews.Profiles
     /// <summary>The person of an attendance row: class, profile ref and the week's marks.</summary>
     public class ProfileView : Window
     {
-        public ProfileView(AtendanceItem item)
+        public ProfileView(AttendanceItem item)
         {
             Title = item.Name;
             SizeToContent = SizeToContent.WidthAndHeight;

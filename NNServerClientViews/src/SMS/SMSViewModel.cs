@@ -79,7 +79,7 @@ namespace NNServerClientViews.SMS
 			if (_smsClient == null) return;
 			HostName = _smsClient.Name;
 			IPAddress = _smsClient.IPAddress;
-			// Replies from this client are appended to RecivedMesage through Message.
+			// Replies from this client are appended to ReceivedMessage through Message.
 			_smsClient.ClientSMSAction = Message;
 		}
       #endregion
@@ -103,7 +103,7 @@ namespace NNServerClientViews.SMS
          set { SetValue(value); }
       }
 
-      public string RecivedMesage
+      public string ReceivedMessage
       {
          get { return GetValue<string>(); }
          set { SetValue(value); }
@@ -233,7 +233,7 @@ namespace NNServerClientViews.SMS
 	      return Regex.Match(number, @"^(\+[0-9]{9})$").Success;
       }
 
-      private bool _messageRecived;
+      private bool _messageReceived;
       private Stopwatch _timePerParse;
 
       /// <summary>
@@ -241,11 +241,11 @@ namespace NNServerClientViews.SMS
       /// </summary>
       private void Message(string msg, IDataKey data)
       {
-	      _messageRecived = true;
-	      if (string.IsNullOrEmpty(RecivedMesage))
-		      RecivedMesage = msg;
+	      _messageReceived = true;
+	      if (string.IsNullOrEmpty(ReceivedMessage))
+		      ReceivedMessage = msg;
 	      else
-		      RecivedMesage += msg;
+		      ReceivedMessage += msg;
 	      // Pumps the dispatcher so the reply text shows while a wait loop is still running.
 	      DispatchService.DoEvents();
       }
@@ -256,10 +256,10 @@ namespace NNServerClientViews.SMS
       /// </summary>
       private void WaitForResponse()
       {
-	      _messageRecived = false;
+	      _messageReceived = false;
 	      _timePerParse.Reset();
 	      _timePerParse.Start();
-	      while (_messageRecived == false && _timePerParse.ElapsedMilliseconds < 10 * 1000)
+	      while (_messageReceived == false && _timePerParse.ElapsedMilliseconds < 10 * 1000)
 	      {
 		      DispatchService.DoEvents();
 	      }

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace NNServerClientViews.ClassList.Control
 {
-    public class AttendanceList : List<AtendanceItem>
+    public class AttendanceList : List<AttendanceItem>
     {
         public AttendanceList(DataRow[] rows, System.DateTime selectedDate)
         {
@@ -17,9 +17,9 @@ namespace NNServerClientViews.ClassList.Control
             // A row with an empty StudentRef becomes a teacher item keyed by TeacherRef; any other
             // row becomes a student item.
             if (string.IsNullOrEmpty(row["StudentRef"].ToString()))
-                base.Add(new TeacherAtendanceItem(selectedDate, row["Name"].ToString(), row["ClassRef"].ToString(), row["TeacherRef"].ToString()));
+                base.Add(new TeacherAttendanceItem(selectedDate, row["Name"].ToString(), row["ClassRef"].ToString(), row["TeacherRef"].ToString()));
             else
-                base.Add(new StudentAtendanceItem(selectedDate, row["Name"].ToString(), row["ClassRef"].ToString(), row["StudentRef"].ToString()));
+                base.Add(new StudentAttendanceItem(selectedDate, row["Name"].ToString(), row["ClassRef"].ToString(), row["StudentRef"].ToString()));
 
             // Index is 1-based: the first row gets 1.
             this.Last().Index = this.Count;

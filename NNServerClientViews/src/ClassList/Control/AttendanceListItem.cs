@@ -4,20 +4,20 @@ using System.Security.Policy;
 namespace NNServerClientViews.ClassList.Control
 {
     /// <summary>
-    /// Adds nothing to AtendanceItem; only the type separates student rows from teacher rows.
+    /// Adds nothing to AttendanceItem; only the type separates student rows from teacher rows.
     /// </summary>
-    public class StudentAtendanceItem : AtendanceItem
+    public class StudentAttendanceItem : AttendanceItem
     {
-        public StudentAtendanceItem(DateTime selectedDate, string name, string classRef, string personRef)
+        public StudentAttendanceItem(DateTime selectedDate, string name, string classRef, string personRef)
             : base(selectedDate, name, classRef, personRef)
         {
 
         }
     }
 
-    public class TeacherAtendanceItem : AtendanceItem
+    public class TeacherAttendanceItem : AttendanceItem
     {
-        public TeacherAtendanceItem(DateTime selectedDate, string name, string classRef, string personRef)
+        public TeacherAttendanceItem(DateTime selectedDate, string name, string classRef, string personRef)
             : base(selectedDate, name, classRef, personRef)
         {
 

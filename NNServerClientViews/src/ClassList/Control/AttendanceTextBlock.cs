@@ -19,11 +19,11 @@ namespace NNServerClientViews.ClassList.Control
             Date = date;
         }
 
-        public AttendanceTextBlock(AtendanceItem attandance, DateTime date) : this()
+        public AttendanceTextBlock(AttendanceItem attendance, DateTime date) : this()
         {
-            Attandance = attandance;
+            Attendance = attendance;
             Date = date;
-            Attended = AttendedItem.Of(attandance.PersonRef, attandance.ClassRef, date);
+            Attended = AttendedItem.Of(attendance.PersonRef, attendance.ClassRef, date);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace NNServerClientViews.ClassList.Control
         }
 
         public AttendedItem Attended { get; set; }
-        public AtendanceItem Attandance { get; }
+        public AttendanceItem Attendance { get; }
         public DateTime Date { get; }
 
         public override string ToString()

@@ -24,9 +24,9 @@ namespace NNServerClientViews.ClassList.Control
         {
             // Opens the profile of the first selected cell's row as a modal dialog owned by the
             // main window; a click on no row (a header, empty space, the new-row line) opens none.
-            var item = (sender as DataGrid).SelectedCells.FirstOrDefault().Item as AtendanceItem;
+            var item = (sender as DataGrid).SelectedCells.FirstOrDefault().Item as AttendanceItem;
             if (item == null) return;
-            bool? hasValue = new ProfileView(item) { Owner = Application.Current.MainWindow }.ShowDialog();
+            new ProfileView(item) { Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         void OnDataGridSelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
@@ -46,13 +46,13 @@ namespace NNServerClientViews.ClassList.Control
 
             // The offset is incremented after each use, giving consecutive days. On a Thursday it
             // starts at -3, so Monday is three days back and Sunday three days ahead.
-            AddDataGridColumn(_dataGrid, "Mon", nameof(AtendanceItem.Monday), date.AddDays(dayOfWeek++));
-            AddDataGridColumn(_dataGrid, "Tue", nameof(AtendanceItem.Tuesday), date.AddDays(dayOfWeek++));
-            AddDataGridColumn(_dataGrid, "Wed", nameof(AtendanceItem.Wednesday), date.AddDays(dayOfWeek++));
-            AddDataGridColumn(_dataGrid, "Thu", nameof(AtendanceItem.Thursday), date.AddDays(dayOfWeek++));
-            AddDataGridColumn(_dataGrid, "Fri", nameof(AtendanceItem.Friday), date.AddDays(dayOfWeek++));
-            AddDataGridColumn(_dataGrid, "Sat", nameof(AtendanceItem.Saturday), date.AddDays(dayOfWeek++));
-            AddDataGridColumn(_dataGrid, "Sun", nameof(AtendanceItem.Sunday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Mon", nameof(AttendanceItem.Monday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Tue", nameof(AttendanceItem.Tuesday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Wed", nameof(AttendanceItem.Wednesday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Thu", nameof(AttendanceItem.Thursday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Fri", nameof(AttendanceItem.Friday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Sat", nameof(AttendanceItem.Saturday), date.AddDays(dayOfWeek++));
+            AddDataGridColumn(_dataGrid, "Sun", nameof(AttendanceItem.Sunday), date.AddDays(dayOfWeek++));
         }
 
         void AddDataGridColumn(DataGrid grid, string header, string binding, DateTime date)
@@ -73,13 +73,13 @@ namespace NNServerClientViews.ClassList.Control
                     }
             cellTemplate.VisualTree = tb;
 
-            var header_ = new StackPanel() { HorizontalAlignment = HorizontalAlignment.Center };
-            header_.Children.Add(new TextBlock() { Text = header, FontSize = 14, FontWeight = FontWeights.SemiBold, HorizontalAlignment = HorizontalAlignment.Center });
-            header_.Children.Add(new TextBlock() { Text = date.ToLongDateString() });
+            var headerPanel = new StackPanel() { HorizontalAlignment = HorizontalAlignment.Center };
+            headerPanel.Children.Add(new TextBlock() { Text = header, FontSize = 14, FontWeight = FontWeights.SemiBold, HorizontalAlignment = HorizontalAlignment.Center });
+            headerPanel.Children.Add(new TextBlock() { Text = date.ToLongDateString() });
 
             var column = new DataGridTemplateColumn()
             {
-                Header = header_,
+                Header = headerPanel,
                 CellTemplate = cellTemplate,
                 SortMemberPath = binding,
             };
@@ -92,17 +92,15 @@ namespace NNServerClientViews.ClassList.Control
             string binding = cellInfo.Column.SortMemberPath;
             // Only columns whose header is an AttendanceTextBlock are read; any other column
             // returns null.
-            bool isCheckBoxColumn = cellInfo.Column.Header is AttendanceTextBlock;
+            bool isAttendanceColumn = cellInfo.Column.Header is AttendanceTextBlock;
 
-            if (!(isCheckBoxColumn))
+            if (!isAttendanceColumn)
                 return null;
 
             Type type = cellInfo.Item.GetType();
             // The row's type must have a public property named by the column's SortMemberPath.
             PropertyInfo pi = type.GetProperty(binding);
-            AttendanceTextBlock tb = pi.GetValue(cellInfo.Item) as AttendanceTextBlock;
-
-            return tb;
+            return pi.GetValue(cellInfo.Item) as AttendanceTextBlock;
         }
     }
 }

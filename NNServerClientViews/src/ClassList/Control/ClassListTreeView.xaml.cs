@@ -27,7 +27,6 @@ namespace NNServerClientViews.ClassList.Control
 
         void OnTvExpanded(object sender, System.Windows.RoutedEventArgs e)
         {
-            TreeViewItem item = e.OriginalSource as TreeViewItem;
         }
 
         public void SelectItem(int index)

@@ -40,7 +40,7 @@ namespace NNServerClientViews.ClassList.Control
         /// teacher rows.
         /// </summary>
         public string ClassName { get => Rows.First().ClassName; }
-        public ObservableCollection<AtendanceItem> Items { get => Rows.First().Items; }
+        public ObservableCollection<AttendanceItem> Items { get => Rows.First().Items; }
         public ObservableCollection<ProfileTreeRootNode> Rows { get; }
     }
 
@@ -51,11 +51,11 @@ namespace NNServerClientViews.ClassList.Control
             ClassName = Name = name;
             // The attendance week is fixed to the day this node is built; it does not move if the
             // node outlives that week.
-            Items = new ObservableCollection<AtendanceItem>(new AttendanceList(rows, DateTime.Now));
+            Items = new ObservableCollection<AttendanceItem>(new AttendanceList(rows, DateTime.Now));
         }
 
         public string Name { get => GetValue<string>(); set => SetValue(value); }
         public string ClassName { get => GetValue<string>(); set => SetValue(value); }
-        public ObservableCollection<AtendanceItem> Items { get; }
+        public ObservableCollection<AttendanceItem> Items { get; }
     }
 }

@@ -20,6 +20,6 @@ namespace NNServerClientViews.ClassList.Control
    {
       string Name { get; }
       string ClassName { get; }
-      ObservableCollection<AtendanceItem> Items { get; }
+      ObservableCollection<AttendanceItem> Items { get; }
    }
 }

@@ -55,13 +55,13 @@ namespace NNServerClientViews.SMS.Controls
 			foreach (var row in profileRows
 				.Where(x => string.IsNullOrEmpty(x["StudentRef"].ToString())).ToArray())
 			{
-				Items.Add(new ProfileClassTreeRootNode(db, row as DataRow));
+				Items.Add(new ProfileClassTreeRootNode(db, row));
 			}
 			
 			foreach (var row in profileRows
 				.Where(x => string.IsNullOrEmpty(x["TeacherRef"].ToString())).ToArray())
 			{
-				Items.Add(new ProfileClassTreeRootNode(db, row as DataRow));
+				Items.Add(new ProfileClassTreeRootNode(db, row));
 			}
 		}
 

@@ -6,7 +6,7 @@ using NNServerClientViews.Profiles;
 
 namespace NNServerClientViews.ClassList.Control
 {
-    public class AtendanceItem
+    public class AttendanceItem
     {
         public int Index { get; set; }
         public string ClassRef { get; }
@@ -26,7 +26,7 @@ namespace NNServerClientViews.ClassList.Control
         /// <summary>
         /// Index is not set here; AttendanceList assigns it after adding the item.
         /// </summary>
-        public AtendanceItem(DateTime selectedDate, string name, string classRef, string personRef)
+        public AttendanceItem(DateTime selectedDate, string name, string classRef, string personRef)
         {
             ClassRef = classRef;
             PersonRef = personRef;

@@ -4,9 +4,9 @@ using NNViewModel;
 
 namespace NNServerClientViews.SMS.Controls
 {
-   public partial class ProfilrTreeNodeView : UserControl
+   public partial class ProfileTreeNodeView : UserControl
    {
-      public ProfilrTreeNodeView()
+      public ProfileTreeNodeView()
       {
          InitializeComponent();
       }
@@ -26,7 +26,6 @@ namespace NNServerClientViews.SMS.Controls
 
       private void OnTvExpanded(object sender, RoutedEventArgs e)
       {
-	      var item = e.OriginalSource as TreeViewItem;
       }
 
       public void SelectItem(int index)
