@@ -61,15 +61,15 @@ namespace NNSkinEditor.DataTables
             // Double, float and decimal properties keep a decimal point, only the first one; a
             // leading minus sign is kept.
             var type = Nullable.GetUnderlyingType(_property.PropertyType) ?? _property.PropertyType;
-            bool deliminator = type == typeof(Double) || type == typeof(Single) || type == typeof(Decimal);
+            bool pointAllowed = type == typeof(Double) || type == typeof(Single) || type == typeof(Decimal);
 
             var num = "0123456789";
             var newString = new string(modString.Where((c, i) =>
             {
                 if (c == '-' && i == 0)
                     return true;
-                if (c == '.' && deliminator)
-                    return (deliminator = false) || true;
+                if (c == '.' && pointAllowed)
+                    return (pointAllowed = false) || true;
                 else if (num.Contains(c))
                     return true;
 
