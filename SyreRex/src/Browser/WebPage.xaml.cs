@@ -158,22 +158,22 @@ namespace SyreRex.Browser
         {
             // segments[3] is read as a comma-separated "address,postcode,country" text with "+"
             // standing for spaces; a URL with fewer than four segments throws here.
-            var OK = segments[3].Replace("+", " ");
-            var OKs = OK.Split(',');
+            var text = segments[3].Replace("+", " ");
+            var parts = text.Split(',');
 
             // With fewer than three comma parts, all three fields are set to empty strings and
             // none are left null.
-            if (string.IsNullOrEmpty(OK) || OKs.Count() < 3)
+            if (string.IsNullOrEmpty(text) || parts.Count() < 3)
             {
                 Address = PostCode = Country = string.Empty;
                 return;
             }
-            Address = OKs[0];
+            Address = parts[0];
 
-            PostCode = OKs[1];
+            PostCode = parts[1];
 
             // The trailing "/" of a URI segment is stripped from the country.
-            Country = OKs[2].Replace("/", "");
+            Country = parts[2].Replace("/", "");
         }
         public string Address { get; set; }
         public string PostCode { get; set; }

@@ -23,10 +23,10 @@ namespace SyreRex.Control
         {
             // Hour is pushed into the model's TextHour string, not back into Hour, so this
             // callback does not re-enter itself.
-            var x1 = sender as SetTimeCtrl;
+            var ctrl = sender as SetTimeCtrl;
             // The text is not zero-padded here; TextHour's getter pads it to two digits ("7" reads
             // as "07") once the control is attached.
-            x1.DataModel.TextHour = e.NewValue.ToString();
+            ctrl.DataModel.TextHour = e.NewValue.ToString();
         }));
 
         public int Hour
@@ -37,9 +37,9 @@ namespace SyreRex.Control
 
         public static readonly DependencyProperty MinProperty = DependencyProperty.Register("Min", typeof(int), typeof(SetTimeCtrl), new FrameworkPropertyMetadata((sender, e) =>
         {
-            var x1 = sender as SetTimeCtrl;
+            var ctrl = sender as SetTimeCtrl;
             // Like Hour, Min and Sec are pushed into the model's text.
-            x1.DataModel.TextMin = e.NewValue.ToString();
+            ctrl.DataModel.TextMin = e.NewValue.ToString();
         }));
 
         public int Min
@@ -50,8 +50,8 @@ namespace SyreRex.Control
 
         public static readonly DependencyProperty SecProperty = DependencyProperty.Register("Sec", typeof(int), typeof(SetTimeCtrl), new FrameworkPropertyMetadata((sender, e) =>
         {
-            var x1 = sender as SetTimeCtrl;
-            x1.DataModel.TextSec = e.NewValue.ToString();
+            var ctrl = sender as SetTimeCtrl;
+            ctrl.DataModel.TextSec = e.NewValue.ToString();
         }));
 
         public int Sec
@@ -101,11 +101,11 @@ namespace SyreRex.Control
             {
                 case "TextHour":
                     {
-                        int x1;
+                        int value;
                         // Text that does not parse leaves the current value unchanged, but the
                         // upper clamp still runs.
-                        if( int.TryParse(t ,out x1))
-                            _SetTimeCtrl.Hour = x1;
+                        if( int.TryParse(t ,out value))
+                            _SetTimeCtrl.Hour = value;
                         // Only the upper bound is checked; values are clamped to 23 for hours and
                         // 59 for minutes and seconds.
                         if( _SetTimeCtrl.Hour > 23 )
@@ -114,18 +114,18 @@ namespace SyreRex.Control
                     break;
                 case "TextMin":
                     {
-                        int x1;
-                        if (int.TryParse(t, out x1))
-                            _SetTimeCtrl.Min = x1;
+                        int value;
+                        if (int.TryParse(t, out value))
+                            _SetTimeCtrl.Min = value;
                         if (_SetTimeCtrl.Min > 59)
                             _SetTimeCtrl.Min = 59;
                     }
                     break;
                 case "TextSec":
                     {
-                        int x1;
-                        if (int.TryParse(t, out x1))
-                            _SetTimeCtrl.Sec = x1;
+                        int value;
+                        if (int.TryParse(t, out value))
+                            _SetTimeCtrl.Sec = value;
                         if (_SetTimeCtrl.Sec > 59)
                             _SetTimeCtrl.Sec = 59;
                     }

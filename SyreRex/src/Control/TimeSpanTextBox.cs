@@ -31,7 +31,7 @@ namespace SyreRex.Control
 
         private string CreateTimeSpan(string text)
         {
-            string[] SpiitTime(string time)
+            string[] SplitTime(string time)
             {
                 // Leading zeros are removed, so "07" becomes "7" and "00" becomes empty, which
                 // then parses as nothing and counts as 0.
@@ -43,7 +43,7 @@ namespace SyreRex.Control
                 return list.ToArray();
             }
 
-            var timeParts = SpiitTime(text);
+            var timeParts = SplitTime(text);
             int hours = 0;
             // A missing or non-numeric part becomes 0; parts after the third are ignored.
             if (timeParts.Length > 0 && int.TryParse(timeParts[0], out hours))

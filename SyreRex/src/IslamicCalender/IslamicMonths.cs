@@ -15,7 +15,7 @@ namespace SyreRex.IslamicCalender
         Safar = 2,
         /* this is also known as "Safer" in some culture*/
         Rabi_al_awwal = 3,
-        Rabi_al_thani = 4, /* this is also known as "Rabi-al", or "<E2><80><9C>akhir"*/
+        Rabi_al_thani = 4, /* this is also known as "Rabi-al", or "akhir"*/
         Jumada_al_awwal = 5,
         Jumada_al_thani = 6, /* this is sometimes also known as "Jamada"*/
         Rajab = 7,
