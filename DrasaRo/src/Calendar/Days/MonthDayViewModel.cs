@@ -140,9 +140,9 @@ namespace DrasaRo.Calendar.Days
                 // not deduplicated.
                 if (tbs.FirstOrDefault(x => x.Text == data.Description) == null)
                 {
-                    // Colours come from ColourText as a TextBlock. When it is null the block falls
-                    // back to a white background and black text.
-                    tbs.Add(new TextBlock() { Text = data.Description, Background = ((TextBlock)data.ColourText)?.Background ?? Brushes.White, Foreground = ((TextBlock)data.ColourText)?.Foreground ?? Brushes.Black, FontSize = 13, Height = 17 });
+                    // Colours come from ColourText. When it is null the block falls back to a white
+                    // background and black text.
+                    tbs.Add(new TextBlock() { Text = data.Description, Background = data.ColourText?.Background ?? Brushes.White, Foreground = data.ColourText?.Foreground ?? Brushes.Black, FontSize = 13, Height = 17 });
                 }
             }
 
@@ -150,7 +150,7 @@ namespace DrasaRo.Calendar.Days
             var events = DatabaseFactory.Model<EventCalendars>().GetItems(CurrentDate);
             foreach (var ev in events)
             {
-                tbs.Add(new TextBlock() { Tag = ev, Text = ev.Description, Background = ((TextBlock)ev.ColourText)?.Background ?? Brushes.White, Foreground = ((TextBlock)ev.ColourText)?.Foreground ?? Brushes.Black, FontSize = 13, Height = 17 });
+                tbs.Add(new TextBlock() { Tag = ev, Text = ev.Description, Background = ev.ColourText?.Background ?? Brushes.White, Foreground = ev.ColourText?.Foreground ?? Brushes.Black, FontSize = 13, Height = 17 });
             }
             // Replacing the collection raises a property change, so bindings pick up the new list.
             CanvasItems = new ObservableCollection<object>(tbs);

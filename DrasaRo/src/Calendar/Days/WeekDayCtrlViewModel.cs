@@ -191,7 +191,7 @@ namespace DrasaRo.Calendar.Days
                 }
 
                 // As in the month view, an event without a colour is white with black text.
-                var colour = date.ColourText as TextBlock;
+                var colour = date.ColourText;
                 var background = colour?.Background ?? Brushes.White;
                 var foreground = colour?.Foreground ?? Brushes.Black;
                 var timeLineBorder = SetTimeLine(sHr, sMin, map, height, background, foreground);
