@@ -24,7 +24,7 @@ namespace NNSMSControls.UIControls
                 return;
             SMSClient = NetworkList.List.FirstOrDefault(x => x.ClientConnected);
             if (SMSClient != null)
-                SMSClient.ClientSMSAction = (reply, key) => SMDMessageRecived = reply;
+                SMSClient.ClientSMSAction = (reply, key) => SMSMessageReceived = reply;
         }
 
         protected override void OnIdle(object sender, System.EventArgs e)
@@ -46,6 +46,6 @@ namespace NNSMSControls.UIControls
         public string SendMessage { get => Getstring(); set => SetValue(value); }
 
         /// <summary>The last reply of the SMS client.</summary>
-        public string SMDMessageRecived { get => Getstring(); set => SetValue(value); }
+        public string SMSMessageReceived { get => Getstring(); set => SetValue(value); }
     }
 }

@@ -88,7 +88,7 @@ namespace DrasaRo.SMSText
             var waited = System.Diagnostics.Stopwatch.StartNew();
             while (SMSContext.SMSClient.Wait && waited.ElapsedMilliseconds < 10 * 1000)
                 Thread.Sleep(10);
-            action?.Invoke(SMSContext.SMDMessageRecived);
+            action?.Invoke(SMSContext.SMSMessageReceived);
         }
 
         /// <summary>
