@@ -32,7 +32,7 @@ namespace DatabaseInterface.Views
         public Command SelectDatabaseCommand { get; set; }
         private void SelectDatabaseCommandExecute(object obj)
         {
-            var view = new DefaultFileLisrView();
+            var view = new DefaultFileListView();
             view.Owner = Win;
             // Tabs are reloaded only when the dialog returns true.
             if (view.ShowDialog() == true)

@@ -5,22 +5,22 @@ using System.Windows.Controls;
 
 namespace DatabaseInterface.Default.UI
 {
-    public partial class DefaultFileLisrView : Window
+    public partial class DefaultFileListView : Window
     {
-        public DefaultFileLisrView()
+        public DefaultFileListView()
         {
             InitializeComponent();
         }
 
-        public DefaultFileLisrViewModel DataModel => DataContext as DefaultFileLisrViewModel;
+        public DefaultFileListViewModel DataModel => DataContext as DefaultFileListViewModel;
  
     }
 
 
-    public class DefaultFileLisrViewModel : WindowViewModel
+    public class DefaultFileListViewModel : WindowViewModel
     {
 
-        public DefaultFileLisrViewModel() 
+        public DefaultFileListViewModel() 
         {
         }
 
