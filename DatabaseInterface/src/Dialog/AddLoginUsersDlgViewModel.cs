@@ -152,7 +152,7 @@ namespace DatabaseInterface.Dialog
                 Email = string.Empty;
                 UserName = string.Empty;
                 Password = string.Empty;
-                AccessLevel = AccesLevelEnum.User;
+                AccessLevel = AccessLevelEnum.User;
                 AppCode = AppCodes?.FirstOrDefault();
             }
             else
@@ -218,7 +218,7 @@ namespace DatabaseInterface.Dialog
         }
         public ObservableCollection<object> AccessLevelList
         {
-            get => new ObservableCollection<object>(Enum.GetValues(typeof(AccesLevelEnum)).Cast<object>().ToList());
+            get => new ObservableCollection<object>(Enum.GetValues(typeof(AccessLevelEnum)).Cast<object>().ToList());
         }
 
         ///////////////////////////////////////////////////////////////////////////
@@ -232,15 +232,15 @@ namespace DatabaseInterface.Dialog
             get => GetValue<string>();
             set => SetValue(value);
         }
-        public AccesLevelEnum AccessLevel
+        public AccessLevelEnum AccessLevel
         {
-            get => GetValue<AccesLevelEnum>();
+            get => GetValue<AccessLevelEnum>();
             set => SetValue(value);
         }
         public string AccessLevelString
         {
-            get => AccesLevelEnumList.Value(AccessLevel);
-            set => AccessLevel = AccesLevelEnumList.Value(value);
+            get => AccessLevelEnumList.Value(AccessLevel);
+            set => AccessLevel = AccessLevelEnumList.Value(value);
         }
 
         public override string AppCode

@@ -26,7 +26,7 @@ namespace DatabaseInterface.Model
         public string AppCode { get; set; } = string.Empty;
 
         [DisplayName("Access Level")]
-        public AccesLevelEnum AccessLevel { get; set; } = AccesLevelEnum.User;
-        public string AccessLevelString { get => AccesLevelEnumList.Value(AccessLevel); set => AccessLevel = AccesLevelEnumList.Value(value); }
+        public AccessLevelEnum AccessLevel { get; set; } = AccessLevelEnum.User;
+        public string AccessLevelString { get => AccessLevelEnumList.Value(AccessLevel); set => AccessLevel = AccessLevelEnumList.Value(value); }
     }
 }

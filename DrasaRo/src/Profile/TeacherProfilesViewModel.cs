@@ -683,17 +683,17 @@ namespace DrasaRo.Profile
             set => SetValue(value);
         }
 
-        public AccesLevelEnum AccessLevel
+        public AccessLevelEnum AccessLevel
         {
-            get => GetValue<AccesLevelEnum>();
+            get => GetValue<AccessLevelEnum>();
             set => SetValue(value);
         }
 
         public string AccessLevelString
         {
-            get => AccesLevelEnumList.Value(AccessLevel);
+            get => AccessLevelEnumList.Value(AccessLevel);
             // Setting the string sets the enum through AccessLevel as well, so both stay in step.
-            set => SetValue(AccessLevel = AccesLevelEnumList.Value(value));
+            set => SetValue(AccessLevel = AccessLevelEnumList.Value(value));
         }
 
 

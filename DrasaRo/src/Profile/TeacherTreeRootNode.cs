@@ -81,7 +81,7 @@ namespace DrasaRo.Profile
             var login = DatabaseFactory.Model<UserLoginModel>().GetItem(TeacherRef) ??
                         new UserLoginDetail
                         {
-                            AppCode = "Teacher", AccessLevel = AccesLevelEnum.User,
+                            AppCode = "Teacher", AccessLevel = AccessLevelEnum.User,
                             Username = Person.Surname + TeacherRef, ProfileRef = TeacherRef, Password = NewInitialPassword()
                         };
             Login = login;

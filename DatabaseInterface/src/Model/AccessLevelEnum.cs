@@ -7,7 +7,7 @@ namespace DatabaseInterface.Model
   /// <summary>
   /// Each level carries a Description attribute to use as display text.
   /// </summary>
-  public enum AccesLevelEnum
+  public enum AccessLevelEnum
   {
     /// <summary>
     /// The declared order sets the values: Admin is 0.
