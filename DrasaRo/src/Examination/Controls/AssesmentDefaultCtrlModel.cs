@@ -259,16 +259,7 @@ namespace DrasaRo.Examination.Controls
         /// A fixed grading table that is rebuilt on every read. The mark ranges cover 0 to 50.
         /// </summary>
         public ObservableCollection<object> CourseGradingRows =>
-            new ObservableCollection<object>
-            {
-                new CourseGrading { Mark = "49 – 50", Grade = "A*", PercentageRange = "98 – 100 %" },
-                new CourseGrading { Mark = "46 – 48", Grade = "A", PercentageRange = "90 – 96 %" },
-                new CourseGrading { Mark = "42 – 45", Grade = "B", PercentageRange = "80 – 88 %" },
-                new CourseGrading { Mark = "37 – 41", Grade = "C", PercentageRange = "70 – 78 %" },
-                new CourseGrading { Mark = "28 – 36", Grade = "D", PercentageRange = "54 – 68 %" },
-                new CourseGrading { Mark = "14 – 27", Grade = "E", PercentageRange = "30 – 52 %" },
-                new CourseGrading { Mark = "0 - 13 ", Grade = "F", PercentageRange = "0 – 28 %" }
-            };
+            new ObservableCollection<object>(CourseGradings.Values);
 
         public ObservableCollection<SkinViewModel> AssesmentItems
         {
@@ -354,13 +345,6 @@ namespace DrasaRo.Examination.Controls
             get { return GetValue<byte[]>(); }
             set { SetValue(value); }
         }
-    }
-
-    public class CourseGrading
-    {
-        public string Mark { get; set; }
-        public string Grade { get; set; }
-        public string PercentageRange { get; set; }
     }
 
     /// <summary>
