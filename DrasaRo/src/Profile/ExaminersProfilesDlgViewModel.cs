@@ -208,7 +208,7 @@ namespace DrasaRo.Profile
         {
             get { return GetValue<DateTime>(); }
             // Age in whole years, one less while this year's birthday has not come yet.
-            set { SetValue(value); Age = DateTime.Now.Year - value.Year - (value.Date.AddYears(DateTime.Now.Year - value.Year) > DateTime.Today ? 1 : 0); }
+            set { SetValue(value); Age = PersonName.Age(value); }
         }
         public string Address
         {

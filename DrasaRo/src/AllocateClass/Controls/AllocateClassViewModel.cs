@@ -246,7 +246,7 @@ namespace DrasaRo.AllocateClass.Controls
 		{
 			get { return GetValue<DateTime>(); }
 			// Age in whole years: born December 2010, shown in January 2024, gives 13.
-			set { SetValue(value); Age = (DateTime.Now.Year - value.Year - (value.Date.AddYears(DateTime.Now.Year - value.Year) > DateTime.Today ? 1 : 0)).ToString(); }
+			set { SetValue(value); Age = PersonName.Age(value).ToString(); }
 		}
 		public string Age
 		{

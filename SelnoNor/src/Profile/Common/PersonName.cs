@@ -10,6 +10,12 @@ namespace SelnoNor.Profile.Common
     public class PersonName : IPersonName, IDataRow
     {
         /// <summary>
+        /// Age in whole years today, one less while this year's birthday has not come yet.
+        /// </summary>
+        public static int Age(DateTime dateOfBirth) =>
+            DateTime.Now.Year - dateOfBirth.Year - (dateOfBirth.Date.AddYears(DateTime.Now.Year - dateOfBirth.Year) > DateTime.Today ? 1 : 0);
+
+        /// <summary>
         /// ID has no initial value here, so a new PersonName starts at 0 rather than -1 like the
         /// other records.
         /// </summary>
